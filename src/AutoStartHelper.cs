@@ -1,0 +1,106 @@
+using System;
+using Microsoft.Win32;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Security.AccessControl;
+using IWshRuntimeLibrary;
+
+
+namespace NorlaDor
+{
+    public class AutoStartHelper
+    {
+        public bool GetAutoRun()
+        {
+            // The registry value name is the executable file name, so renaming the exe makes an
+            // existing entry invisible here.
+            string location = this.GetType().Assembly.Location;
+            try
+            {
+                string strFilePath = location;
+                string fileName = strFilePath.Substring(strFilePath.LastIndexOf('\\') + 1);
+                RegistryKey localMachine = Registry.LocalMachine;
+                // Opening with FullControl under HKLM needs administrator rights; any failure is
+                // swallowed and reported as not registered.
+                RegistryKey registryKey = localMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Run", RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl);
+                if (registryKey != null && registryKey.GetValue(fileName) != null)
+                    return true;
+            }
+            catch
+            {
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The keyName, filePath and AddOrCancel arguments are not used; the entry always points to
+        /// this assembly's location.
+        /// </summary>
+        public bool SetAutoRun(string keyName, string filePath, bool AddOrCancel)
+        {
+            string location = this.GetType().Assembly.Location;
+            try
+            {
+                string str1 = location;
+                string fileName = str1.Substring(str1.LastIndexOf('\\') + 1);
+                RegistryKey localMachine = Registry.LocalMachine;
+                RegistryKey registryKey1 = localMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Run", RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl);
+                if (registryKey1 == null)
+                {
+                    registryKey1 = Registry.LocalMachine.CreateSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Run");
+                }
+                // An existing entry is deleted and rewritten so it tracks the current install
+                // path.
+                if (registryKey1 != null && registryKey1.GetValue(fileName) != null)
+                {
+                    registryKey1.DeleteValue(fileName);
+                    string str2 = str1;
+                    registryKey1.SetValue(fileName, str2);
+                }
+                else if (registryKey1 != null && registryKey1.GetValue(fileName) == null)
+                {
+                    string str2 = str1;
+                    registryKey1.SetValue(fileName, str2);
+                }
+            }
+            catch
+            {
+            }
+            // Returns true even when the registry write failed inside the swallowed exception.
+            return true;
+        }
+
+        public bool SetAutoStarShortCut()
+        {
+            string Path1 = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
+            string Path2 = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+            FileInfo file1 = new FileInfo(Path1 + "//商琦云数据控制台.lnk");
+            FileInfo file2 = new FileInfo(Path2 + "//商琦云数据控制台.lnk");
+
+            // The existence check uses the Desktop folder while the shortcut is created in
+            // DesktopDirectory; both usually resolve to the same path.
+            if (!file2.Exists)
+            {
+                WshShell shell = new WshShell();
+                IWshShortcut shortcut = (IWshShortcut)shell.CreateShortcut(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + "//商琦云数据控制台.lnk");
+                shortcut.TargetPath = System.Windows.Forms.Application.StartupPath + "//NorlaDor.exe";
+                shortcut.WorkingDirectory = Environment.CurrentDirectory;
+                shortcut.WindowStyle = 1;
+                shortcut.Description = "商琦云数据控制台";
+                shortcut.IconLocation = System.Windows.Forms.Application.ExecutablePath;
+                shortcut.Save();
+            }
+
+            // The startup shortcut is a copy of the desktop one, so it must run after the desktop
+            // shortcut exists or File.Copy throws.
+            if (!file1.Exists)
+            {
+                string sourceFile = Path2 + "//商琦云数据控制台.lnk";
+                System.IO.File.Copy(sourceFile, Path1 + "//商琦云数据控制台.lnk", true);
+            }
+
+            return true;
+        }
+    }
+}

@@ -75,7 +75,7 @@ namespace NorlaDor
         {
             string Path1 = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
             string Path2 = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-            FileInfo file1 = new FileInfo(Path1 + "//商琦云数据控制台.lnk");
+            FileInfo file1 = new FileInfo(Path.Combine(Path1, "商琦云数据控制台.lnk"));
             FileInfo file2 = new FileInfo(Path2 + "//商琦云数据控制台.lnk");
 
             // The existence check uses the Desktop folder while the shortcut is created in
@@ -97,7 +97,7 @@ namespace NorlaDor
             if (!file1.Exists)
             {
                 string sourceFile = Path2 + "//商琦云数据控制台.lnk";
-                System.IO.File.Copy(sourceFile, Path1 + "//商琦云数据控制台.lnk", true);
+                System.IO.File.Copy(sourceFile, file1.FullName, true);
             }
 
             return true;

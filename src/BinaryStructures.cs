@@ -66,6 +66,24 @@ namespace NorlaDor
 		}
 	}
 
+	/// <summary>
+	/// Markdown discount of a PLU: dates as yymmdd, times as hhmm.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	public struct SMDiscount
+	{
+		public int StartDate;
+		public int EndDate;
+		public int StartTime;
+		public int EndTime;
+		public int DisType;
+		public int MarkDown;
+		public int FirstLIM;
+		public int SecondLIM;
+		public int Within1stLIM;
+		public int Within2ndLIM;
+	}
+
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
 	public struct PluFIle
 	{
@@ -476,5 +494,11 @@ namespace NorlaDor
 
 
 
+
+	// Records of SMScaleAPI calls that nothing calls; their layouts are not used.
+	public struct ReceiptTotal { }
+	public struct StockOperation { }
+	public struct FlexiBarcode { }
+	public struct PresetKey { }
 
 }//namespace

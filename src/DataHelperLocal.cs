@@ -145,7 +145,7 @@ namespace NorlaDor
 
             // Builds readable SQL with the values put in place for display or logging. The
             // connection is created but never opened.
-            return SQLiteHelper.GetCommandText(cmd.CommandText,cmd.Parameters);
+            return GetCommandText(cmd.CommandText,cmd.Parameters);
         }
         public static string GetSelectParaSQL(string sql, Hashtable args, List<String> exParameters)
         {
@@ -155,7 +155,7 @@ namespace NorlaDor
             SQLiteCommand cmd = new SQLiteCommand(sql, cn);
             if (args != null) SetArgs(sql, args, cmd, exParameters);
 
-            return SQLiteHelper.GetCommandText(cmd.CommandText, cmd.Parameters); 
+            return GetCommandText(cmd.CommandText, cmd.Parameters); 
         }
 
         private static string GetCommandText(string commandtext, SQLiteParameterCollection parameters)

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.IO;
 using System.Data;
-using E3.CSharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace NorlaDor
 {

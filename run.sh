@@ -1,0 +1,47 @@
+#!/usr/bin/env bash
+# One command for each way of running the project:
+#   ./run.sh build     build the console, the stand-ins, the example and the tests
+#   ./run.sh test      build, then run every test
+#   ./run.sh start     build, make bin/data/VelleRa.db when absent, start the stand-ins and the console
+set -e
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+XUNIT=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+
+build() {
+    dotnet build -nologo -v q src/NorlaDor.csproj
+    for p in stubs/*/*.csproj examples/*/*.csproj; do
+        [ -f "$p" ] && dotnet build -nologo -v q "$p"
+    done
+    dotnet build -nologo -v q tests/NorlaDor.Tests/NorlaDor.Tests.csproj
+}
+
+newdb() {
+    mkdir -p bin/data
+    [ -f bin/data/VelleRa.db ] || sqlite3 bin/data/VelleRa.db < src/data/VelleRa.sql
+}
+
+gui() {
+    if [ -n "$DISPLAY" ]; then "$@"; else xvfb-run -a "$@"; fi
+}
+
+case "${1:-start}" in
+build)
+    build ;;
+test)
+    build
+    gui mono "$XUNIT" bin/tests/NorlaDor.Tests.dll -noshadow ;;
+start)
+    build
+    newdb
+    pids=""
+    trap 'kill $pids 2>/dev/null' EXIT
+    # stand-in servers and programs (see README)
+    if [ -f bin/stubs/CloudServer.exe ]; then
+        mono bin/stubs/CloudServer.exe --port 8080 --data bin/stubs/cloud & pids="$pids $!"
+    fi
+    cd bin
+    gui mono NorlaDor.exe ;;
+*)
+    echo "usage: $0 build|test|start" >&2; exit 2 ;;
+esac

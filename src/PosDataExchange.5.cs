@@ -274,6 +274,7 @@ namespace NorlaDor
 
                 DataSet dt = DataHelperLocal.GetDataSet(sql);
                 DataSet ds = SysWcfService.GetPosBaseInfoEx_MemberAmt(dt);
+                if (ds == null) return true;
 
                 int fileTypeID = 26;       //TimeTotal
                 DataSet newDs = new DataSet();

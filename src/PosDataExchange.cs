@@ -31,7 +31,7 @@ namespace NorlaDor
                     // enter the IN list built from the local table.
                     inStr += CommonFun.ConvertToInt64(dr["prlbID"]).ToString();
                 }
-                sql = @"SELECT a.FItemID,a.FParentID,a.FNumber, a.FName, a.FDeleted, a.FCorpID, a.FFreshType
+                sql = @"SELECT a.FItemID,a.FParentID,a.FNumber, a.FName, a.FDeleted, a.FCorpID, a.FFreshType, a.FModifyTime
 		                FROM dbo.t_GoodsClass a where a.FItemID in (" + inStr + ")";
                 // Appends a second result set with the same shape as a paging row but no rows, so
                 // ds.Tables[1] exists and is empty; SetPosBase_GoodsClass then saves the

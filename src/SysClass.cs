@@ -57,7 +57,7 @@ namespace NorlaDor
             SysVar.mFAI_Type = CommonFun.ConvertToInt(dr["FAI_Type"]);
             #endregion
             #region handlers
-            sql = string.Format("select * from handlers desc limit 0,1");
+            sql = string.Format("select * from handlers order by haID desc limit 0,1");
             dt = DataHelperLocal.GetDataTable(sql);
             if (dt.Rows.Count == 0)
             {

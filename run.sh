@@ -30,7 +30,16 @@ build)
     build ;;
 test)
     build
-    gui mono "$XUNIT" bin/tests/NorlaDor.Tests.dll -noshadow ;;
+    out=$(mktemp)
+    set +e
+    gui mono "$XUNIT" bin/tests/NorlaDor.Tests.dll -noshadow | tee "$out"
+    rc=${PIPESTATUS[0]}
+    set -e
+    # the plain closing line: N passed, N failed
+    sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$out" |
+        awk '{ p = $1 - $2 - $3 - $4; f = $2 + $3; s = $4 } END { printf "%d passed, %d failed, %d skipped\n", p, f, s }'
+    rm -f "$out"
+    exit $rc ;;
 start)
     build
     newdb

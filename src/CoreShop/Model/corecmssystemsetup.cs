@@ -1,0 +1,11 @@
+namespace CoreShop.Model
+{
+    /// <summary>The POS settings: sync periods (seconds) and the back-end addresses.</summary>
+    public class corecmssystemsetup
+    {
+        public int downBaseTimes { get; set; }
+        public int uploadTimes { get; set; }
+        public string adminApiUrl { get; set; }
+        public string corehubUrl { get; set; }
+    }
+}

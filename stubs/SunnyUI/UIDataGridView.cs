@@ -1,0 +1,95 @@
+// Stand-in for the Sunny.UI library's data grid and pager, which no package registry serves.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Sunny.UI
+{
+    public class UIDataGridView : DataGridView
+    {
+        public UIDataGridView()
+        {
+            // A checkbox column bound to an int property gets a Boolean from the cell editor on
+            // Mono; store the column's TrueValue/FalseValue number instead.
+            DataError += (s, e) =>
+            {
+                var col = Columns[e.ColumnIndex] as DataGridViewCheckBoxColumn;
+                if (col == null || (e.Context & DataGridViewDataErrorContexts.Commit) == 0 || e.RowIndex < 0)
+                    return;
+                e.ThrowException = false;
+                var cell = Rows[e.RowIndex].Cells[e.ColumnIndex];
+                bool on = Convert.ToBoolean(cell.EditedFormattedValue);
+                CancelEdit();
+                cell.Value = int.Parse(Convert.ToString(on ? col.TrueValue : col.FalseValue));
+            };
+        }
+
+        public Color ScrollBarRectColor { get; set; }
+        public UIStyle Style { get; set; }
+        public bool StyleCustomMode { get; set; }
+
+        public int SelectedIndex
+        {
+            get => CurrentRow?.Index ?? -1;
+            set
+            {
+                ClearSelection();
+                if (value >= 0 && value < Rows.Count) Rows[value].Selected = true;
+            }
+        }
+    }
+
+    /// <summary>A pager: previous/next buttons and the page number. Setting TotalCount or PageSize
+    /// only redraws it; PageChanged is raised when the user (or ActivePage) moves to another page.</summary>
+    public class UIPagination : UIPanel
+    {
+        public delegate void OnPageChangeEventHandler(object sender, object pagingSource, int pageIndex, int count);
+
+        public event OnPageChangeEventHandler PageChanged;
+
+        private readonly Button prev = new Button { Text = "<", Size = new Size(40, 30), FlatStyle = FlatStyle.Flat };
+        private readonly Button next = new Button { Text = ">", Size = new Size(40, 30), FlatStyle = FlatStyle.Flat };
+        private readonly Label info = new Label { AutoSize = true };
+        private int pageSize = 20, totalCount, activePage = 1;
+
+        public UIPagination()
+        {
+            prev.Click += (s, e) => ActivePage = activePage - 1;
+            next.Click += (s, e) => ActivePage = activePage + 1;
+            Controls.Add(prev);
+            Controls.Add(info);
+            Controls.Add(next);
+            Refresh_();
+        }
+
+        public object DataSource { get; set; }
+        public bool ShowJumpButton { get; set; }
+        public int PageCount => Math.Max(1, (totalCount + pageSize - 1) / pageSize);
+        public int PageSize { get => pageSize; set { pageSize = Math.Max(1, value); Refresh_(); } }
+        public int TotalCount { get => totalCount; set { totalCount = Math.Max(0, value); Refresh_(); } }
+
+        public int ActivePage
+        {
+            get => activePage;
+            set
+            {
+                int page = Math.Max(1, Math.Min(value, PageCount));
+                if (page == activePage) return;
+                activePage = page;
+                Refresh_();
+                PageChanged?.Invoke(this, DataSource, activePage, pageSize);
+            }
+        }
+
+        private void Refresh_()
+        {
+            if (activePage > PageCount) activePage = PageCount;
+            info.Text = $"第 {activePage} / {PageCount} 页，共 {totalCount} 条";
+            prev.Enabled = activePage > 1;
+            next.Enabled = activePage < PageCount;
+            prev.Location = new Point(10, 6);
+            info.Location = new Point(60, 11);
+            next.Location = new Point(70 + info.PreferredWidth, 6);
+        }
+    }
+}

@@ -9,18 +9,33 @@ namespace Sunny.UI
     {
         public UIDataGridView()
         {
-            // A checkbox column bound to an int property gets a Boolean from the cell editor on
-            // Mono; store the column's TrueValue/FalseValue number instead.
+            // A tick on a checkbox column bound to a number is written to the row at once as the
+            // column's TrueValue/FalseValue; the grid's own Boolean commit is not used.
+            CellContentClick += (s, e) =>
+            {
+                if (e.RowIndex < 0 || !(Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn col) || col.ReadOnly) return;
+                var cell = Rows[e.RowIndex].Cells[e.ColumnIndex];
+                bool on = Convert.ToString(cell.Value) == Convert.ToString(col.TrueValue);
+                CancelEdit();
+                cell.Value = int.Parse(Convert.ToString(on ? col.FalseValue : col.TrueValue));
+            };
+            // Drawn here, because the tick shows only for a Boolean value otherwise.
+            CellPainting += (s, e) =>
+            {
+                if (e.RowIndex < 0 || e.ColumnIndex < 0 || !(Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn col)) return;
+                e.PaintBackground(e.ClipBounds, (e.State & DataGridViewElementStates.Selected) != 0);
+                bool on = e.Value is bool b ? b : Convert.ToString(e.Value) == Convert.ToString(col.TrueValue);
+                var box = new Rectangle(e.CellBounds.X + (e.CellBounds.Width - 13) / 2, e.CellBounds.Y + (e.CellBounds.Height - 13) / 2, 13, 13);
+                ControlPaint.DrawCheckBox(e.Graphics, box, (on ? ButtonState.Checked : ButtonState.Normal) | ButtonState.Flat);
+                e.Handled = true;
+            };
             DataError += (s, e) =>
             {
-                var col = Columns[e.ColumnIndex] as DataGridViewCheckBoxColumn;
-                if (col == null || (e.Context & DataGridViewDataErrorContexts.Commit) == 0 || e.RowIndex < 0)
-                    return;
-                e.ThrowException = false;
-                var cell = Rows[e.RowIndex].Cells[e.ColumnIndex];
-                bool on = Convert.ToBoolean(cell.EditedFormattedValue);
-                CancelEdit();
-                cell.Value = int.Parse(Convert.ToString(on ? col.TrueValue : col.FalseValue));
+                if (Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn && (e.Context & DataGridViewDataErrorContexts.Commit) != 0)
+                {
+                    e.ThrowException = false;
+                    CancelEdit();
+                }
             };
         }
 

@@ -16,5 +16,16 @@ namespace NorlaDor
         {
             API.IniWriteValue(Section, Key, Value, path);
         }
+
+        /// <summary>A value of set.ini beside the program; "" when it is missing.</summary>
+        public static string ReadIniData(string Section, string Key)
+        {
+            return API.IniReadValue(Section, Key, SysVar.mCurrentPath + @"\set.ini");
+        }
+
+        public static void IniWriteValue(string Section, string Key, string Value)
+        {
+            API.IniWriteValue(Section, Key, Value, SysVar.mCurrentPath + @"\set.ini");
+        }
     }
 }

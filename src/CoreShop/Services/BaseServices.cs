@@ -4,6 +4,7 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
+using SqlSugar;
 
 namespace CoreShop.Services
 {
@@ -111,6 +112,37 @@ namespace CoreShop.Services
         {
             var ps = new List<SQLiteParameter>();
             return Execute($"DELETE FROM [{Table}] WHERE {Where(where, ps)}", ps) > 0;
+        }
+
+        /// <summary>A query over the table; its Where conditions are joined with AND.</summary>
+        public ISugarQueryable<T> AsQueryable() => new Queryable(this);
+
+        /// <summary>The service of another entity, for its rows.</summary>
+        public BaseServices<T2> Change<T2>() where T2 : class, new() => new BaseServices<T2>();
+
+        public List<T> GetList(Expression<Func<T, bool>> where) => Query(where);
+
+        /// <summary>Updates the row with entity's key, or adds it when there is none.</summary>
+        public bool InsertOrUpdate(T entity)
+        {
+            var id = Key.GetValue(entity);
+            return IsZero(id) || GetById(id) == null ? Insert(entity) : Update(entity);
+        }
+
+        public bool InsertOrUpdate(List<T> list) => list.Count(InsertOrUpdate) == list.Count;
+
+        public bool InsertRange(List<T> list) => list.Count(Insert) == list.Count;
+
+        public bool DeleteById(object id) => Execute($"DELETE FROM [{Table}] WHERE [{Key.Name}] = @id", new List<SQLiteParameter> { new SQLiteParameter("@id", id) }) > 0;
+
+        private class Queryable : ISugarQueryable<T>
+        {
+            private readonly BaseServices<T> service;
+            private readonly Expressionable<T> where = Expressionable.Create<T>();
+            public Queryable(BaseServices<T> service) { this.service = service; }
+            public ISugarQueryable<T> Where(Expression<Func<T, bool>> exp) { where.And(exp); return this; }
+            public List<T> ToList() => service.Query(where.ToExpression());
+            public T First() => ToList().FirstOrDefault();
         }
 
         protected static string Where(Expression<Func<T, bool>> where, List<SQLiteParameter> ps)

@@ -144,7 +144,7 @@ namespace NorlaDor.Interface
                 return message.ConvertToBooten();
             }
             catch { }
-            return true;
+            return false;
         }
 
 
@@ -167,6 +167,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -191,6 +192,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -226,6 +228,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -249,6 +252,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -272,6 +276,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -318,6 +323,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -370,6 +376,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -396,6 +403,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -444,6 +452,7 @@ namespace NorlaDor.Interface
 
                 if (!flag)
                 {
+                    entry.status = 1;
                     entry.msg = "绑定会员失败。";
                     return entry;
                 }
@@ -455,6 +464,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -480,6 +490,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -514,6 +525,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -543,6 +555,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -575,6 +588,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -617,6 +631,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -700,7 +715,7 @@ namespace NorlaDor.Interface
             catch (Exception ex)
             {
                 entry.status = 1;
-                entry.msg = "开台失败";
+                entry.msg = "拼台失败";
                 entry.data = ex.Message;
             }
             return entry;
@@ -715,23 +730,26 @@ namespace NorlaDor.Interface
             {
                 string strJson = JsonConvert.SerializeObject(entry.data);
                 DeskOpenRequestModel reqModel = JsonConvert.DeserializeObject<DeskOpenRequestModel>(strJson);
-                corecmsfoodorderingServices services = new corecmsfoodorderingServices();
-                var listOrdering = services.QueryByOrderId(reqModel.deskId);
-                if (listOrdering != null && listOrdering.Count > 0)
-                {
-                    entry.msg = "有已点菜的数据，不能消台";
-                    return entry;
-                }
                 corecmsfoodorderingmasterServices masterBll = new corecmsfoodorderingmasterServices();
                 var orderMaster = masterBll.QueryByDeskId(reqModel.deskId, 0);
                 if (orderMaster == null)
                 {
+                    entry.status = 1;
                     entry.msg = "未开台，不能消台";
+                    return entry;
+                }
+                corecmsfoodorderingServices services = new corecmsfoodorderingServices();
+                var listOrdering = services.QueryByOrderId(orderMaster.orderId);
+                if (listOrdering != null && listOrdering.Count > 0)
+                {
+                    entry.status = 1;
+                    entry.msg = "有已点菜的数据，不能消台";
                     return entry;
                 }
                 var flag = masterBll.DeleteById(orderMaster.orderId);
                 if (!flag)
                 {
+                    entry.status = 1;
                     entry.msg = "消台出错";
                     return entry;
                 }
@@ -741,7 +759,7 @@ namespace NorlaDor.Interface
             catch (Exception ex)
             {
                 entry.status = 1;
-                entry.msg = "开台失败";
+                entry.msg = "消台失败";
                 entry.data = ex.Message;
             }
             return entry;
@@ -760,6 +778,7 @@ namespace NorlaDor.Interface
                 var orderMaster = masterBll.QueryById(reqModel.orderId);
                 if (orderMaster == null)
                 {
+                    entry.status = 1;
                     entry.msg = "订单不存在";
                     return entry;
                 }
@@ -767,16 +786,17 @@ namespace NorlaDor.Interface
                 var flag = masterBll.Update(orderMaster);
                 if (!flag)
                 {
-                    entry.msg = "消台出错";
+                    entry.status = 1;
+                    entry.msg = "修改人数出错";
                     return entry;
                 }
                 entry.status = 0;
-                entry.msg = "消台成功";
+                entry.msg = "修改成功";
             }
             catch (Exception ex)
             {
                 entry.status = 1;
-                entry.msg = "开台失败";
+                entry.msg = "修改人数失败";
                 entry.data = ex.Message;
             }
             return entry;
@@ -877,8 +897,12 @@ namespace NorlaDor.Interface
                 entry.msg = "结算失败";
                 entry.data = ex.Message;
             }
-            PosRemoteServices services = new PosRemoteServices(AppConstVars.systemsetup.adminApiUrl);
-            services.GetUserList(AppConstVars.sysStore, AppConstVars.sysUser, GetCorecmsExchange());
+            try
+            {
+                PosRemoteServices services = new PosRemoteServices(AppConstVars.systemsetup.adminApiUrl);
+                services.GetUserList(AppConstVars.sysStore, AppConstVars.sysUser, GetCorecmsExchange());
+            }
+            catch { }
 
             return entry;
         }
@@ -938,22 +962,26 @@ namespace NorlaDor.Interface
 
                 if (orderMaster == null)
                 {
+                    entry.status = 1;
                     entry.msg = "订单不存在";
                     return entry;
                 }
 
                 if (orderMaster.takeOutStatus == 5)
                 {
+                    entry.status = 1;
                     entry.msg = "订单已取消";
                     return entry;
                 }
 
                 TakeOutOrderCancel(orderMaster);
+                entry.status = 0;
+                entry.msg = "订单已取消";
             }
             catch (Exception ex)
             {
                 entry.status = 1;
-                entry.msg = "结算失败";
+                entry.msg = "订单取消失败";
                 entry.data = ex.Message;
             }
             return entry;
@@ -972,6 +1000,7 @@ namespace NorlaDor.Interface
 
                 if (orderingMaster == null)
                 {
+                    entry.status = 1;
                     entry.msg = "订单不存在";
                     return entry;
                 }
@@ -983,12 +1012,14 @@ namespace NorlaDor.Interface
                     CommFunc.PlaySound(0);
                     SetOrderPrint(orderingMaster);
                 }
+                entry.status = 0;
+                entry.msg = "订单已确认";
 
             }
             catch (Exception ex)
             {
                 entry.status = 1;
-                entry.msg = "结算失败";
+                entry.msg = "订单确认失败";
                 entry.data = ex.Message;
             }
             return entry;
@@ -1076,6 +1107,7 @@ namespace NorlaDor.Interface
 
                 if (orderingMaster == null)
                 {
+                    entry.status = 1;
                     entry.msg = "订单不存在";
                     return entry;
                 }
@@ -1090,11 +1122,13 @@ namespace NorlaDor.Interface
                         //退单成功
                         TakeOutOrderCancel(orderingMaster);
                 }
+                entry.status = 0;
+                entry.msg = "退单处理成功";
             }
             catch (Exception ex)
             {
                 entry.status = 1;
-                entry.msg = "结算失败";
+                entry.msg = "退单处理失败";
                 entry.data = ex.Message;
             }
             return entry;
@@ -1113,17 +1147,20 @@ namespace NorlaDor.Interface
 
                 if (orderingMaster == null)
                 {
+                    entry.status = 1;
                     entry.msg = "订单不存在";
                     return entry;
                 }
 
                 orderingMasterServices.Update(a => new corecmsfoodordermaster { takeOutStatus = 4 }, a => a.orderId == orderingMaster.orderId);
                 CommFunc.PlaySound(1);
+                entry.status = 0;
+                entry.msg = "退单申请成功";
             }
             catch (Exception ex)
             {
                 entry.status = 1;
-                entry.msg = "结算失败";
+                entry.msg = "退单申请失败";
                 entry.data = ex.Message;
             }
             return entry;
@@ -1169,6 +1206,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -1188,6 +1226,7 @@ namespace NorlaDor.Interface
                 var flag = SetPrintTask(reqModel.id, 0, 6, ref msg);
                 if (!flag)
                 {
+                    entry.status = 1;
                     entry.msg = msg;
                     return entry;
                 }
@@ -1197,6 +1236,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -1216,6 +1256,7 @@ namespace NorlaDor.Interface
                 var flag = SetPrintTask(0, reqModel.orderId, 6, ref msg);
                 if (!flag)
                 {
+                    entry.status = 1;
                     entry.msg = msg;
                     return entry;
                 }
@@ -1225,6 +1266,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -1271,6 +1313,7 @@ namespace NorlaDor.Interface
                 bool flag = new corecmsfoodorderingServices().Change<corecmsfoodordering>().Update(a => new corecmsfoodordering { callType = 3 }, a => a.id == model.id);
                 if (!flag)
                 {
+                    entry.status = 1;
                     entry.msg = msg;
                     return entry;
                 }
@@ -1280,6 +1323,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -1300,11 +1344,13 @@ namespace NorlaDor.Interface
                 var orderingEntity = new corecmsfoodorderingServices().GetById(model.id);
                 if (orderingEntity == null)
                 {
+                    entry.status = 1;
                     entry.msg = "点菜明细不存在。";
                     return entry;
                 }
                 if (orderingEntity.dataType == -1)
                 {
+                    entry.status = 1;
                     entry.msg = "退菜明细，不允许赠送。";
                     return entry;
                 }
@@ -1317,6 +1363,7 @@ namespace NorlaDor.Interface
                 bool flag = new corecmsfoodorderingServices().InsertOrUpdate(orderingEntity);
                 if (!flag)
                 {
+                    entry.status = 1;
                     entry.msg = "保存失败。";
                     return entry;
                 }
@@ -1325,6 +1372,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -1353,6 +1401,7 @@ namespace NorlaDor.Interface
                 List<corecmsfoodordering> orderingEntityList = orderingService.AsQueryable().Where(exp.ToExpression()).ToList();
                 if (orderingEntityList == null || orderingEntityList.Count == 0)
                 {
+                    entry.status = 1;
                     entry.msg = "点菜明细不存在。";
                     return entry;
                 }
@@ -1360,11 +1409,11 @@ namespace NorlaDor.Interface
                 DicountInfo model1 =
                     new DicountInfo(model.type, (decimal)model.value, model.desc);
 
-                var orderingEntity = orderingEntityList.FirstOrDefault();
-                bool flag = orderingService.UpdateDiscount(orderingEntity, model1);
+                bool flag = orderingEntityList.Count(p => orderingService.UpdateDiscount(p, model1)) > 0;
 
                 if (!flag)
                 {
+                    entry.status = 1;
                     entry.msg = "打折保存失败。";
                     return entry;
                 }
@@ -1374,11 +1423,17 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
             return entry;
         }
+
+        /// <summary>
+        /// 菜品下单
+        /// </summary>
+        public static FromBodyModel FoodOrdering(FromBodyModel entry) => FoodOrdering_bak(entry);
 
         /// <summary>
         /// 菜品下单
@@ -1552,6 +1607,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -1574,11 +1630,12 @@ namespace NorlaDor.Interface
                 string msg = "";
                 bool flag = orderingServices.SetFoodRefund(reqModel, ref msg);
 
-                entry.msg = "退菜成功.";
-                if (flag) entry.status = 0;
+                entry.msg = flag ? "退菜成功." : msg;
+                entry.status = flag ? 0 : 1;
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -1600,6 +1657,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -1630,6 +1688,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -1856,6 +1915,7 @@ namespace NorlaDor.Interface
                         }
                     }
 
+                    entry.status = 0;
                     entry.data = result.data;
                     entry.msg = (string)result.msg;
                 }
@@ -1895,6 +1955,7 @@ namespace NorlaDor.Interface
                 List<corecmsfoodordering> orderingEntityList = orderingService.AsQueryable().Where(exp.ToExpression()).ToList();
                 if (orderingEntityList == null || orderingEntityList.Count == 0)
                 {
+                    entry.status = 1;
                     entry.msg = "点菜明细不存在。";
                     return entry;
                 }
@@ -1907,6 +1968,7 @@ namespace NorlaDor.Interface
                 bool flag = new corecmsfoodorderingServices().InsertOrUpdate(orderingEntityList);
                 if (!flag)
                 {
+                    entry.status = 1;
                     entry.msg = "保存失败。";
                     return entry;
                 }
@@ -1916,6 +1978,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }
@@ -1943,6 +2006,7 @@ namespace NorlaDor.Interface
                 List<corecmsfoodordering> orderingEntityList = orderingService.AsQueryable().Where(exp.ToExpression()).ToList();
                 if (orderingEntityList == null || orderingEntityList.Count == 0)
                 {
+                    entry.status = 1;
                     entry.msg = "点菜明细不存在。";
                     return entry;
                 }
@@ -1965,6 +2029,7 @@ namespace NorlaDor.Interface
                 bool flag = orderingService.InsertOrUpdate(orderingEntityList);
                 if (!flag)
                 {
+                    entry.status = 1;
                     entry.msg = "保存失败。";
                     return entry;
                 }
@@ -1976,6 +2041,7 @@ namespace NorlaDor.Interface
             }
             catch (Exception ex)
             {
+                entry.status = 1;
                 entry.msg = "请求失败";
                 entry.data = ex.Message;
             }

@@ -49,6 +49,11 @@ start)
     if [ -f bin/stubs/CloudServer.exe ]; then
         mono bin/stubs/CloudServer.exe --port 8080 --data bin/stubs/cloud & pids="$pids $!"
     fi
+    # device stand-ins: VelleRa, the POS the console watches; the AI service when t_SystemPara.FAI_Type is 2
+    bin/stubs/VelleRa & pids="$pids $!"
+    if [ "$(sqlite3 bin/data/VelleRa.db 'select FAI_Type from t_SystemPara')" = 2 ]; then
+        mono bin/stubs/AiService.exe 17339 & pids="$pids $!"
+    fi
     cd bin
     gui mono NorlaDor.exe ;;
 *)

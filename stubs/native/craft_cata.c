@@ -2,7 +2,8 @@
  * beside NorlaDor.exe. start_service finds the local recognition HTTP service on
  * 127.0.0.1:AI_SERVICE_PORT (default 17339) or starts it: "mono AiService.exe PORT", the
  * stand-in service from stubs/ai, found in stubs/ beside this library or at AI_SERVICE_EXE.
- * It returns 0 once the port answers, -1 when it does not within 10 seconds.
+ * It returns 0 once the port answers, -1 when the service exits or does not answer within
+ * 10 seconds (AI_SERVICE_EXE=/nonexistent runs the console with the service down).
  * product_import and feedback have no callers; they accept their data and return 0. */
 #define _GNU_SOURCE
 #include <stdio.h>
@@ -15,6 +16,7 @@
 #include <limits.h>
 #include <spawn.h>
 #include <fcntl.h>
+#include <sys/wait.h>
 #include <arpa/inet.h>
 #include <sys/socket.h>
 
@@ -57,6 +59,7 @@ int start_service(const char *assets_root, const char *version)
     if (posix_spawnp(&pid, "mono", &fa, &attr, argv, environ) != 0) return -1;
     for (i = 0; i < 100; i++) {
         if (port_open(port)) return 0;
+        if (waitpid(pid, NULL, WNOHANG) == pid) return -1;   /* the service could not start */
         usleep(100000);
     }
     return -1;

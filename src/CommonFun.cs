@@ -44,7 +44,7 @@ namespace NorlaDor
                     {
                         // With no format given, Save writes the image in its own raw format, not
                         // in the format the file extension suggests.
-                        imgPhoto.Save(filePath);
+                        imgPhoto.Save(Path.GetFullPath(filePath));
                     }
                 }
                 return true;
@@ -66,7 +66,7 @@ namespace NorlaDor
                 // A missing file gives null, the same as a file that cannot be decoded, so callers
                 // only need one null check.
                 if (!File.Exists(imagePath)) return null;
-                using (System.Drawing.Image img = System.Drawing.Image.FromFile(imagePath))
+                using (System.Drawing.Image img = System.Drawing.Image.FromFile(Path.GetFullPath(imagePath)))
                 {
                     using (System.IO.MemoryStream ms = new MemoryStream())
                     {

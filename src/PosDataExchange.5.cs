@@ -312,7 +312,7 @@ namespace NorlaDor
         {
             try
             {
-                string root = Path.GetFullPath(folder).TrimEnd('\\', '/') + @"\";
+                string root = Path.GetFullPath(folder).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
                 return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
             }
             catch

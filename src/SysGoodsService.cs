@@ -28,7 +28,7 @@ namespace NorlaDor
                 ps = new EncoderParameters(1);
                 p = new EncoderParameter(Encoder.Quality, (long)Qty);
                 ps.Param[0] = p;
-                bmp.Save(FileName, GetCodecInfo("image/jpeg"), ps);
+                bmp.Save(Path.GetFullPath(FileName), GetCodecInfo("image/jpeg"), ps);
                 return true;
             }
             catch
@@ -51,7 +51,7 @@ namespace NorlaDor
                 ps = new EncoderParameters(1);
                 p = new EncoderParameter(Encoder.Quality, (long)Qty);
                 ps.Param[0] = p;
-                bmp.Save(FileName, format);
+                bmp.Save(Path.GetFullPath(FileName), format);
                 return true;
             }
             catch
@@ -73,7 +73,7 @@ namespace NorlaDor
         {
             // A missing or unreadable file throws here, before the try block, so the exception
             // reaches the caller.
-            Image oldImg = Image.FromFile(sourcePath);
+            Image oldImg = Image.FromFile(Path.GetFullPath(sourcePath));
             try
             {
                 int newWidth = oldImg.Width;
@@ -133,7 +133,7 @@ namespace NorlaDor
             }
             try
             {
-                Image oldImg = Image.FromFile(sourcePath);
+                Image oldImg = Image.FromFile(Path.GetFullPath(sourcePath));
                 // The image is stretched to a fixed 200x200 size, whatever its aspect ratio.
                 Bitmap bmp = new Bitmap(oldImg, new Size(200, 200));   //根据需要重置图像大小
                 SaveAsJPEG(bmp, targetPath, 100);
@@ -152,7 +152,7 @@ namespace NorlaDor
         {
             try
             {
-                Image oldImg = Image.FromFile(sourcePath);
+                Image oldImg = Image.FromFile(Path.GetFullPath(sourcePath));
                 Bitmap bmp = new Bitmap(oldImg, new Size(200, 200));   //根据需要重置图像大小
                 if (imgTag == "jpg")       //jpg格式
                 {

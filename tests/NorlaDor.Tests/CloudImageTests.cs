@@ -13,9 +13,9 @@ namespace NorlaDor.Tests
 {
     public class CloudImageTests
     {
-        static byte[] Jpeg()
+        static byte[] Jpeg(int size = 8)
         {
-            using (Bitmap b = new Bitmap(8, 8))
+            using (Bitmap b = new Bitmap(size, size))
             using (MemoryStream ms = new MemoryStream())
             {
                 b.Save(ms, ImageFormat.Jpeg);
@@ -81,6 +81,41 @@ namespace NorlaDor.Tests
                     foreach (string f in new[] { "p101.jpg", "p102.jpg" }) File.Delete(Path.Combine(dir, f));
                     if (made) Directory.Delete(dir, true);
                 }
+        }
+
+        [Fact]
+        public void LocalImagesAreMatchedAndShrunkToThumbnails()
+        {
+            string goods = Path.Combine(Application.StartupPath, "GoodsImg"), locale = Path.Combine(Application.StartupPath, "LocaleImg");
+            bool madeGoods = !Directory.Exists(goods), madeLocale = !Directory.Exists(locale);
+            try
+            {
+                TestDb.Create();
+                Directory.CreateDirectory(goods);
+                Directory.CreateDirectory(locale);
+                File.WriteAllBytes(Path.Combine(goods, "t901.jpg"), Jpeg(500));
+                File.WriteAllBytes(Path.Combine(locale, "t902.jpg"), Jpeg(500));
+                TestDb.Exec("insert into ProductK (FItemID, prmc, prtm, FGoodsImg) values (902, 'Tea', 't902', '')");
+                SysVar.files_LocaleImgs = Directory.GetFiles(locale, "*.jpg");
+
+                SysGoodsService.SetCompressGoodsImg();
+                SysGoodsService.SetGoodsLocaleImgExe();
+                SysGoodsService.CompressLocaleImg();
+                for (int i = 0; i < 100 && !File.Exists(Path.Combine(goods, "icons", "t901.jpg")); i++) System.Threading.Thread.Sleep(100);
+
+                using (Image icon = Image.FromFile(Path.Combine(goods, "icons", "t901.jpg"))) Assert.Equal(200, icon.Width);
+                using (Image shrunk = Image.FromFile(Path.Combine(locale, "t902.jpg"))) Assert.Equal(200, shrunk.Width);
+                Assert.True(File.Exists(Path.Combine(locale, "Temp", "t902.jpg")));
+                Assert.Equal("t902.jpg", TestDb.Scalar("select FGoodsImg from ProductK where FItemID = 902"));
+            }
+            finally
+            {
+                SysVar.files_LocaleImgs = null;
+                foreach (string f in new[] { Path.Combine(goods, "t901.jpg"), Path.Combine(goods, "icons", "t901.jpg"),
+                    Path.Combine(locale, "t902.jpg"), Path.Combine(locale, "Temp", "t902.jpg") }) File.Delete(f);
+                if (madeGoods) Directory.Delete(goods, true);
+                if (madeLocale) Directory.Delete(locale, true);
+            }
         }
     }
 }

@@ -47,7 +47,7 @@ start)
     trap 'kill $pids 2>/dev/null' EXIT
     # stand-in servers and programs (see README)
     if [ -f bin/stubs/CloudServer.exe ]; then
-        mono bin/stubs/CloudServer.exe --port 8080 --data bin/stubs/cloud & pids="$pids $!"
+        mono bin/stubs/CloudServer.exe --port 8080 --port 13065 --data bin/stubs/cloud & pids="$pids $!"
     fi
     cd bin
     gui mono NorlaDor.exe ;;

@@ -39,6 +39,13 @@ namespace NorlaDor
             }
         }
 
+        //餐饮前台:获取登录用户和系统设置
+        public static void GetSysPara()
+        {
+            CoreShop.Library.AppConstVars.systemsetup = new CoreShop.Services.corecmssystemsetupServices().SelectDataFirst();
+            CoreShop.Library.AppConstVars.sysUser = new CoreShop.Services.sysuserServices().GetLoginUser();
+        }
+
         //获取系统参数
         public static void GetSysPara(frmMain frm)
         {

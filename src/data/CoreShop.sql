@@ -93,6 +93,35 @@ CREATE TABLE IF NOT EXISTS corecmsfoodorderpayment (id INTEGER PRIMARY KEY, orde
     amount DECIMAL NOT NULL DEFAULT 0, createTime DATETIME);
 CREATE TABLE IF NOT EXISTS corecmsfoodorderclass (id INTEGER PRIMARY KEY, classOff BOOLEAN, isUpload BOOLEAN NOT NULL DEFAULT 0);
 CREATE TABLE IF NOT EXISTS corecmsuser (id INTEGER PRIMARY KEY, nickName TEXT, mobile TEXT, grade INTEGER NOT NULL DEFAULT 0,
-    balance DECIMAL NOT NULL DEFAULT 0, point INTEGER NOT NULL DEFAULT 0);
+    balance DECIMAL NOT NULL DEFAULT 0, point INTEGER NOT NULL DEFAULT 0, giftBalance DECIMAL NOT NULL DEFAULT 0);
 CREATE TABLE IF NOT EXISTS sysuser (id INTEGER PRIMARY KEY, userName TEXT, passWord TEXT, storeId INTEGER NOT NULL DEFAULT 0,
-    corpId INTEGER NOT NULL DEFAULT 0, channel INTEGER NOT NULL DEFAULT 0, ccessToken TEXT, corehubUrl TEXT);
+    corpId INTEGER NOT NULL DEFAULT 0, channel INTEGER NOT NULL DEFAULT 0, ccessToken TEXT, corehubUrl TEXT, loginTime DATETIME);
+
+-- data monitor (issue 10)
+-- The store and its sync progress (content = JSON of the timestamps per data set); the other
+-- data sets downloaded from the admin back end (the ones not above).
+CREATE TABLE IF NOT EXISTS corecmsstore (id INTEGER PRIMARY KEY, storeName TEXT, corpId INTEGER NOT NULL DEFAULT 0,
+    syncFlag BOOLEAN NOT NULL DEFAULT 0, syncUrl TEXT);
+CREATE TABLE IF NOT EXISTS corecmsexchange (storeId INTEGER PRIMARY KEY, content TEXT, foodOrderId INTEGER, foodOrderTime INTEGER);
+CREATE TABLE IF NOT EXISTS corecmsfoodsoldout (id INTEGER PRIMARY KEY, foodId INTEGER NOT NULL DEFAULT 0, quantity DECIMAL NOT NULL DEFAULT 0);
+CREATE TABLE IF NOT EXISTS corecmsfoodfeedcategory (id INTEGER PRIMARY KEY, name TEXT);
+CREATE TABLE IF NOT EXISTS corecmsfoodtaskcategory (id INTEGER PRIMARY KEY, name TEXT);
+CREATE TABLE IF NOT EXISTS corecmsfoodpack (id INTEGER PRIMARY KEY, foodId INTEGER NOT NULL DEFAULT 0, name TEXT);
+CREATE TABLE IF NOT EXISTS corecmsusercategory (id INTEGER PRIMARY KEY, name TEXT);
+CREATE TABLE IF NOT EXISTS corecmsuserdepositrules (id INTEGER PRIMARY KEY, name TEXT, depositAmount DECIMAL NOT NULL DEFAULT 0,
+    giftAmount DECIMAL NOT NULL DEFAULT 0);
+CREATE TABLE IF NOT EXISTS sysrole (id INTEGER PRIMARY KEY, name TEXT);
+CREATE TABLE IF NOT EXISTS corecmsfooddeskfee (id INTEGER PRIMARY KEY, deskCategoryId INTEGER NOT NULL DEFAULT 0, name TEXT,
+    amount DECIMAL NOT NULL DEFAULT 0);
+CREATE TABLE IF NOT EXISTS corecmsscreen (id INTEGER PRIMARY KEY, name TEXT, imageUrl TEXT);
+CREATE TABLE IF NOT EXISTS corecmsdepartment (id INTEGER PRIMARY KEY, name TEXT);
+CREATE TABLE IF NOT EXISTS corecmsuserintegralrules (id INTEGER PRIMARY KEY, name TEXT, amount DECIMAL NOT NULL DEFAULT 0,
+    point INTEGER NOT NULL DEFAULT 0);
+CREATE TABLE IF NOT EXISTS corecmsfoodgroup (id INTEGER PRIMARY KEY, name TEXT);
+CREATE TABLE IF NOT EXISTS corecmsfooddetailgroup (id INTEGER PRIMARY KEY, groupId INTEGER NOT NULL DEFAULT 0, foodId INTEGER NOT NULL DEFAULT 0);
+-- Seed: this POS syncs store 1 with the admin back end stand-in on 127.0.0.1:8090 (hub on the
+-- same port = channel); user admin (password 123456) logged in last.
+INSERT OR IGNORE INTO corecmssystemsetup (id, downBaseTimes, uploadTimes, adminApiUrl, corehubUrl) VALUES (1, 60, 30, 'http://127.0.0.1:8090', 'http://127.0.0.1');
+INSERT OR IGNORE INTO sysuser (id, userName, passWord, storeId, corpId, channel, loginTime) VALUES (1, 'admin', 'eqyt9+2EYs6ZlLc48NLhNA==', 1, 0, 8090, '2024-01-01 08:00:00');
+INSERT OR IGNORE INTO corecmsstore (id, storeName, syncFlag, syncUrl) VALUES (1, '一号店', 1, 'http://127.0.0.1:8090/Platform/ReceiveOrders');
+INSERT OR IGNORE INTO corecmsexchange (storeId) VALUES (1);

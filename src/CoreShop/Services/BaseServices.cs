@@ -4,6 +4,7 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
+using System.Threading.Tasks;
 using SqlSugar;
 
 namespace CoreShop.Services
@@ -105,6 +106,24 @@ namespace CoreShop.Services
             var sql = new SqlExpression(columns.Parameters[0], ps);
             var sets = init.Bindings.Cast<MemberAssignment>().Select(b => $"[{b.Member.Name}] = {sql.Value(b.Expression)}").ToList();
             return Execute($"UPDATE [{Table}] SET {string.Join(",", sets)} WHERE {Where(where, ps)}", ps) > 0;
+        }
+
+        /// <summary>Update(columns, where), done when the task is handed back.</summary>
+        public Task<bool> UpdateAsync(Expression<Func<T, T>> columns, Expression<Func<T, bool>> where)
+        {
+            return Task.FromResult(Update(columns, where));
+        }
+
+        /// <summary>Writes the stored columns of entity that are not null on the row with its key,
+        /// so a partly filled entity leaves the other columns as they are; done when the task is
+        /// handed back.</summary>
+        public Task<bool> UpdateAsync(T entity)
+        {
+            var cols = Columns.Where(p => p != Key && p.GetValue(entity) != null).ToList();
+            if (cols.Count == 0) return Task.FromResult(false);
+            var ps = cols.Select(p => new SQLiteParameter("@" + p.Name, ToDb(p.GetValue(entity)))).ToList();
+            ps.Add(new SQLiteParameter("@key_", Key.GetValue(entity)));
+            return Task.FromResult(Execute($"UPDATE [{Table}] SET {string.Join(",", cols.Select(p => $"[{p.Name}] = @{p.Name}"))} WHERE [{Key.Name}] = @key_", ps) > 0);
         }
 
         /// <summary>Removes the rows matching where; true when any row went.</summary>

@@ -11,12 +11,20 @@ namespace CoreShop.Services
     /// columns, everything else is evaluated and passed as a parameter.</summary>
     public class SqlExpression
     {
-        private readonly ParameterExpression row;
+        private readonly Dictionary<ParameterExpression, string> rows = new Dictionary<ParameterExpression, string>();
         public readonly List<SQLiteParameter> Parameters;
 
         public SqlExpression(ParameterExpression row, List<SQLiteParameter> parameters)
         {
-            this.row = row;
+            rows[row] = "";
+            Parameters = parameters;
+        }
+
+        /// <summary>For a lambda over several joined tables: the members of each parameter become
+        /// columns of the table under its alias (alias.[column]).</summary>
+        public SqlExpression(IList<ParameterExpression> rows, IList<string> aliases, List<SQLiteParameter> parameters)
+        {
+            for (int i = 0; i < rows.Count; i++) this.rows[rows[i]] = aliases[i] + ".";
             Parameters = parameters;
         }
 
@@ -47,7 +55,8 @@ namespace CoreShop.Services
         public string Value(Expression e)
         {
             if (!UsesRow(e)) return Param(Evaluate(e));
-            if (e is MemberExpression m && m.Expression == row) return "[" + m.Member.Name + "]";
+            if (e is MemberExpression m && m.Expression is ParameterExpression p && rows.TryGetValue(p, out string alias))
+                return alias + "[" + m.Member.Name + "]";
             if (e.NodeType == ExpressionType.Convert || e.NodeType == ExpressionType.ConvertChecked)
                 return Value(((UnaryExpression)e).Operand);
             if (e is BinaryExpression b)
@@ -112,7 +121,7 @@ namespace CoreShop.Services
 
         private bool UsesRow(Expression e)
         {
-            var finder = new RowFinder(row);
+            var finder = new RowFinder(rows);
             finder.Visit(e);
             return finder.Found;
         }
@@ -125,12 +134,12 @@ namespace CoreShop.Services
 
         private class RowFinder : ExpressionVisitor
         {
-            private readonly ParameterExpression row;
+            private readonly Dictionary<ParameterExpression, string> rows;
             public bool Found;
-            public RowFinder(ParameterExpression row) { this.row = row; }
+            public RowFinder(Dictionary<ParameterExpression, string> rows) { this.rows = rows; }
             protected override Expression VisitParameter(ParameterExpression node)
             {
-                if (node == row) Found = true;
+                if (rows.ContainsKey(node)) Found = true;
                 return node;
             }
         }

@@ -1,0 +1,8 @@
+using CoreShop.Model;
+
+namespace CoreShop.Services
+{
+    public partial class corecmsstoreServices : BaseServices<corecmsstore>
+    {
+    }
+}

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 [assembly: InternalsVisibleTo("NorlaDor.Tests")]
+[assembly: InternalsVisibleTo("RestaurantExample")]
 
 namespace NorlaDor
 {

@@ -235,14 +235,12 @@ namespace NorlaDor
         /// <param name="list"></param>
         private void SetMemberResult(object list)
         {
-            // Balances are applied only when otherData is actually a List<GetPosUserPost>. Any
-            // other runtime type, such as a JSON array left undeserialized, is silently ignored.
-            // Errors are swallowed so that an upload already marked as done is not reported as
-            // failed.
+            // otherData arrives as a JSON array (JToken) of members with their amounts. Errors are
+            // swallowed so that an upload already marked as done is not reported as failed.
             if (list == null) return;
             try
             {
-                var members = list as List<GetPosUserPost>;
+                var members = list is Newtonsoft.Json.Linq.JToken token ? token.ToObject<List<GetPosUserPost>>() : list as List<GetPosUserPost>;
                 if (members == null) return;
                 foreach (var member in members)
                 {

@@ -17,6 +17,11 @@ namespace RestaurantExample
             ClientSize = new System.Drawing.Size(1120, 680);
             Controls.Add(Tabs);
             AddPage(new fpgPrintMonitor(), "打印监控");
+            // the logged-in user and the settings (sync periods, back end) the data monitor's timer reads
+            SysClass.GetSysPara();
+            AddPage(new fpgDataMonitor(), "数据监控");
+            // A page that is brought up receives its parameters; the data monitor then syncs at once.
+            Tabs.SelectedIndexChanged += (s, e) => ((UIPage)Tabs.SelectedTab.Controls[0]).RaiseReceiveParams(this, Tabs.SelectedTab.Text);
         }
 
         public void AddPage(UIPage page, string title)

@@ -49,6 +49,9 @@ start)
     if [ -f bin/stubs/CloudServer.exe ]; then
         mono bin/stubs/CloudServer.exe --port 8080 --data bin/stubs/cloud & pids="$pids $!"
     fi
+    if [ -f bin/stubs/AdminServer.exe ]; then
+        mono bin/stubs/AdminServer.exe --port 8090 --data bin/stubs/admin & pids="$pids $!"
+    fi
     cd bin
     gui mono NorlaDor.exe ;;
 *)

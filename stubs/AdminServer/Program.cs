@@ -54,7 +54,7 @@ namespace AdminServer
             Directory.CreateDirectory(dataDir);
             using (var r = new StreamReader(typeof(Program).Assembly.GetManifestResourceStream("seed.json"), Encoding.UTF8))
                 foreach (var set in JObject.Parse(r.ReadToEnd()).Properties())
-                    if (!File.Exists(SetFile(set.Name))) File.WriteAllText(SetFile(set.Name), set.Value.ToString(), Encoding.UTF8);
+                    if (!File.Exists(SetFile(set.Name))) File.WriteAllText(SetFile(set.Name), set.Value.ToString(), new UTF8Encoding(false));
             routes["/Api/Pos/GetJwtToken"] = Login;
             routes["/Api/corecmsfoodsalemaster/ReceiveDataList"] = (req, body) => Authorized(req) ?? ReceiveOrders(JObject.Parse(body));
             routes["/Interface/GetDataTimestamp"] = (req, body) => Timestamps();
@@ -86,7 +86,7 @@ namespace AdminServer
 
         public void SaveRows(string set, JArray rows)
         {
-            lock (sync) File.WriteAllText(SetFile(set), rows.ToString(), Encoding.UTF8);
+            lock (sync) File.WriteAllText(SetFile(set), rows.ToString(), new UTF8Encoding(false));
         }
 
         string SetFile(string set) => Path.Combine(dataDir, set + ".json");

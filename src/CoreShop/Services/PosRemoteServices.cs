@@ -117,8 +117,8 @@ namespace CoreShop.Services
                 var prop = typeof(PosExchangeModel).GetProperty(set);
                 var pos = exchange?.timeStampPos;
                 var rmo = corp && user != null && user.corpId > 0 && exchange?.corpTimeStampRmo != null ? exchange.corpTimeStampRmo : exchange?.timeStampRmo;
-                long since = pos == null ? 0 : (long)prop.GetValue(pos);
-                if (rmo != null && (long)prop.GetValue(rmo) <= since) return 0;
+                long since = pos == null ? 0 : Stamp(prop, pos);
+                if (rmo != null && Stamp(prop, rmo) <= since) return 0;
 
                 int id = user == null ? 0 : corp && user.corpId > 0 ? user.corpId : user.storeId;
                 var reply = Post("/Api/PosData/" + set, new { storeId = id, timeStamp = since }, user?.ccessToken);
@@ -136,7 +136,7 @@ namespace CoreShop.Services
                 if (pos != null)
                 {
                     long newest = rows.Select(r => (long?)r["modifyTime"] ?? 0).DefaultIfEmpty(0).Max();
-                    prop.SetValue(pos, Math.Max(since, Math.Max(newest, rmo == null ? 0 : (long)prop.GetValue(rmo))));
+                    prop.SetValue(pos, Math.Max(since, Math.Max(newest, rmo == null ? 0 : Stamp(prop, rmo))));
                     exchange.content = JsonConvert.SerializeObject(pos);
                 }
                 return n;
@@ -147,6 +147,8 @@ namespace CoreShop.Services
                 return 0;
             }
         }
+
+        private static long Stamp(System.Reflection.PropertyInfo prop, PosExchangeModel m) => Convert.ToInt64(prop.GetValue(m) ?? 0L);
 
         private AdminUiCallBack Post(string path, object body, string token)
         {

@@ -3,6 +3,7 @@
 #   ./run.sh build     build the console, the stand-ins, the example and the tests
 #   ./run.sh test      build, then run every test
 #   ./run.sh start     build, make bin/data/VelleRa.db when absent, start the stand-ins and the console
+#   ./run.sh example [messages-file]   the restaurant pages (and waiter messages) with their stand-in
 set -e
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
@@ -46,9 +47,7 @@ start)
     pids=""
     trap 'kill $pids 2>/dev/null' EXIT
     # stand-in servers and programs (see README)
-    if [ -f bin/stubs/CloudServer.exe ]; then
-        mono bin/stubs/CloudServer.exe --port 8080 --port 13065 --data bin/stubs/cloud & pids="$pids $!"
-    fi
+    mono bin/stubs/CloudServer.exe --port 8080 --port 13065 --data bin/stubs/cloud & pids="$pids $!"
     # device stand-ins: VelleRa, the POS the console watches; the AI service when t_SystemPara.FAI_Type is 2
     bin/stubs/VelleRa & pids="$pids $!"
     if [ "$(sqlite3 bin/data/VelleRa.db 'select FAI_Type from t_SystemPara')" = 2 ]; then
@@ -56,6 +55,15 @@ start)
     fi
     cd bin
     gui mono NorlaDor.exe ;;
+example)
+    # the restaurant pages and the waiter-app handler, against the admin/hub stand-in
+    build
+    shift
+    pids=""
+    trap 'kill $pids 2>/dev/null' EXIT
+    mono bin/stubs/AdminServer.exe --port 8090 --data bin/stubs/admin & pids="$pids $!"
+    cd bin
+    gui mono RestaurantExample.exe "$@" ;;
 *)
-    echo "usage: $0 build|test|start" >&2; exit 2 ;;
+    echo "usage: $0 build|test|start|example" >&2; exit 2 ;;
 esac

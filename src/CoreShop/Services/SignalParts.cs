@@ -48,13 +48,15 @@ namespace CoreShop.Services
             return true;
         }
 
-        /// <summary>Saves pushed orders with their lines (replacing earlier copies); status 0 = saved.</summary>
+        /// <summary>Saves pushed orders with their lines (replacing earlier copies, keeping whether
+        /// they were printed); status 0 = saved.</summary>
         public ResultModel CreateFoodOrder(OrderReqModel req)
         {
             var details = new corecmsfoodorderdetailServices();
             foreach (var m in req.orderMasterList)
             {
                 long id = m.orderId;
+                m.isPrint = m.isPrint ?? GetById(id)?.isPrint;
                 if (!InsertOrUpdate(m)) return new ResultModel { status = 1, msg = "订单保存失败" };
                 details.Delete(p => p.orderId == id);
                 details.InsertRange(req.orderDetailList.Where(p => p.orderId == id).ToList());

@@ -34,8 +34,13 @@ namespace RestaurantExample
         }
 
         [STAThread]
-        static void Main()
+        static void Main(string[] args)
         {
+            if (args.Length > 0)
+            {
+                Waiter.Deliver(args[0]);
+                return;
+            }
             Application.EnableVisualStyles();
             Application.Run(new RestaurantFrame());
         }

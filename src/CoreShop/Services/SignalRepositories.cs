@@ -41,10 +41,7 @@ namespace CoreShop.Services
         public corecmsnumberdetail SelectDataById(int id) => GetById(id);
     }
 
-    public class corecmssystemsetupService : BaseServices<corecmssystemsetup>
-    {
-        public corecmssystemsetup SelectDataFirst() => Query(null).FirstOrDefault();
-    }
+    public class corecmssystemsetupService : corecmssystemsetupServices { }
 
     public class corecmsfoodtaskServices : BaseServices<corecmsfoodtask>
     {

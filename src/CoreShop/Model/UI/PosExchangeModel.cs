@@ -24,7 +24,7 @@ namespace CoreShop.Model.UI
         public long userDepositrules { get; set; }
         public long userGrade { get; set; }
         public long foodTag { get; set; }
-        public long? order { get; set; } = 0;
+        public long? order { get; set; }
         public long role { get; set; }
         public long deskFee { get; set; }
         public long screen { get; set; }

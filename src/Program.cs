@@ -18,6 +18,8 @@ namespace NorlaDor
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new frmMain());
+            // 主窗体关闭即结束进程(Mono下退出时的终结器会等待X11事件而不返回)
+            Environment.Exit(0);
         }
     }
 }

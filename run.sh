@@ -33,7 +33,7 @@ test)
     build
     out=$(mktemp)
     set +e
-    gui mono "$XUNIT" bin/tests/NorlaDor.Tests.dll -noshadow | tee "$out"
+    gui timeout 1500 mono "$XUNIT" bin/tests/NorlaDor.Tests.dll -noshadow | tee "$out"
     rc=${PIPESTATUS[0]}
     set -e
     # the plain closing line: N passed, N failed

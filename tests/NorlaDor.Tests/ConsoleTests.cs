@@ -67,9 +67,11 @@ namespace NorlaDor.Tests
             ToolStripMenuItem star = Get<ToolStripMenuItem>(f, "tsm_star"), stop = Get<ToolStripMenuItem>(f, "tsm_stop");
             Click(f, "tsm_stop_Click");
             Assert.True(star.Enabled && !stop.Enabled);
+            Get<Label>(f, "lbl_msg").Text = "";
             Click(f, "tsm_star_Click");
             Assert.True(!star.Enabled && stop.Enabled);
             Assert.True(Pump(() => Get<Label>(f, "lbl_msg").Text.StartsWith("同步数据完成"), 60));
+            Pump(() => false, 1);
 
             // 退出 while the timed sync runs only hides; the tray item shows the window again
             Click(f, "tsUp_Click");

@@ -154,7 +154,7 @@ namespace NorlaDor
                     switch (iTypeid)
                     {
                         case 4://大华
-                            SendToScales_DH(sIP, mlasttime,fscaleid);
+                            SendToScales_DH(sIP, sFModifyTime, fscaleid);
                             break;
                         case 5://寺岗
                             SendToScales_SG(sIP, mlasttime, fscaleid);

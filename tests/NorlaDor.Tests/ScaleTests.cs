@@ -74,6 +74,7 @@ namespace NorlaDor.Tests
             Assert.Contains("寺岗秤ID<127.0.0.5>下传成功.下传条数<2>", log);
             Assert.Contains("电子称【127.0.0.15】连接错误，无法下传！", log);
             Assert.Contains("大华秤ID<127.0.0.8>下传成功.下传条数<2>", log);
+            Assert.Equal(300L, TestDb.Scalar("select FLastTime from t_BS_ScaleInfo where FItemID = 1"));
         }
     }
 }

@@ -101,7 +101,7 @@ namespace NorlaDor
                 if (!SysVar.SynDataFlag)
                 {
                     SysVar.SynDataFlag = true;
-                    PosDataExchange de = dataExc;
+                    PosDataExchange de = new PosDataExchange();
                     System.Threading.Thread thread = new Thread(de.A_SynData);
                     thread.Start();
                 }
@@ -112,7 +112,7 @@ namespace NorlaDor
                 if (!SysVar.FUpPosData)
                 {
                     SysVar.FUpPosData = true;
-                    PosDataExchange de = dataExc;
+                    PosDataExchange de = new PosDataExchange();
                     System.Threading.Thread thread = new Thread(de.A_UpLoadData);
                     thread.Start();
                 }
@@ -123,7 +123,7 @@ namespace NorlaDor
                 if (!SysVar.UpLoadDepositeFlag)
                 {
                     SysVar.UpLoadDepositeFlag = true;
-                    PosDataExchange de = dataExc;
+                    PosDataExchange de = new PosDataExchange();
                     System.Threading.Thread thread = new Thread(de.A_UpLoadDeposite);
                     thread.Start();
                 }
@@ -146,7 +146,7 @@ namespace NorlaDor
                 if (!SysVar.FSynGoodsImgState)
                 {
                     SysVar.FSynGoodsImgState = true;
-                    PosDataExchange de = dataExc;
+                    PosDataExchange de = new PosDataExchange();
                     System.Threading.Thread thread = new Thread(de.A_SynGoodsImg);
                     thread.Start();
                 }
@@ -163,7 +163,7 @@ namespace NorlaDor
             {
                 this.DataExc_SetLog(System.DateTime.Now.ToString() + "  收银端启动上传零售单据数据\r\n");
                 SysVar.FUpPosData = true;
-                PosDataExchange de = dataExc;
+                PosDataExchange de = new PosDataExchange();
                 System.Threading.Thread thread = new Thread(de.A_UpLoadDataBill);
                 thread.Start();
             }

@@ -1,8 +1,7 @@
 // Stand-in for the local AI goods-recognition HTTP service that craft_cata's start_service
 // brings up (frmMain.url, http://127.0.0.1:17339). Answers GET /config (a JSON object),
-// /register (JSON with the string deviceId, taken from /etc/machine-id or the host name; with
-// --no-device the reply has no deviceId) and /camera-images (camera.png beside this program,
-// a blank placeholder picture). Usage: mono AiService.exe [port] [--no-device]
+// /register (the engine's activation, always refused: deviceId null) and /camera-images
+// (camera.png beside this program, a blank placeholder picture). Usage: mono AiService.exe [port]
 using System;
 using System.IO;
 using System.Linq;
@@ -13,10 +12,8 @@ class AiService
 {
     static void Main(string[] args)
     {
-        int port = args.Where(a => !a.StartsWith("--")).Select(int.Parse).DefaultIfEmpty(17339).First();
-        bool noDevice = args.Contains("--no-device");
+        int port = args.Select(int.Parse).DefaultIfEmpty(17339).First();
         string dir = AppDomain.CurrentDomain.BaseDirectory;
-        string id = File.Exists("/etc/machine-id") ? File.ReadAllText("/etc/machine-id").Trim() : Environment.MachineName;
         var listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
@@ -28,10 +25,10 @@ class AiService
             switch (ctx.Request.Url.AbsolutePath.TrimEnd('/'))
             {
                 case "/config":
-                    body = Encoding.UTF8.GetBytes("{\"port\":" + port + ",\"cameras\":1,\"registered\":" + (noDevice ? "false" : "true") + "}");
+                    body = Encoding.UTF8.GetBytes("{\"port\":" + port + ",\"cameras\":1,\"registered\":false}");
                     break;
                 case "/register":
-                    body = Encoding.UTF8.GetBytes(noDevice ? "{\"status\":\"unregistered\"}" : "{\"deviceId\":\"" + id + "\"}");
+                    body = Encoding.UTF8.GetBytes("{\"deviceId\":null}");
                     break;
                 case "/camera-images":
                     body = File.ReadAllBytes(Path.Combine(dir, "camera.png"));

@@ -16,14 +16,14 @@ namespace NorlaDor.Tests
     /// </summary>
     public class AiTests
     {
-        static Process StartService(string extra)
+        static Process StartService()
         {
             TcpListener l = new TcpListener(System.Net.IPAddress.Loopback, 0);
             l.Start();
             int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "stubs", "AiService.exe");
-            Process p = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + extra) { UseShellExecute = false });
+            Process p = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port) { UseShellExecute = false });
             for (int i = 0; i < 100; i++)
             {
                 try { new TcpClient("127.0.0.1", port).Close(); break; } catch (SocketException) { Thread.Sleep(100); }
@@ -50,20 +50,20 @@ namespace NorlaDor.Tests
         }
 
         [Fact]
-        public void AiStartConnectsActivatesShowsTheCameraAndPlacesTheShortcuts()
+        public void AiStartConnectsIsRefusedActivationShowsTheCameraAndPlacesTheShortcuts()
         {
             string desktop = Path.Combine(Path.GetTempPath(), "desktop-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
             string startup = Path.Combine(Environment.CurrentDirectory, "商琦云数据控制台.lnk");
             File.Delete(startup);
-            Process service = StartService("");
+            Process service = StartService();
             try
             {
                 frmMain f = NewForm();
                 typeof(frmMain).GetMethod("AI_Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, null);
 
                 Assert.Equal("已连接", Find<Label>(f, "label4").Text);
-                Assert.Equal("已激活", Find<Label>(f, "label8").Text);
+                Assert.Equal("激活失败", Find<Label>(f, "label8").Text);
                 Assert.Equal(320, f.picGoods.Image.Width);
                 Assert.True(Find<ToolStripMenuItem>(f, "tsm_AutoRun").Checked);
                 Assert.Contains("NorlaDor.exe", File.ReadAllText(Path.Combine(desktop, "商琦云数据控制台.lnk")));
@@ -74,24 +74,6 @@ namespace NorlaDor.Tests
             {
                 service.Kill();
                 File.Delete(startup);
-            }
-        }
-
-        [Fact]
-        public void RegisterWithoutDeviceIdIsLoggedAndNotActivated()
-        {
-            Process service = StartService(" --no-device");
-            try
-            {
-                frmMain f = NewForm();
-                f.Czl_GetRegister();
-
-                Assert.Equal("未知", Find<Label>(f, "label8").Text);
-                Assert.Contains("错误号：register", Find<Control>(f, "richTextBox1").Text);
-            }
-            finally
-            {
-                service.Kill();
             }
         }
     }

@@ -83,7 +83,6 @@ namespace CloudServer
                 case "SetBatchDepositeOrder": return SetBatchDepositeOrder(Unzip(a["zipDs"]));
                 case "GetDepositeOff": return Zip(GetDepositeOff(Unzip(a["zipDs"])));
                 case "DepositeRefund": return Zip(DepositeRefund(Unzip(a["zipDs"])));
-                case "GetEndTime": return Zip(GetEndTime());
                 case "SetGoodsImgFile": return SetGoodsImgFile(Convert.FromBase64String(a["fileBytes"]), a["json"]);
                 case "SetGoodImg": return SetGoodImg(Unzip(a["zipDs"]));
                 case "GetGoodImgList":
@@ -307,13 +306,6 @@ namespace CloudServer
                     reply.Rows.Add(0, "", 99);
                 }
             }
-            return Wrap(reply);
-        }
-
-        DataSet GetEndTime()
-        {
-            DataTable reply = Reply("FEndTime");
-            reply.Rows.Add(Para("EndTime"));
             return Wrap(reply);
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for the cloud ERP web service (POSWebServiceEx / POSWebServiceVip, sysgoods POSWebService)
 // and its file and update servers: a plain HttpListener program on 127.0.0.1, not the real service.
-// Usage: mono CloudServer.exe [--port 8080]... [--data <dir>] [--sql <file>]
+// Usage: mono CloudServer.exe [--port 8080]... [--data <dir>]
 //   POST *.asmx        SOAP 1.1 document/literal calls (namespace http://tempuri.org/), any path
 //   GET  /files/<p>    files under <data>/files (goods images, t_SystemUrl row 7)
 //   GET  /update/<p>   files under <data>/update (<softName>/UpdateListEx.xml and the listed files)
@@ -27,16 +27,14 @@ namespace CloudServer
         static int Main(string[] args)
         {
             List<int> ports = new List<int>();
-            string dir = "clouddata", sqlFile = null;
+            string dir = "clouddata";
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 if (args[i] == "--port") ports.Add(int.Parse(args[i + 1]));
                 else if (args[i] == "--data") dir = args[i + 1];
-                else if (args[i] == "--sql") sqlFile = args[i + 1];
             }
             if (ports.Count == 0) ports.Add(8080);
             Program host = new Program(dir, ports.ToArray());
-            if (sqlFile != null) host.AdminSql(File.ReadAllText(sqlFile));
             Console.WriteLine("CloudServer on 127.0.0.1:" + string.Join(",", ports) + ", data " + host.dataDir);
             Thread.Sleep(Timeout.Infinite);
             return 0;
@@ -77,8 +75,6 @@ namespace CloudServer
                 if (post && lower.EndsWith(".asmx")) Soap(req, res);
                 else if (post && lower == "/admin/sql")
                     Reply(res, 200, "text/plain; charset=utf-8", svc.AdminSql(new StreamReader(req.InputStream, Encoding.UTF8).ReadToEnd()));
-                else if (lower.EndsWith(".asmx"))
-                    Reply(res, 200, "text/xml; charset=utf-8", "<definitions xmlns=\"http://schemas.xmlsoap.org/wsdl/\" targetNamespace=\"" + Ns + "\"/>");
                 else if (lower.StartsWith("/files/")) ServeFile(res, "files", path.Substring(7));
                 else if (lower.StartsWith("/update/")) ServeFile(res, "update", path.Substring(8));
                 else Reply(res, 404, "text/plain", "not found");

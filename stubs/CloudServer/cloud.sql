@@ -5,9 +5,9 @@
 
 CREATE TABLE t_Version (FValue INTEGER NOT NULL);
 INSERT INTO t_Version VALUES (0);
--- server switches: PageSize (rows per page), RefuseBill (1 = SetPOSBillData refuses), EndTime
+-- server switches: PageSize (rows per page), RefuseBill (1 = SetPOSBillData refuses)
 CREATE TABLE t_ServerPara (FName TEXT PRIMARY KEY, FValue TEXT);
-INSERT INTO t_ServerPara VALUES ('PageSize','100'),('RefuseBill','0'),('EndTime','2099-12-31');
+INSERT INTO t_ServerPara VALUES ('PageSize','100'),('RefuseBill','0');
 
 -- ===== master data (GetPosBaseInfoEx) =====
 CREATE TABLE t_Goods (FItemID INTEGER PRIMARY KEY, FSubItemID INTEGER DEFAULT 0, FItemFlag INTEGER DEFAULT 0,

@@ -3,13 +3,11 @@
  * 127.0.0.1:AI_SERVICE_PORT (default 17339) or starts it: "mono AiService.exe PORT", the
  * stand-in service from stubs/ai, found in stubs/ beside this library or at AI_SERVICE_EXE.
  * It returns 0 once the port answers, -1 when the service exits or does not answer within
- * 10 seconds (AI_SERVICE_EXE=/nonexistent runs the console with the service down).
- * product_import and feedback have no callers; they accept their data and return 0. */
+ * 10 seconds (AI_SERVICE_EXE=/nonexistent runs the console with the service down). */
 #define _GNU_SOURCE
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
-#include <stdint.h>
 #include <unistd.h>
 #include <dlfcn.h>
 #include <libgen.h>
@@ -63,14 +61,4 @@ int start_service(const char *assets_root, const char *version)
         usleep(100000);
     }
     return -1;
-}
-
-int product_import(int32_t clear, const uint8_t *data)
-{
-    return 0;
-}
-
-int feedback(const uint8_t *sku, const uint8_t *name, int32_t backpropagation)
-{
-    return 0;
 }

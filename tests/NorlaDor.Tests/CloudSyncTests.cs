@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
 using NorlaDor;
 using Xunit;
 
@@ -109,21 +108,6 @@ namespace NorlaDor.Tests
                 Assert.Equal(3, Cloud.Local("select count(*) from ProductK"));
                 Assert.Equal(0, Cloud.Local("select count(*) from ProductK where FItemID > 104"));
             }
-        }
-
-        [Fact]
-        public void ASyncAgainstAServerThatIsDownLogsAndClearsItsFlag()
-        {
-            StringBuilder log = new StringBuilder();
-            using (Cloud c = new Cloud()) { }
-            SysVar.SynDataFlag = true;
-            PosDataExchange de = new PosDataExchange();
-            de.SetLog += m => log.Append(m);
-            de.A_SynData();
-
-            Assert.Contains("出错", log.ToString());
-            Assert.False(SysVar.SynDataFlag);
-            Assert.Equal(0, Cloud.Local("select count(*) from ProductK"));
         }
     }
 }

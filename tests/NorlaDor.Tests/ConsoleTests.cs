@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -9,8 +12,8 @@ using Xunit;
 namespace NorlaDor.Tests
 {
     /// <summary>
-    /// The console started as Program.Main does, its menu items and the VelleRa watch (one form: the
-    /// tick timer is static and bound to the first form that loads).
+    /// The console started as Program.Main does, its menu items and the VelleRa watch. The tick
+    /// timer is static and bound to the first form that loads, so each test gives its form its own.
     /// </summary>
     public class ConsoleTests
     {
@@ -35,17 +38,43 @@ namespace NorlaDor.Tests
             return done();
         }
 
+        static frmMain Start()
+        {
+            FieldInfo timer = typeof(frmMain).GetField("timer1", BindingFlags.NonPublic | BindingFlags.Static);
+            if (timer.GetValue(null) != null) ((System.Timers.Timer)timer.GetValue(null)).Stop();
+            timer.SetValue(null, null);
+            frmMain f = new frmMain();
+            f.Show();
+            Assert.True(Pump(() => Get<Label>(f, "lbl_msg").Text.StartsWith("同步数据完成"), 60));
+            return f;
+        }
+
+        /// <summary>Runs a handler, answering each message box it opens with OK; the boxes' texts.</summary>
+        static List<string> AnswerOk(Action handler)
+        {
+            List<string> texts = new List<string>();
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 100 };
+            t.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(x => x.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                    box.DialogResult = DialogResult.OK;
+                }
+            };
+            t.Start();
+            try { handler(); } finally { t.Dispose(); }
+            return texts;
+        }
+
         [Fact]
         public void StartsHiddenLogsMenusWorkAndClosesWithoutVelleRa()
         {
             TestDb.Create();
             TestDb.Exec("update t_SystemUrl set FUrl = 'http://127.0.0.1:9/' where FDataType = 2");
-            frmMain f = new frmMain();
-            RichTextBox log = Get<RichTextBox>(f, "richTextBox1");
-            f.Show();
-
             // start: hidden to the tray, logged, the sync against a server that is not there logs and ends
-            Assert.True(Pump(() => Get<Label>(f, "lbl_msg").Text.StartsWith("同步数据完成"), 60));
+            frmMain f = Start();
+            RichTextBox log = Get<RichTextBox>(f, "richTextBox1");
             Assert.False(f.Visible);
             Assert.Contains("开始启动数据控制台", log.Text);
             Assert.Contains("出错", log.Text);
@@ -88,6 +117,45 @@ namespace NorlaDor.Tests
             }
             Get<System.Timers.Timer>(null, "timer1").Stop();
             SysVar.FCheckVelleRa = 10;
+        }
+
+        [Fact]
+        public void CheckTimeCardsCopiesTheDetailOfTheServersParentRow()
+        {
+            using (Cloud c = new Cloud())
+            {
+                c.Sql("update t_MemberTimeTotal set FDetailID = 77 where FEntryID = 1");
+                TestDb.Exec("insert into t_MemberTimeTotal (FEntryID, FDetailID, FHeaQ_EntryID) values (5, 0, 1), (6, 3, 9), (7, 4, 0)");
+                frmMain f = new frmMain();
+
+                Assert.Equal(new[] { "检验完成。" }, AnswerOk(() => Click(f, "tsm_checktotal_Click")));
+                Assert.Equal("77,3,4", string.Join(",", new[] { 5, 6, 7 }.Select(id => TestDb.Scalar("select FDetailID from t_MemberTimeTotal where FEntryID = " + id))));
+                Assert.Equal(2, Get<ProgressBar>(f, "progressBar1").Value);
+                f.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ClearingTheImageRecordFetchesTheImagesAgainAfterTheSecondOk()
+        {
+            string old = SysVar.GoodsImgPath;
+            using (Cloud c = new Cloud())
+                try
+                {
+                    SysVar.GoodsImgPath = Path.Combine(c.Dir, "GoodsImg") + Path.DirectorySeparatorChar;
+                    Directory.CreateDirectory(Path.Combine(c.Dir, "files", "goods"));
+                    File.WriteAllBytes(Path.Combine(c.Dir, "files", "goods", "102.jpg"), new byte[] { 1, 2, 3 });
+                    frmMain f = Start();
+                    File.Delete(SysVar.GoodsImgPath + "102.jpg");
+                    Get<Label>(f, "lbl_msg").Text = "";
+
+                    Assert.Equal(2, AnswerOk(() => Click(f, "tsm_ClearGoodsImg_Click")).Count);
+                    Assert.True(Pump(() => Get<Label>(f, "lbl_msg").Text.StartsWith("同步数据完成"), 60));
+                    Assert.True(File.Exists(SysVar.GoodsImgPath + "102.jpg"));
+                    Get<System.Timers.Timer>(null, "timer1").Stop();
+                    f.Dispose();
+                }
+                finally { SysVar.GoodsImgPath = old; }
         }
     }
 }

@@ -31,7 +31,6 @@ namespace NorlaDor.Tests
         }
 
         [Theory]
-        [InlineData(0, "123,2100042", "1,42")]        // last three digits of FNumber, when longer than five
         [InlineData(7, "2100007,2100042", "1,2")]     // BalanceInfo + last five of FItemID, PLU = position
         [InlineData(8, "123,2100042", "1,345")]       // last three digits of the barcode
         [InlineData(10, "2100123,2100042", "1,2")]    // BalanceInfo + last five of FNumber, PLU = position

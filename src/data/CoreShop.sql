@@ -18,7 +18,7 @@ CREATE TABLE IF NOT EXISTS corecmsprinttaskdetail (
     updataTime      DATETIME
 );
 
--- waiter app (issue 11)
+-- waiter app
 -- Menu: categories, foods, their specs, package contents, tasks (口味/做法) and add-ons (加料).
 CREATE TABLE IF NOT EXISTS corecmsfoodcategory (id INTEGER PRIMARY KEY, name TEXT, sort INTEGER NOT NULL DEFAULT 0);
 CREATE TABLE IF NOT EXISTS corecmsfood (id INTEGER PRIMARY KEY, foodTypeId INTEGER NOT NULL DEFAULT 0, name TEXT, code TEXT,
@@ -76,7 +76,7 @@ CREATE TABLE IF NOT EXISTS corecmssystemappset (sysUserId INTEGER PRIMARY KEY, o
 CREATE TABLE IF NOT EXISTS corecmssystemsetup (id INTEGER PRIMARY KEY, downBaseTimes INTEGER NOT NULL DEFAULT 60,
     uploadTimes INTEGER NOT NULL DEFAULT 60, adminApiUrl TEXT, corehubUrl TEXT, sumAmountDecimal INTEGER NOT NULL DEFAULT 2,
     orderPlaySound INTEGER NOT NULL DEFAULT 0);
--- waiter app (issue 11): settled orders, their lines and payments, shifts, members, system users
+-- waiter app: settled orders, their lines and payments, shifts, members, system users
 CREATE TABLE IF NOT EXISTS corecmsfoodordermaster (orderId INTEGER PRIMARY KEY, orderNo TEXT, storeId INTEGER NOT NULL DEFAULT 0,
     deskId INTEGER NOT NULL DEFAULT 0, deskName TEXT, person INTEGER NOT NULL DEFAULT 0, userId INTEGER NOT NULL DEFAULT 0,
     userPoint INTEGER NOT NULL DEFAULT 0, sysUserId INTEGER NOT NULL DEFAULT 0, classId INTEGER NOT NULL DEFAULT 0,
@@ -97,7 +97,7 @@ CREATE TABLE IF NOT EXISTS corecmsuser (id INTEGER PRIMARY KEY, nickName TEXT, m
 CREATE TABLE IF NOT EXISTS sysuser (id INTEGER PRIMARY KEY, userName TEXT, passWord TEXT, storeId INTEGER NOT NULL DEFAULT 0,
     corpId INTEGER NOT NULL DEFAULT 0, channel INTEGER NOT NULL DEFAULT 0, ccessToken TEXT, corehubUrl TEXT, loginTime DATETIME);
 
--- data monitor (issue 10)
+-- data monitor
 -- The store and its sync progress (content = JSON of the timestamps per data set); the other
 -- data sets downloaded from the admin back end (the ones not above).
 CREATE TABLE IF NOT EXISTS corecmsstore (id INTEGER PRIMARY KEY, storeName TEXT, corpId INTEGER NOT NULL DEFAULT 0,

@@ -7,7 +7,7 @@ namespace CoreShop.Model
         public int uploadTimes { get; set; }
         public string adminApiUrl { get; set; }
         public string corehubUrl { get; set; }
-        // waiter app (issue 11): the row key, decimals of order totals, the sound after a settlement
+        // waiter app: the row key, decimals of order totals, the sound after a settlement
         public int id { get; set; }
         public int sumAmountDecimal { get; set; } = 2;
         public int orderPlaySound { get; set; }

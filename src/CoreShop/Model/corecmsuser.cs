@@ -1,6 +1,6 @@
 namespace CoreShop.Model
 {
-    // data monitor (issue 10): the gift part of a member's balance, as the admin back end reports it.
+    // data monitor: the gift part of a member's balance, as the admin back end reports it.
     public partial class corecmsuser
     {
         public decimal giftBalance { get; set; }

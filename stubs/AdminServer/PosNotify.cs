@@ -2,7 +2,7 @@
 // waiter app's messages as NorlaDor.Interface.SignalClientServices answered them) in
 // <data>/posnotify.json and answers true. Also accepts takeout orders the POS confirms
 // (ConfirmWaimaiOrder), kept in <data>/waimaiconfirmed.json. The POS posts to corehubUrl without the channel port, so
-// when run as a program the stand-in takes it on the hub's default port too (--hub-port, 80).
+// when run as a program the stand-in takes that call alone on the hub's default port 80 too.
 using System;
 using System.Net;
 using System.Threading;
@@ -32,10 +32,8 @@ namespace AdminServer
                 return new { code = 0, msg = "接单成功" };
             };
             if (System.Reflection.Assembly.GetEntryAssembly() != typeof(Program).Assembly) return;
-            var args = Environment.GetCommandLineArgs();
-            int i = Array.IndexOf(args, "--hub-port");
             var hub = new HttpListener();
-            hub.Prefixes.Add("http://127.0.0.1:" + (i > 0 && i + 1 < args.Length ? args[i + 1] : "80") + "/");
+            hub.Prefixes.Add("http://127.0.0.1:80/Interface/PosNotify/");
             try { hub.Start(); }
             catch (Exception ex) { Console.WriteLine("PosNotify on the hub's default port not taken: " + ex.Message); return; }
             new Thread(() => { while (true) { var ctx = hub.GetContext(); ThreadPool.QueueUserWorkItem(_ => Handle(ctx)); } }) { IsBackground = true }.Start();

@@ -8,9 +8,9 @@ using System.Windows.Forms;
 namespace Sunny.UI
 {
     [Flags]
-    public enum UICornerRadiusSides { None = 0, LeftTop = 1, RightTop = 2, RightBottom = 4, LeftBottom = 8, All = 15 }
+    public enum UICornerRadiusSides { LeftTop = 1, RightTop = 2 }
 
-    public enum UIDropDownStyle { DropDown, DropDownList }
+    public enum UIDropDownStyle { DropDownList }
 
     /// <summary>A container with a fill colour and a border on the chosen sides.</summary>
     public class UIPanel : UserControl
@@ -133,13 +133,7 @@ namespace Sunny.UI
         public string DisplayMember { get => box.DisplayMember; set => box.DisplayMember = value; }
         public string ValueMember { get => box.ValueMember; set => box.ValueMember = value; }
         public object SelectedValue { get => box.SelectedValue; set => box.SelectedValue = value; }
-        public int SelectedIndex { get => box.SelectedIndex; set => box.SelectedIndex = value; }
-        public override string Text { get => box.Text; set => box.Text = value; }
         public string Watermark { get; set; }
-        public UIDropDownStyle DropDownStyle
-        {
-            get => box.DropDownStyle == ComboBoxStyle.DropDownList ? UIDropDownStyle.DropDownList : UIDropDownStyle.DropDown;
-            set => box.DropDownStyle = value == UIDropDownStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown;
-        }
+        public UIDropDownStyle DropDownStyle { get; set; }
     }
 }

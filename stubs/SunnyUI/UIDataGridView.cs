@@ -55,7 +55,7 @@ namespace Sunny.UI
     }
 
     /// <summary>A pager: previous/next buttons and the page number. Setting TotalCount or PageSize
-    /// only redraws it; PageChanged is raised when the user (or ActivePage) moves to another page.</summary>
+    /// only redraws it; PageChanged is raised when the user moves to another page.</summary>
     public class UIPagination : UIPanel
     {
         public delegate void OnPageChangeEventHandler(object sender, object pagingSource, int pageIndex, int count);
@@ -77,13 +77,13 @@ namespace Sunny.UI
             Refresh_();
         }
 
-        public object DataSource { get; set; }
+        private object DataSource { get; set; }
         public bool ShowJumpButton { get; set; }
-        public int PageCount => Math.Max(1, (totalCount + pageSize - 1) / pageSize);
+        private int PageCount => Math.Max(1, (totalCount + pageSize - 1) / pageSize);
         public int PageSize { get => pageSize; set { pageSize = Math.Max(1, value); Refresh_(); } }
         public int TotalCount { get => totalCount; set { totalCount = Math.Max(0, value); Refresh_(); } }
 
-        public int ActivePage
+        private int ActivePage
         {
             get => activePage;
             set

@@ -6,16 +6,14 @@ using System.Windows.Forms;
 
 namespace Sunny.UI
 {
-    public enum UIStyle { Custom, Blue, Green, Orange, Red, Gray, White }
+    public enum UIStyle { Custom, Green, Gray }
 
     public enum UIMessageBoxButtons { OK, OKCancel }
 
     public class UIPageParamsArgs : EventArgs
     {
-        public UIPageParamsArgs(object sourcePage, object value) { SourcePage = sourcePage; Value = value; }
-        public object SourcePage { get; }
-        public object Value { get; set; }
-        public bool Handled { get; set; }
+        public UIPageParamsArgs(object value) { Value = value; }
+        public object Value { get; }
     }
 
     public delegate void OnReceiveParams(object sender, UIPageParamsArgs e);
@@ -37,12 +35,10 @@ namespace Sunny.UI
 
         public event OnReceiveParams ReceiveParams;
 
-        /// <summary>Lets the host frame hand a value to the page; true when the page took it.</summary>
-        public bool RaiseReceiveParams(object sender, object value)
+        /// <summary>Lets the host frame hand a value to the page.</summary>
+        public void RaiseReceiveParams(object sender, object value)
         {
-            var e = new UIPageParamsArgs(sender, value);
-            ReceiveParams?.Invoke(sender, e);
-            return e.Handled;
+            ReceiveParams?.Invoke(sender, new UIPageParamsArgs(value));
         }
 
         /// <summary>A short note over the page that closes by itself after delay ms.</summary>

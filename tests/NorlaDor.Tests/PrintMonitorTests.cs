@@ -47,7 +47,9 @@ namespace NorlaDor.Tests
             Assert.Equal(45, pager.TotalCount);
             Assert.Equal("菜44", Shown(page)[0].name); // newest first
 
-            pager.ActivePage = 2;
+            // the pager's next button, clicked
+            typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(pager.Controls.OfType<Button>().First(b => b.Text == ">"), new object[] { EventArgs.Empty });
             Assert.Equal(5, Shown(page).Count);
 
             Get<Sunny.UI.UITextBox>(page, "userName").Text = "A2";

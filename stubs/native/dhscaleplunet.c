@@ -1,7 +1,7 @@
 /* Stand-in for DhScalePluNet.dll (Dahua label scales), built as libDhScalePluNet.so beside
  * NorlaDor.exe. Only dhSendPluDefault, which SysGoodsScale calls after writing dhip.ini
- * ("IP<tab>3") and temp/Pro_Plu.txt in the program folder (app_dir.h; the temp folder is
- * matched without regard to case, as on Windows). No scale is
+ * ("IP<tab>3") and temp/Pro_Plu.txt in the program folder (app_dir.h; the first folder
+ * named temp in any case, as on Windows and as MONO_IOMAP finds it). No scale is
  * contacted: the target address, the file and each PLU line are written to the scale log
  * (stub_log.h). Returns the codes the caller handles: 0 sent, -1 connection refused
  * (address listed in SCALE_STUB_REFUSE), -5 empty PLU file, -7 no target address,
@@ -27,16 +27,13 @@ int dhSendPluDefault(void)
     if (!*ip) { stub_log("DH dhSendPluDefault no address in %s", path); return -7; }
     if (stub_refused(ip)) { stub_log("DH dhSendPluDefault %s refused", ip); return -1; }
     snprintf(path, sizeof path, "%s/temp/Pro_Plu.txt", dir);
-    f = NULL;
     if ((d = opendir(dir))) {
-        while (!f && (e = readdir(d)))
-            if (strcasecmp(e->d_name, "temp") == 0) {
-                snprintf(path, sizeof path, "%s/%s/Pro_Plu.txt", dir, e->d_name);
-                f = fopen(path, "rb");
-            }
+        while ((e = readdir(d)) && strcasecmp(e->d_name, "temp") != 0)
+            ;
+        if (e) snprintf(path, sizeof path, "%s/%s/Pro_Plu.txt", dir, e->d_name);
         closedir(d);
     }
-    if (!f) { stub_log("DH dhSendPluDefault %s missing", path); return -14; }
+    if (!(f = fopen(path, "rb"))) { stub_log("DH dhSendPluDefault %s missing", path); return -14; }
     stub_log("DH dhSendPluDefault %s file=%s", ip, path);
     while (fgets(line, sizeof line, f)) {
         s = strncmp(line, "\xEF\xBB\xBF", 3) == 0 ? line + 3 : line;

@@ -26,22 +26,17 @@ namespace NorlaDor.Tests
         [Fact]
         public void GoodsImagesComeFromTheFileServerOnce()
         {
-            string old = SysVar.GoodsImgPath;
             using (Cloud c = new Cloud())
-                try
-                {
-                    SysVar.GoodsImgPath = Path.Combine(c.Dir, "GoodsImg") + Path.DirectorySeparatorChar;
-                    Directory.CreateDirectory(Path.Combine(c.Dir, "files", "goods"));
-                    File.WriteAllBytes(Path.Combine(c.Dir, "files", "goods", "102.jpg"), new byte[] { 1, 2, 3 });
-                    new PosDataExchange().A_SynData();
+            {
+                string image = c.ServeImage();
+                new PosDataExchange().A_SynData();
 
-                    Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(SysVar.GoodsImgPath + "102.jpg"));
-                    Assert.Equal(102, Cloud.Local("select FLastID from t_DataExchange where FItemID = 18"));
-                    File.Delete(SysVar.GoodsImgPath + "102.jpg");
-                    new PosDataExchange().A_SynData();
-                    Assert.False(File.Exists(SysVar.GoodsImgPath + "102.jpg"));
-                }
-                finally { SysVar.GoodsImgPath = old; }
+                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(image));
+                Assert.Equal(102, Cloud.Local("select FLastID from t_DataExchange where FItemID = 18"));
+                File.Delete(image);
+                new PosDataExchange().A_SynData();
+                Assert.False(File.Exists(image));
+            }
         }
 
         [Fact]

@@ -17,6 +17,7 @@ namespace NorlaDor.Tests
         public readonly int Port;
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "cloud-" + Guid.NewGuid().ToString("N"));
         readonly cloudserver::CloudServer.Program server;
+        readonly string imgPath = SysVar.GoodsImgPath;
 
         public Cloud()
         {
@@ -34,7 +35,20 @@ namespace NorlaDor.Tests
 
         public string Value(string sql) { return Sql(sql).Split('\n')[1]; }
 
-        public void Dispose() { server.Stop(); }
+        /// <summary>Puts goods image 102 on the file server; the local images go under Dir. The local path.</summary>
+        public string ServeImage()
+        {
+            SysVar.GoodsImgPath = Path.Combine(Dir, "GoodsImg") + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(Path.Combine(Dir, "files", "goods"));
+            File.WriteAllBytes(Path.Combine(Dir, "files", "goods", "102.jpg"), new byte[] { 1, 2, 3 });
+            return SysVar.GoodsImgPath + "102.jpg";
+        }
+
+        public void Dispose()
+        {
+            server.Stop();
+            SysVar.GoodsImgPath = imgPath;
+        }
 
         public static long Local(string sql) { return Convert.ToInt64(TestDb.Scalar(sql)); }
     }

@@ -138,24 +138,19 @@ namespace NorlaDor.Tests
         [Fact]
         public void ClearingTheImageRecordFetchesTheImagesAgainAfterTheSecondOk()
         {
-            string old = SysVar.GoodsImgPath;
             using (Cloud c = new Cloud())
-                try
-                {
-                    SysVar.GoodsImgPath = Path.Combine(c.Dir, "GoodsImg") + Path.DirectorySeparatorChar;
-                    Directory.CreateDirectory(Path.Combine(c.Dir, "files", "goods"));
-                    File.WriteAllBytes(Path.Combine(c.Dir, "files", "goods", "102.jpg"), new byte[] { 1, 2, 3 });
-                    frmMain f = Start();
-                    File.Delete(SysVar.GoodsImgPath + "102.jpg");
-                    Get<Label>(f, "lbl_msg").Text = "";
+            {
+                string image = c.ServeImage();
+                frmMain f = Start();
+                File.Delete(image);
+                Get<Label>(f, "lbl_msg").Text = "";
 
-                    Assert.Equal(2, AnswerOk(() => Click(f, "tsm_ClearGoodsImg_Click")).Count);
-                    Assert.True(Pump(() => Get<Label>(f, "lbl_msg").Text.StartsWith("同步数据完成"), 60));
-                    Assert.True(File.Exists(SysVar.GoodsImgPath + "102.jpg"));
-                    Get<System.Timers.Timer>(null, "timer1").Stop();
-                    f.Dispose();
-                }
-                finally { SysVar.GoodsImgPath = old; }
+                Assert.Equal(2, AnswerOk(() => Click(f, "tsm_ClearGoodsImg_Click")).Count);
+                Assert.True(Pump(() => Get<Label>(f, "lbl_msg").Text.StartsWith("同步数据完成"), 60));
+                Assert.True(File.Exists(image));
+                Get<System.Timers.Timer>(null, "timer1").Stop();
+                f.Dispose();
+            }
         }
     }
 }

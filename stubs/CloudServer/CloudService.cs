@@ -205,8 +205,7 @@ namespace CloudServer
             using (SQLiteConnection c = Open())
                 foreach (DataRow r in req.Tables[0].Rows)
                 {
-                    object id = Scalar(c, "SELECT FInterID FROM t_PosClass WHERE FSubs_InterID = @k AND FBillNo = @b AND FStockID = @s",
-                        "@k", r["KInterID"], "@b", r["FBillNo"], "@s", r["FStockID"]);
+                    object id = Uploaded(c, "t_PosClass", r);
                     reply.Rows.Add(id ?? Insert(c, "t_PosClass", r, "FSubs_InterID", r["KInterID"]), r["KInterID"]);
                 }
             return Wrap(reply);
@@ -218,8 +217,7 @@ namespace CloudServer
             DataRow h = req.Tables[0].Rows[0];
             using (SQLiteConnection c = Open())
             {
-                object id = Scalar(c, "SELECT FInterID FROM t_PosBill WHERE FSubs_InterID = @k AND FBillNo = @b AND FStockID = @s",
-                    "@k", h["KInterID"], "@b", h["FBillNo"], "@s", h["FStockID"]);
+                object id = Uploaded(c, "t_PosBill", h);
                 if (id != null) return Convert.ToInt32(id);
                 using (SQLiteTransaction tr = c.BeginTransaction())
                 {
@@ -238,8 +236,7 @@ namespace CloudServer
             using (SQLiteConnection c = Open())
                 foreach (DataRow r in req.Tables[0].Rows)
                 {
-                    object id = Scalar(c, "SELECT FInterID FROM t_PosBill WHERE FSubs_InterID = @k AND FBillNo = @b AND FStockID = @s",
-                        "@k", r["KInterID"], "@b", r["FBillNo"], "@s", r["FStockID"]);
+                    object id = Uploaded(c, "t_PosBill", r);
                     if (id != null) reply.Rows.Add(r["KInterID"], id);
                 }
             return Wrap(reply);
@@ -399,6 +396,13 @@ namespace CloudServer
             using (SQLiteCommand cmd = Command(c, sql, p))
             using (SQLiteDataReader r = cmd.ExecuteReader())
                 return Read(r);
+        }
+
+        /// <summary>The server id of a row uploaded before, found by the POS's id, bill number and stock.</summary>
+        static object Uploaded(SQLiteConnection c, string table, DataRow r)
+        {
+            return Scalar(c, "SELECT FInterID FROM " + table + " WHERE FSubs_InterID = @k AND FBillNo = @b AND FStockID = @s",
+                "@k", r["KInterID"], "@b", r["FBillNo"], "@s", r["FStockID"]);
         }
 
         static object Scalar(SQLiteConnection c, string sql, params object[] p)

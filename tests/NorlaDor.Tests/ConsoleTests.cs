@@ -41,7 +41,7 @@ namespace NorlaDor.Tests
         static frmMain Start()
         {
             FieldInfo timer = typeof(frmMain).GetField("timer1", BindingFlags.NonPublic | BindingFlags.Static);
-            if (timer.GetValue(null) != null) ((System.Timers.Timer)timer.GetValue(null)).Stop();
+            (timer.GetValue(null) as System.Timers.Timer)?.Stop();
             timer.SetValue(null, null);
             frmMain f = new frmMain();
             f.Show();

@@ -23,7 +23,7 @@ namespace NorlaDor
                 RegistryKey localMachine = Registry.LocalMachine;
                 // Opening with FullControl under HKLM needs administrator rights; any failure is
                 // swallowed and reported as not registered.
-                RegistryKey registryKey = localMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Run", RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl);
+                using (RegistryKey registryKey = localMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Run", RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl))
                 if (registryKey != null && registryKey.GetValue(fileName) != null)
                     return true;
             }
@@ -34,8 +34,8 @@ namespace NorlaDor
         }
 
         /// <summary>
-        /// The keyName, filePath and AddOrCancel arguments are not used; the entry always points to
-        /// this assembly's location.
+        /// The keyName and filePath arguments are not used; the entry always points to this
+        /// assembly's location. AddOrCancel false removes the entry.
         /// </summary>
         public bool SetAutoRun(string keyName, string filePath, bool AddOrCancel)
         {
@@ -50,19 +50,20 @@ namespace NorlaDor
                 {
                     registryKey1 = Registry.LocalMachine.CreateSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Run");
                 }
-                // An existing entry is deleted and rewritten so it tracks the current install
-                // path.
+                // An existing entry is deleted and, unless it is being cancelled, rewritten so it
+                // tracks the current install path.
                 if (registryKey1 != null && registryKey1.GetValue(fileName) != null)
                 {
                     registryKey1.DeleteValue(fileName);
                     string str2 = str1;
-                    registryKey1.SetValue(fileName, str2);
+                    if (AddOrCancel) registryKey1.SetValue(fileName, str2);
                 }
-                else if (registryKey1 != null && registryKey1.GetValue(fileName) == null)
+                else if (AddOrCancel && registryKey1 != null && registryKey1.GetValue(fileName) == null)
                 {
                     string str2 = str1;
                     registryKey1.SetValue(fileName, str2);
                 }
+                if (registryKey1 != null) registryKey1.Close();
             }
             catch
             {

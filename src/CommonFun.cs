@@ -131,17 +131,17 @@ namespace NorlaDor
         }
 
         /// <summary>
-        /// The result starts with the whole input and the decoded characters are appended after it,
-        /// so the original text is never removed.
+        /// The result holds only the decoded characters, e.g. "\u4e2d\u6587" gives "中文".
         /// </summary>
         public static String ConvertUnicode(String str)
         {
             String outStr = str;
             if (!String.IsNullOrEmpty(str))
             {
-                // Everything before the first 'u' is skipped. Each later piece must be only hex
-                // digits: "u4e2du6587" gives pieces 4e2d and 6587.
-                String[] strlist = str.Replace("//", "").Split('u');
+                outStr = "";
+                // The backslashes are dropped and everything before the first 'u' is skipped. Each
+                // later piece must be only hex digits: "\u4e2d\u6587" gives pieces 4e2d and 6587.
+                String[] strlist = str.Replace("\\", "").Split('u');
                 try
                 {
                     for (int i = 1; i < strlist.Length; i++)
@@ -155,7 +155,7 @@ namespace NorlaDor
                 }
             }
             // A piece that is not hex stops decoding at that point, but the characters already
-            // appended are kept.
+            // decoded are kept.
             return outStr;
         }
 
@@ -434,9 +434,8 @@ namespace NorlaDor
                 {
                     Directory.CreateDirectory(currentpath);
                 }
-                // "hh" is a 12-hour clock with no AM/PM marker, so 9 AM and 9 PM share a file name
-                // and entries written in the same second go into the same file.
-                string path = currentpath + "\\" + DateTime.Now.ToString("yyyyMMdd_hhmmss") + ".txt";
+                // Entries written in the same second go into the same file.
+                string path = currentpath + "\\" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".txt";
                 using (StreamWriter sw = File.AppendText(path))
                 {
                     sw.Write(input);
@@ -465,9 +464,9 @@ namespace NorlaDor
                 // With UseShellExecute off, filename must be an executable; a document path cannot
                 // be opened through its file association.
                 pro.StartInfo.UseShellExecute = false;
-                // Returns as soon as the process has started and does not wait for it to exit. The
-                // Process object is never disposed.
+                // Returns as soon as the process has started and does not wait for it to exit.
                 pro.Start();
+                pro.Dispose();
                 return true;
             }
             catch (Exception e)

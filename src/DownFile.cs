@@ -60,6 +60,10 @@ namespace NorlaDor
         {
             try
             {
+                // Until the list is read, it counts as the one file still to come, so the menu's
+                // completion check waits for this run and a failed run never looks complete.
+                SysVar.DownFileCount = 1;
+                SysVar.DownFileYes = 0;
                 SetLog(DateTime.Now.ToString() + "  开始检查可升级文件。\r\n");
                 if (CheckVersion)
                 {
@@ -119,6 +123,7 @@ namespace NorlaDor
             catch (Exception E)
             {
                 SetLog(DateTime.Now.ToString() + string.Format("  升级出错002：{0}\r\n", E.Message));
+                throw;
             }
             finally
             {
@@ -180,9 +185,10 @@ namespace NorlaDor
                 string updatePath = lvUpdateList[i].Item2.Trim();
                 try
                 {
-                    if (File.Exists(SysVar.mDownLoadPath + "\\" + upFileName))
+                    string oldFile = SysVar.mDownLoadPath + (string.IsNullOrEmpty(updatePath) ? "" : "\\" + updatePath) + "\\" + upFileName;
+                    if (File.Exists(oldFile))
                     {
-                        File.Delete(SysVar.mDownLoadPath + "\\" + upFileName);
+                        File.Delete(oldFile);
                     }
                     string url = SysVar.updateUrl + "/" + SysVar.softName + "/" + upFileName;
                     string savePath = SysVar.mDownLoadPath;
@@ -202,7 +208,7 @@ namespace NorlaDor
                     isSuccess = false;
                     SetLog(DateTime.Now.ToString() + string.Format("  下载出错004：{0}\r\n", err.Message));
                     CommonFun.WriteTxtLog("更新文件下载失败！" + err.Message.ToString());
-                    return;
+                    continue;
                 }
             }
             if ((closeProgress != null)) closeProgress();
@@ -273,7 +279,7 @@ namespace NorlaDor
                         {
                             continue;
                         }
-                        string path = theEntry.Name.LastIndexOf(directoryName) == 0 ? "" : theEntry.Name.Substring(0, theEntry.Name.LastIndexOf(directoryName) - 1);//获取压缩文件中的文件路径，路径相对于压缩文件。
+                        string path = Path.GetDirectoryName(theEntry.Name);//获取压缩文件中的文件路径，路径相对于压缩文件。
 
                         string filePath = localPath + "\\" + path;//解压文件所在路径
                         if (!Directory.Exists(filePath))//如果文件目录不存在则创建文件目录
@@ -321,12 +327,9 @@ namespace NorlaDor
         private bool isZip(string fileName)
         {
             bool Flag = false;
-            if (fileName.Split(new char[] { '.' }).Length > 1)
+            if (Path.GetExtension(fileName).ToLower() == ".zip")
             {
-                if (fileName.Split(new char[] { '.' })[1].ToLower() == "zip")
-                {
-                    Flag = true;
-                }
+                Flag = true;
             }
             return Flag;
         }

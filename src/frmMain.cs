@@ -364,8 +364,13 @@ namespace NorlaDor
                 {
                     this.lbl_msg.Text = "同步数据完成，等待操作中....";
                 }));
-                timer1.Enabled = true;
-                timer1.Start();
+                // The timed jobs go on only while the stop item is live, i.e. unless the user
+                // stopped them while this sync ran.
+                if (this.tsm_stop.Enabled)
+                {
+                    timer1.Enabled = true;
+                    timer1.Start();
+                }
                 this.progressBar1.Invoke(new Action(() =>
                 {
                     this.progressBar1.Value = 0;
@@ -957,7 +962,7 @@ namespace NorlaDor
         private void tsm_star_Click(object sender, EventArgs e)
         {
             // The timer is stopped so timed jobs cannot overlap the full sync. startDataExchange
-            // restarts it when it finishes.
+            // restarts it when it finishes, unless 停止 was clicked meanwhile.
             this.tsm_star.Enabled = false;
             this.tsm_stop.Enabled = true;
             timer1.Stop();

@@ -91,9 +91,9 @@ namespace NorlaDor
                             break;
                         }
                         sw.Write(nbytes, 0, wc);
-                        iFileWorkCount++;
-                        // Progress counts buffer reads times 1024, so 3 reads report 3072.
-                        if (setBarprogress != null) setBarprogress((long)(iFileWorkCount * 1024));
+                        iFileWorkCount += wc;
+                        // Progress counts the bytes written so far.
+                        if (setBarprogress != null) setBarprogress((long)iFileWorkCount);
                     }
                 }
                 if (setBarprogress != null) setBarprogress((long)(totalBytes * 1024));
@@ -105,9 +105,8 @@ namespace NorlaDor
             catch (Exception error)
             {
                 bDetail = false;
-                // Only the message is kept, so on failure the caller gets an exception and never a
-                // false return.
-                throw new Exception(error.Message);
+                // On failure the caller gets the exception itself and never a false return.
+                throw;
             }
             finally
             {

@@ -16,7 +16,7 @@ namespace NorlaDor.Tests
                 Directory.CreateDirectory(Path.Combine(soft, "sub"));
                 File.WriteAllText(Path.Combine(soft, "a.txt"), "A");
                 File.WriteAllText(Path.Combine(soft, "sub", "b.txt"), "B");
-                string list = "<AutoUpdater><Files><File Name=\"a.txt\" Ver=\"1.0\" Path=\"\" /><File Name=\"b.txt\" Ver=\"1.0\" Path=\"sub\" />{0}</Files></AutoUpdater>";
+                string list = "<AutoUpdater><Files>{0}<File Name=\"a.txt\" Ver=\"1.0\" Path=\"\" /><File Name=\"b.txt\" Ver=\"1.0\" Path=\"sub\" /></Files></AutoUpdater>";
                 File.WriteAllText(Path.Combine(soft, "UpdateListEx.xml"), string.Format(list, ""));
                 SysVar.updateUrl = "http://127.0.0.1:" + c.Port + "/update";
                 SysVar.softName = "VelleRa20";
@@ -41,7 +41,14 @@ namespace NorlaDor.Tests
                 log.Clear();
                 Run();
                 Assert.Contains("下载出错004", log.ToString());
+                Assert.True(File.Exists(Path.Combine(SysVar.mDownLoadPath, "a.txt")));   // the files after the missing one still come
                 Assert.False(SysVar.DownFileFlag);
+                Assert.Equal(2, Cloud.Local("select FPosVerUpgrade from t_SystemPara"));
+
+                // a list that cannot be fetched is an error, and the version stays to be upgraded
+                SysVar.softName = "Missing";
+                SysVar.FPosVerUpgrade = 4;
+                Run();
                 Assert.Equal(2, Cloud.Local("select FPosVerUpgrade from t_SystemPara"));
             }
         }

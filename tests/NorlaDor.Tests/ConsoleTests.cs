@@ -108,6 +108,13 @@ namespace NorlaDor.Tests
             Click(f, "btExit_Click");
             Assert.False(f.Visible || f.IsDisposed);
 
+            // 停止 while the sync still runs: the timed jobs stay stopped
+            Get<Label>(f, "lbl_msg").Text = "";
+            Click(f, "tsm_star_Click");
+            Click(f, "tsm_stop_Click");
+            Assert.True(Pump(() => Get<Label>(f, "lbl_msg").Text.StartsWith("同步数据完成"), 60));
+            Assert.False(Get<System.Timers.Timer>(null, "timer1").Enabled);
+
             // the watch: no process named VelleRa, so the console closes itself
             if (Process.GetProcessesByName("VelleRa").Length == 0)
             {
@@ -131,6 +138,30 @@ namespace NorlaDor.Tests
                 Assert.Equal(new[] { "检验完成。" }, AnswerOk(() => Click(f, "tsm_checktotal_Click")));
                 Assert.Equal("77,3,4", string.Join(",", new[] { 5, 6, 7 }.Select(id => TestDb.Scalar("select FDetailID from t_MemberTimeTotal where FEntryID = " + id))));
                 Assert.Equal(2, Get<ProgressBar>(f, "progressBar1").Value);
+                f.Dispose();
+            }
+        }
+
+        [Fact]
+        public void TheMenuDownloadPromptsOnceItsFilesAreInAndNotAfterAFailedList()
+        {
+            using (Cloud c = new Cloud())
+            {
+                string soft = Path.Combine(c.Dir, "update", "VelleRa20");
+                Directory.CreateDirectory(soft);
+                File.WriteAllText(Path.Combine(soft, "a.txt"), "A");
+                File.WriteAllText(Path.Combine(soft, "UpdateListEx.xml"), "<AutoUpdater><Files><File Name=\"a.txt\" Ver=\"1.0\" Path=\"\" /></Files></AutoUpdater>");
+                frmMain f = Start();
+                SysVar.updateUrl = "http://127.0.0.1:" + c.Port + "/update";
+                SysVar.softName = "VelleRa20";
+                SysVar.mDownLoadPath = Path.Combine(c.Dir, "DownLoad");
+                System.Windows.Forms.Timer check = Get<System.Windows.Forms.Timer>(f, "timer_checkfiles");
+
+                Assert.Equal(new[] { "已下载完成，确认升级吗？" }, AnswerOk(() => { Click(f, "tsm_downfile_Click"); Pump(() => !check.Enabled, 20); }));
+                SysVar.softName = "Missing";
+                Assert.Empty(AnswerOk(() => { Click(f, "tsm_downfile_Click"); Pump(() => false, 3); }));
+                check.Stop();
+                Get<System.Timers.Timer>(null, "timer1").Stop();
                 f.Dispose();
             }
         }

@@ -56,5 +56,11 @@ namespace NorlaDor.Tests
             string sql = DataHelperLocal.GetSelectParaSQL("select * from t where FPosOrderNo = '@FPosOrderNo' and FCorpID = @FCorpID and FNote = @FNote", ht);
             Assert.Equal("select * from t where FPosOrderNo = 'P001' and FCorpID = 12 and FNote = ", sql);
         }
+
+        [Fact]
+        public void ConvertUnicodeGivesOnlyTheDecodedText()
+        {
+            Assert.Equal("中文", CommonFun.ConvertUnicode("\\u4e2d\\u6587"));
+        }
     }
 }

@@ -16,6 +16,7 @@ namespace NorlaDor
 			{
 				components.Dispose();
 			}
+			if (disposing) timer_data.Dispose();
 			base.Dispose(disposing);
 		}
 

@@ -22,10 +22,9 @@ namespace NorlaDor
     public partial class fpgDataMonitor : Sunny.UI.UIPage
     {
         /// <summary>
-        /// Shared by every instance of this page and created only once, so the Elapsed handler
-        /// stays bound to the first page built; later pages never receive ticks.
+        /// Each page has its own timer, released when the page is disposed.
         /// </summary>
-        private static System.Timers.Timer timer_data;
+        private System.Timers.Timer timer_data;
         private int iTime_data = 0;
         private bool isSendBy = false;
         public fpgDataMonitor()
@@ -50,7 +49,7 @@ namespace NorlaDor
             {
                 // System.Timers.Timer raises Elapsed on a thread-pool thread. Disabling it for the
                 // whole pass keeps a slow download or upload from overlapping the next tick. The
-                // finally block turns it back on.
+                // finally block turns it back on unless the pass was stopped.
                 timer_data.Enabled = false;
                 iTime_data += 1;
                 // One tick is one second. With downBaseTimes = 60, the download runs on ticks 60,
@@ -82,9 +81,10 @@ namespace NorlaDor
             }
             finally
             {
-                // A manual request covers exactly one pass, even when that pass fails.
+                // A manual request covers exactly one pass, even when that pass fails. The timer
+                // goes on only while the stop button is live and the page is not disposed.
                 isSendBy = false;
-                timer_data.Enabled = true;
+                timer_data.Enabled = !IsDisposed && btnStockDataEx.Enabled;
             }
         }
         /// <summary>
@@ -270,7 +270,8 @@ namespace NorlaDor
         private corecmsexchange GetCorecmsExchange()
         {
             // Returns null when there is no exchange record, when the server timestamp call
-            // returns false, or on any exception. The caller then skips the whole download.
+            // returns false, or on any exception, which is logged. The caller then skips the whole
+            // download.
             try
             {
                 var exService = new corecmsexchangeServices();
@@ -312,7 +313,10 @@ namespace NorlaDor
                     return exchange;
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                this.DataExc_SetLog(DateTime.Now.ToString() + "获取交换数据记录出错：" + ex.Message + "\r\n");
+            }
             return null;
         }
         /// <summary>
@@ -515,7 +519,7 @@ namespace NorlaDor
 
         private void btnStockDataEx_Click(object sender, EventArgs e)
         {
-            // Stops the shared timer. Only the sync button starts it again.
+            // Stops the page's timer. Only the sync button starts it again.
             timer_data.Stop();
             timer_data.Enabled = false;
             this.btnExchangData.Enabled = true;

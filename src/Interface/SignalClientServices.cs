@@ -1760,10 +1760,10 @@ namespace NorlaDor.Interface
                 if (resultStatus == 0)
                 {
                     corecmsexchangeServices corecmsexchangeServices = new corecmsexchangeServices();
-                    corecmsexchange cmsexchange = corecmsexchangeServices.GetById(AppConstVars.sysUser.storeId);
+                    corecmsexchange cmsexchange = corecmsexchangeServices.GetById(AppConstVars.sysUser.storeId) ?? new corecmsexchange();
                     cmsexchange.foodOrderId = reqModel.orderMasterList[0].orderId;
                     cmsexchange.foodOrderTime = reqModel.orderMasterList[0].modifyTime;
-                    cmsexchange.timeStampPos = Sunny.UI.Json.Deserialize<PosExchangeModel>(cmsexchange.content);
+                    cmsexchange.timeStampPos = string.IsNullOrEmpty(cmsexchange.content) ? new PosExchangeModel() { storeId = AppConstVars.sysUser.storeId } : Sunny.UI.Json.Deserialize<PosExchangeModel>(cmsexchange.content);
                     cmsexchange.timeStampPos.order = cmsexchange.foodOrderTime;
                     cmsexchange.content = JsonConvert.SerializeObject(cmsexchange.timeStampPos);
                     //兼容本地订单推送mysql
@@ -1855,10 +1855,10 @@ namespace NorlaDor.Interface
                 if (resultStatus == 0)
                 {
                     corecmsexchangeServices corecmsexchangeServices = new corecmsexchangeServices();
-                    corecmsexchange cmsexchange = corecmsexchangeServices.GetById(AppConstVars.sysUser.storeId);
+                    corecmsexchange cmsexchange = corecmsexchangeServices.GetById(AppConstVars.sysUser.storeId) ?? new corecmsexchange();
                     cmsexchange.foodOrderId = reqModel.orderMasterList[0].orderId;
                     cmsexchange.foodOrderTime = reqModel.orderMasterList[0].modifyTime;
-                    cmsexchange.timeStampPos = Sunny.UI.Json.Deserialize<PosExchangeModel>(cmsexchange.content);
+                    cmsexchange.timeStampPos = string.IsNullOrEmpty(cmsexchange.content) ? new PosExchangeModel() { storeId = AppConstVars.sysUser.storeId } : Sunny.UI.Json.Deserialize<PosExchangeModel>(cmsexchange.content);
                     cmsexchange.timeStampPos.order = cmsexchange.foodOrderTime;
                     cmsexchange.content = JsonConvert.SerializeObject(cmsexchange.timeStampPos);
                     //兼容本地订单推送mysql

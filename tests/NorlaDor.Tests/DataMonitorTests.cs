@@ -93,6 +93,30 @@ namespace NorlaDor.Tests
         }
 
         [Fact]
+        public void StopHoldsAfterTheRunningPassAndAClosedPageTicksNoMore()
+        {
+            using (var a = new Admin())
+            {
+                FieldInfo field = typeof(fpgDataMonitor).GetField("timer_data", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+                var timer = (System.Timers.Timer)field.GetValue(a.Page);
+                void Call(string name) => typeof(fpgDataMonitor).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(a.Page, new object[] { null, null });
+
+                Call("btnStockDataEx_Click");                // stop pressed while a pass runs
+                Call("Timer_Elapsed");
+                Assert.False(timer.Enabled);
+
+                timer.Start();
+                var second = new fpgDataMonitor();
+                var own = (System.Timers.Timer)field.GetValue(second);
+                Assert.NotSame(timer, own);
+                Assert.True(own.Enabled);
+                a.Page.Dispose();
+                Assert.False(timer.Enabled);
+                second.Dispose();
+            }
+        }
+
+        [Fact]
         public void UploadRenewsTheLoginThenSendsOrdersOnceAndTakesMemberAmounts()
         {
             using (var a = new Admin())

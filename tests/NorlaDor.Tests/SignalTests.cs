@@ -180,7 +180,10 @@ namespace NorlaDor.Tests
             Assert.Equal(0, Send(130, new { }).code);
 
             var push = new { orderMasterList = new[] { new { orderId = 900, sourceType = 1, modifyTime = 5 } }, orderDetailList = new[] { new { orderId = 900, name = "宫保鸡丁", quantity = 1 } } };
+            using (var c = CoreShopDb.Open())
+            using (var cmd = new SQLiteCommand("UPDATE corecmsexchange SET content = NULL", c)) cmd.ExecuteNonQuery();   // no progress recorded yet
             Assert.Equal(0, Send(131, push, "same").status);
+            Assert.Contains("\"order\":5", new corecmsexchangeServices().GetById(1).content);
             Assert.Equal(0, Send(131, push, "same").status);
             var order = new corecmsfoodordermasterServices().GetById(900L);
             Assert.True(order.isPrint == true);

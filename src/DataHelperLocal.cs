@@ -117,9 +117,8 @@ namespace NorlaDor
         public static bool CheckData(String sSQL)
         {
             DataTable dt = GetDataTable(sSQL);
-            // Throws NullReferenceException when the query fails, because GetDataTable then
-            // returns null.
-            if (dt.Rows.Count > 0)
+            // A failed query gives null from GetDataTable, which counts as no data.
+            if (dt != null && dt.Rows.Count > 0)
             {
                 return true;
             }

@@ -76,7 +76,7 @@ namespace NorlaDor
             {
                 // Any exception, whether from the inserts, the commit or the report, is logged and
                 // the method returns false.
-                sqlTran.Rollback();
+                if (sqlTran.Connection != null) sqlTran.Rollback();
                 if (SetLog != null)
                     SetLog(DateTime.Now.ToString() + "下载导购员异常:" + ex.Message + "\r\n");
             }
@@ -94,8 +94,8 @@ namespace NorlaDor
         /// <summary>
         /// Pages a multi-page download. ds1 is already page 0, so the loop fetches only pages 1 to
         /// FPageCount-1. For example, FPageCount 3 saves ds1, then fetches pages 1 and 2, and only
-        /// page 2 reports the last ID. Return values of the page saves are ignored: a failed page
-        /// is logged inside the save and the loop goes on.
+        /// page 2 reports the last ID. A failed page is logged inside the save and the loop goes on,
+        /// but then the last page reports no ID.
         /// </summary>
         private void SetPosPage_AdjPrice(DataSet ds1, int iType)
         {
@@ -109,6 +109,9 @@ namespace NorlaDor
                     return;
                 //记录总页数
                 int iPageCount = CommonFun.ConvertToInt(dtPage.Rows[0]["FPageCount"]);
+                // Stays true while every page before the last one is saved; otherwise the last
+                // page reports no ID, so the next sync fetches the pages again.
+                bool bPages = true;
                 // Only the last page passes true, so the server's last-ID mark moves only once
                 // every page has been written. If it moved earlier, an interrupted run would skip
                 // the remaining pages on the next sync.
@@ -119,7 +122,7 @@ namespace NorlaDor
                 else
                 {
                     //保存第一页数据
-                    SetPosBase_AdjPrice(ds1, iType, false);
+                    bPages = SetPosBase_AdjPrice(ds1, iType, false);
                 }
                 //获取第2/4页
                 for (int i = 1; i < iPageCount; i++)
@@ -133,11 +136,11 @@ namespace NorlaDor
                     if (iPageCount == i + 1)
                     {
                         //最后一页，固定数据
-                        SetPosBase_AdjPrice(_ds, iType, true);//基础数据，全部更新
+                        SetPosBase_AdjPrice(_ds, iType, bPages);//基础数据，全部更新
                     }
                     else
                     {
-                        SetPosBase_AdjPrice(_ds, iType, false);
+                        bPages = SetPosBase_AdjPrice(_ds, iType, false) && bPages;
                     }
                 }
 
@@ -193,6 +196,7 @@ namespace NorlaDor
                         bOK = false;
                 }
                 sqlTran.Commit();
+                bRes = bOK;
                 DataTable dtDetail = ds.Tables[1];
                 if (bOK && dtDetail.Rows.Count > 0 && isSaveLog)
                 {
@@ -208,7 +212,7 @@ namespace NorlaDor
             {
                 if (SetLog != null)
                     SetLog(DateTime.Now.ToString() + "下载调价异常:" + ex.Message);
-                sqlTran.Rollback();
+                if (sqlTran.Connection != null) sqlTran.Rollback();
             }
             finally
             {
@@ -283,7 +287,7 @@ namespace NorlaDor
             {
                 if (SetLog != null)
                     SetLog(DateTime.Now.ToString() + "下载充值规则异常:" + ex.Message);
-                sqlTran.Rollback();
+                if (sqlTran.Connection != null) sqlTran.Rollback();
             }
             finally
             {
@@ -309,6 +313,7 @@ namespace NorlaDor
                     return;
                 //记录总页数
                 int iPageCount = CommonFun.ConvertToInt(dtPage.Rows[0]["FPageCount"]);
+                bool bPages = true;
                 if (iPageCount <= 1)
                 {
                     SetPosBase_SalesProm(ds1, iType, true);
@@ -316,7 +321,7 @@ namespace NorlaDor
                 else
                 {
                     //保存第一页数据
-                    SetPosBase_SalesProm(ds1, iType, false);
+                    bPages = SetPosBase_SalesProm(ds1, iType, false);
                 }
                 //获取第2/4页
                 for (int i = 1; i < iPageCount; i++)
@@ -326,11 +331,11 @@ namespace NorlaDor
                     if (iPageCount == i + 1)
                     {
                         //最后一页，固定数据
-                        SetPosBase_SalesProm(_ds, iType, true);//基础数据，全部更新
+                        SetPosBase_SalesProm(_ds, iType, bPages);//基础数据，全部更新
                     }
                     else
                     {
-                        SetPosBase_SalesProm(_ds, iType, false);
+                        bPages = SetPosBase_SalesProm(_ds, iType, false) && bPages;
                     }
                 }
 
@@ -403,6 +408,7 @@ namespace NorlaDor
                         bOK = false;
                 }
                 sqlTran.Commit();
+                bRes = bOK;
 
                 DataTable dtDetail = ds.Tables[1];
                 if (bOK && dtDetail.Rows.Count > 0 && isSaveLog)
@@ -418,7 +424,7 @@ namespace NorlaDor
             {
                 if (SetLog != null)
                     SetLog(DateTime.Now.ToString() + "下载促销异常:" + ex.Message);
-                sqlTran.Rollback();
+                if (sqlTran.Connection != null) sqlTran.Rollback();
             }
             finally
             {
@@ -483,7 +489,7 @@ namespace NorlaDor
                 if (SetLog != null)
                     SetLog(DateTime.Now.ToString() + "下载品牌异常:" + ex.Message);
 
-                sqlTran.Rollback();
+                if (sqlTran.Connection != null) sqlTran.Rollback();
             }
             finally
             {
@@ -509,6 +515,7 @@ namespace NorlaDor
                     return;
                 //记录总页数
                 int iPageCount = CommonFun.ConvertToInt(dtPage.Rows[0]["FPageCount"]);
+                bool bPages = true;
                 if (iPageCount <= 1)
                 {
                     SetPosBase_AdjPoint(ds1, iType, true);
@@ -516,7 +523,7 @@ namespace NorlaDor
                 else
                 {
                     //保存第一页数据
-                    SetPosBase_AdjPoint(ds1, iType, false);
+                    bPages = SetPosBase_AdjPoint(ds1, iType, false);
                 }
                 //获取第2/4页
                 for (int i = 1; i < iPageCount; i++)
@@ -526,11 +533,11 @@ namespace NorlaDor
                     if (iPageCount == i + 1)
                     {
                         //最后一页，固定数据
-                        SetPosBase_AdjPoint(_ds, iType, true);//基础数据，全部更新
+                        SetPosBase_AdjPoint(_ds, iType, bPages);//基础数据，全部更新
                     }
                     else
                     {
-                        SetPosBase_AdjPoint(_ds, iType, false);
+                        bPages = SetPosBase_AdjPoint(_ds, iType, false) && bPages;
                     }
                 }
 
@@ -582,6 +589,7 @@ namespace NorlaDor
                         bOK = false;
                 }
                 sqlTran.Commit();
+                bRes = bOK;
                 DataTable dtDetail = ds.Tables[1];
                 if (bOK && dtDetail.Rows.Count > 0 && isSaveLog)
                 {
@@ -596,7 +604,7 @@ namespace NorlaDor
             {
                 if (SetLog != null)
                     SetLog(DateTime.Now.ToString() + "下载积分调整异常:" + ex.Message);
-                sqlTran.Rollback();
+                if (sqlTran.Connection != null) sqlTran.Rollback();
             }
             finally
             {

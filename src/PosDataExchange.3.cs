@@ -170,7 +170,7 @@ namespace NorlaDor
             catch (Exception ex)
             {
                 if (SetLog != null) SetLog.Invoke(DateTime.Now.ToString() + "下载共享资料异常:" + ex.Message);
-                tran.Rollback();
+                if (tran.Connection != null) tran.Rollback();
             }
             finally
             {
@@ -237,7 +237,7 @@ namespace NorlaDor
             catch (Exception ex)
             {
                 if (SetLog != null) SetLog.Invoke(DateTime.Now.ToString() + "下载次卡充值赠送异常:" + ex.Message);
-                tran.Rollback();
+                if (tran.Connection != null) tran.Rollback();
             }
             finally
             {
@@ -272,6 +272,7 @@ namespace NorlaDor
                     sSql += string.Format(" update t_DataExchange set FLastID={0} where FItemID=24", CommonFun.ConvertToInt64(dr["FItemID"]));
                     DataHelperLocal.ExecuteSQL(sSql);
                 }
+                bRst = true;
 
             }
             catch (Exception ex)
@@ -348,7 +349,7 @@ namespace NorlaDor
             catch (Exception ex)
             {
                 if (SetLog != null) SetLog.Invoke(DateTime.Now.ToString() + "下载次卡方案异常:" + ex.Message);
-                Sqltran.Rollback();
+                if (Sqltran.Connection != null) Sqltran.Rollback();
             }
             finally
             {
@@ -414,7 +415,7 @@ namespace NorlaDor
             catch (Exception ex)
             {
                 if (SetLog != null) SetLog.Invoke(DateTime.Now.ToString() + "下载次卡商品异常:" + ex.Message);
-                tran.Rollback();
+                if (tran.Connection != null) tran.Rollback();
             }
             finally
             {
@@ -509,6 +510,7 @@ namespace NorlaDor
                     catch (Exception ex)
                     {
                         if (SetLog != null) SetLog.Invoke(DateTime.Now.ToString() + "下载次卡库存异常:" + ex.Message);
+                        bSucess = false;
                         tran.Rollback();
                     }
                     finally

@@ -75,11 +75,14 @@ namespace NorlaDor
                         SysVar.FDownFileTime = CommonFun.ConvertToInt(rw["FDownFileTime"]) * 60;
                     }
                     SQLTran.Commit();
+                    result = true;
                 }
                 catch (Exception err)
                 {
                     if (SetLog != null) SetLog(System.DateTime.Now.ToString() + "下载交换设置参数异常:" + err.Message);
                     SQLTran.Rollback();
+                    // Forgets the new host date, so the next download applies the settings again.
+                    SysVar.FHostDate = "";
                 }
                 finally
                 {
@@ -597,7 +600,10 @@ namespace NorlaDor
                 A_SynData_MemberAmt();
                 if (SetLog != null) SetLog(System.DateTime.Now.ToString() + "  上传充值数据完成\r\n");
             }
-            catch { }
+            catch (Exception ex)
+            {
+                if (SetLog != null) SetLog(System.DateTime.Now.ToString() + "  上传充值数据出错：" + ex.Message + "\r\n");
+            }
             finally { SysVar.UpLoadDepositeFlag = false; mut_pos.ReleaseMutex(); }
         }
         #endregion

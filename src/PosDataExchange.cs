@@ -172,6 +172,7 @@ namespace NorlaDor
                 DataTable dtPage = ds1.Tables[1];
                 if (dtData.Rows.Count == 0) return;
                 int iPageCount = CommonFun.ConvertToInt(dtPage.Rows[0]["FPageCount"]);
+                bool bPages = true;
                 // Marking every product isuse = -1 before the save lets rows that no page touches
                 // stay flagged after the download; this runs before any page is written, outside
                 // any transaction.
@@ -188,7 +189,7 @@ namespace NorlaDor
                 }
                 else
                 {
-                    SysGoodsService.SetPosBase_Goods(ds1, iType, false);
+                    bPages = SysGoodsService.SetPosBase_Goods(ds1, iType, false);
                 }
                 // Page 0 arrives in ds1 and is saved above, so this loop fetches only pages
                 // 1..iPageCount-1; with iPageCount 3 it requests pages 1 and 2, and only page 2 is
@@ -196,16 +197,16 @@ namespace NorlaDor
                 for (int iPage = 1; iPage < iPageCount; iPage++)
                 {
                     DataSet dsp2 = SysWcfService.GetPosBaseInfoDs(iType, iPage);
-                    // The last flag is true only on the final page (iPage + 1 == iPageCount), so
-                    // any finalising work in SetPosBase_Goods runs once, after every page has been
-                    // written.
+                    // The last flag is true only on the final page (iPage + 1 == iPageCount) and only
+                    // when every earlier page was saved, so any finalising work in SetPosBase_Goods
+                    // runs once, after every page has been written.
                     if (iPageCount == (iPage + 1))
                     {
-                        SysGoodsService.SetPosBase_Goods(dsp2, iType, true);
+                        SysGoodsService.SetPosBase_Goods(dsp2, iType, bPages);
                     }
                     else
                     {
-                        SysGoodsService.SetPosBase_Goods(dsp2, iType, false);
+                        bPages = SysGoodsService.SetPosBase_Goods(dsp2, iType, false) && bPages;
                     }
                 }
                 //记录时间戳
@@ -291,7 +292,7 @@ namespace NorlaDor
             catch (Exception error)
             {
                 if (SetLog!=null) SetLog(DateTime.Now.ToString() + "下载保存商品分类异常:" + error.Message + "\r\n");
-                trans.Rollback();
+                if (trans.Connection != null) trans.Rollback();
             }
             finally
             {
@@ -352,7 +353,7 @@ namespace NorlaDor
             catch (Exception error)
             {
                 if (SetLog!=null) SetLog(DateTime.Now.ToString() + "下载用户资料异常:" + error.Message + "\r\n");
-                trans.Rollback();
+                if (trans.Connection != null) trans.Rollback();
             }
             finally
             {
@@ -445,7 +446,7 @@ namespace NorlaDor
             }
             catch (Exception error)
             {
-                trans.Rollback();
+                if (trans.Connection != null) trans.Rollback();
                 if (SetLog!=null) SetLog(DateTime.Now.ToString() + "下载用户权限异常:" + error.Message + "\r\n");
             }
             finally
@@ -505,7 +506,7 @@ namespace NorlaDor
             }
             catch (Exception error)
             {
-                trans.Rollback();
+                if (trans.Connection != null) trans.Rollback();
                 if (SetLog!=null) SetLog(DateTime.Now.ToString() + "下载仓库异常:" + error.Message + "\r\n");
             }
             finally

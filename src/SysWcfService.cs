@@ -35,7 +35,7 @@ namespace NorlaDor
                 // returns false in that case.
                 WebRequest request = WebRequest.Create(SysVar.YunWebServiceUrl);
                 WebResponse response = request.GetResponse();
-
+                response.Close();
                 return true;
             }
             catch(Exception ex)

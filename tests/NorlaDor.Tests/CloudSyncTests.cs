@@ -60,6 +60,14 @@ namespace NorlaDor.Tests
         {
             using (Cloud c = new Cloud())
             {
+                // one good a page; the middle page cannot be written, so the mark stays and the next sync fetches it
+                c.Sql("update t_ServerPara set FValue = '1' where FName = 'PageSize'");
+                TestDb.Exec("create trigger busy before insert on ProductK when new.FItemID = 102 begin select raise(abort, 'busy'); end");
+                new PosDataExchange().A_SynData();
+                Assert.Equal(2, Cloud.Local("select count(*) from ProductK"));
+                Assert.Equal(0, Cloud.Local("select FLastTime from t_DataExchange where FItemID = 1"));
+                TestDb.Exec("drop trigger busy");
+
                 c.Sql("update t_ServerPara set FValue = '2' where FName = 'PageSize'");
                 new PosDataExchange().A_SynData();
 

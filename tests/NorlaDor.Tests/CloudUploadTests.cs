@@ -79,6 +79,12 @@ namespace NorlaDor.Tests
                 Assert.Equal(1, Cloud.Local("select count(*) from t_MemberTimeTotal where FHeaQ_EntryID = 1"));
                 Assert.Equal(88.5m, System.Convert.ToDecimal(TestDb.Scalar("select FAmount from VIP_UserInfo where VIP_InterID = 1")));
                 Assert.Equal(c.Value("select max(FModifyTime) from t_MemberAmount"), TestDb.Scalar("select FLastTime from t_DataExchange where FItemID = 29").ToString());
+
+                // a time-card row that cannot be written keeps the download point, so it comes again
+                TestDb.Exec("delete from t_MemberTimeTotal where FHeaQ_EntryID = 1; update t_DataExchange set FLastTime = 0 where FItemID = 26;"
+                    + "create trigger busy before insert on t_MemberTimeTotal begin select raise(abort, 'busy'); end");
+                new PosDataExchange().A_UpLoadDeposite();
+                Assert.Equal(0, Cloud.Local("select FLastTime from t_DataExchange where FItemID = 26"));
             }
         }
     }

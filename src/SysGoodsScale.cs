@@ -516,6 +516,9 @@ namespace NorlaDor
                 #region --下发PLU--
                 temp = "";
                 int j = 0;
+                // Counts the goods the scale took; excute stays 6 unless it refused one.
+                int iSent = 0;
+                excute = 6;
                 DataTable dt = dtGoods;
                 foreach (DataRow dr in dt.Select("IsStorage=1"))
                 {
@@ -606,6 +609,7 @@ namespace NorlaDor
                     {
                         break;
                     }
+                    iSent++;
 
                     // DoEvents keeps the form responsive during a long send on the UI thread.
                     Application.DoEvents();
@@ -615,7 +619,7 @@ namespace NorlaDor
                 #endregion
                 Application.DoEvents();
                 DllCall.Disconnect(Socket);
-                if (SetLog != null) SetLog("寺岗秤ID<" + IPADDR + ">下传成功.下传条数<" + dtGoods.Rows.Count.ToString() + ">");
+                if (SetLog != null) SetLog("寺岗秤ID<" + IPADDR + (excute == 6 ? ">下传成功" : ">下传失败") + ".下传条数<" + iSent.ToString() + ">");
 
             }
             else

@@ -134,12 +134,14 @@ namespace NorlaDor
             try
             {
                 Image oldImg = Image.FromFile(Path.GetFullPath(sourcePath));
-                // The image is stretched to a fixed 200x200 size, whatever its aspect ratio.
+                // The image is stretched to a fixed 200x200 size, whatever its aspect ratio. The
+                // loaded image is released first, since a small one is saved over its own file.
                 Bitmap bmp = new Bitmap(oldImg, new Size(200, 200));   //根据需要重置图像大小
-                SaveAsJPEG(bmp, targetPath, 100);
+                oldImg.Dispose();
+                bool bSaved = SaveAsJPEG(bmp, targetPath, 100);
                 bmp.Dispose();
                 GC.Collect();
-                return true;
+                return bSaved;
             }
             catch (Exception ex)
             {
@@ -154,6 +156,7 @@ namespace NorlaDor
             {
                 Image oldImg = Image.FromFile(Path.GetFullPath(sourcePath));
                 Bitmap bmp = new Bitmap(oldImg, new Size(200, 200));   //根据需要重置图像大小
+                oldImg.Dispose();
                 if (imgTag == "jpg")       //jpg格式
                 {
                     SaveAsJPEG(bmp, targetPath, 100);
@@ -164,7 +167,7 @@ namespace NorlaDor
                 }
                 else if (imgTag == "jpeg") //jpeg格式
                 {
-                    SaveAsFormat(bmp, ImageFormat.Jpeg, targetPath, 100);
+                    SaveAsJPEG(bmp, targetPath, 100);
                 }
                 bmp.Dispose();
                 GC.Collect();
@@ -384,9 +387,9 @@ namespace NorlaDor
                     string Temp = Path.GetFileNameWithoutExtension(file);
                     string Temp1 = sGoodsID.ToString() + "_";
                     // First pass takes the first file whose name without extension equals the
-                    // product code or product name, or contains the product ID followed by an
-                    // underscore. For example, ID 1052 matches "1052_front.jpg".
-                    if ((goodsCode == Temp) || (goosName == Temp) || (Temp.Contains(Temp1)))
+                    // product code or product name, or starts with the product ID followed by an
+                    // underscore. For example, ID 1052 matches "1052_front.jpg" and ID 52 does not.
+                    if ((goodsCode == Temp) || (goosName == Temp) || (Temp.StartsWith(Temp1)))
                     {
                         sRet = Path.GetFileName(file);
                         return sRet;
@@ -472,6 +475,7 @@ namespace NorlaDor
                     cmd.ExecuteNonQuery();
                 }
                 tran.Commit();
+                bRet = true;
             }
             catch (Exception ex)
             {
@@ -573,6 +577,7 @@ namespace NorlaDor
                 // The products are committed before the exchange log is written, so the log only
                 // records a batch that has already been saved.
                 tran.Commit();
+                bRet = bFlag;
 
                 if (bFlag && sExTable.Rows.Count > 0 && isSaveLog)
                 {
@@ -588,7 +593,7 @@ namespace NorlaDor
             catch (Exception ex)
             {
                 CommonFun.WriteTxtLog("下载保存商品资料异常:" + ex.Message + "\r\n");
-                tran.Rollback();
+                if (tran.Connection != null) tran.Rollback();
             }
             finally
             {

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using NorlaDor;
 using Xunit;
@@ -90,11 +91,13 @@ namespace NorlaDor.Tests
                 Directory.CreateDirectory(locale);
                 File.WriteAllBytes(Path.Combine(goods, "t901.jpg"), Jpeg(500));
                 File.WriteAllBytes(Path.Combine(locale, "t902.jpg"), Jpeg(500));
-                TestDb.Exec("insert into ProductK (FItemID, prmc, prtm, FGoodsImg) values (902, 'Tea', 't902', '')");
-                SysVar.files_LocaleImgs = Directory.GetFiles(locale, "*.jpg");
+                TestDb.Exec("insert into ProductK (FItemID, prmc, prtm, FGoodsImg) values (902, 'Tea', 't902', ''), (52, 'Milk', 'm52', '')");
+                // a photo of good 1052 is no photo of good 52
+                SysVar.files_LocaleImgs = new[] { Path.Combine(locale, "1052_front.jpg") }.Concat(Directory.GetFiles(locale, "*.jpg")).ToArray();
 
                 SysGoodsService.SetCompressGoodsImg();
                 SysGoodsService.SetGoodsLocaleImgExe();
+                SysVar.files_LocaleImgs = Directory.GetFiles(locale, "*.jpg");
                 SysGoodsService.CompressLocaleImg();
                 for (int i = 0; i < 100 && !File.Exists(Path.Combine(goods, "icons", "t901.jpg")); i++) System.Threading.Thread.Sleep(100);
 
@@ -102,6 +105,7 @@ namespace NorlaDor.Tests
                 using (Image shrunk = Image.FromFile(Path.Combine(locale, "t902.jpg"))) Assert.Equal(200, shrunk.Width);
                 Assert.True(File.Exists(Path.Combine(locale, "Temp", "t902.jpg")));
                 Assert.Equal("t902.jpg", TestDb.Scalar("select FGoodsImg from ProductK where FItemID = 902"));
+                Assert.Equal("", TestDb.Scalar("select FGoodsImg from ProductK where FItemID = 52"));
             }
             finally
             {

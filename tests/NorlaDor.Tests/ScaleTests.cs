@@ -70,7 +70,7 @@ namespace NorlaDor.Tests
                 + "000000000000000000000000000000000000000000000000##苹果####", sent);
             Assert.DoesNotContain(sent, l => l.Contains("127.0.0.9"));   // its FLastTime is not older than the goods
             Assert.Contains("大华秤ID<127.0.0.4>下传成功.下传条数<2>", log);
-            Assert.Contains("寺岗秤ID<127.0.0.5>下传成功.下传条数<2>", log);
+            Assert.Contains("寺岗秤ID<127.0.0.5>下传成功.下传条数<1>", log);   // 123 is too short for a PLU
             Assert.Contains("电子称【127.0.0.15】连接错误，无法下传！", log);
             Assert.Contains("大华秤ID<127.0.0.8>下传成功.下传条数<2>", log);
             Assert.Equal(300L, TestDb.Scalar("select FLastTime from t_BS_ScaleInfo where FItemID = 1"));

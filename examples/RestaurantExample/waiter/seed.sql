@@ -1,7 +1,6 @@
 -- A small restaurant for the waiter-app messages (messages.jsonl), added to the shipped seed
 -- (store 1, user admin / 123456, hub http://127.0.0.1): menu with tasks and add-ons, tables, a
 -- member of a 90% grade, a common remark and print scheme 1 (set.ini SystemPara/printscheme_id).
-UPDATE corecmsexchange SET content = '{"storeId":1}' WHERE storeId = 1 AND content IS NULL;
 INSERT INTO corecmsfoodcategory (id, name, sort) VALUES (1, '热菜', 1), (2, '饮品', 2);
 INSERT INTO corecmsfood (id, foodTypeId, name, price) VALUES (1, 1, '宫保鸡丁', 30), (2, 2, '可乐', 5);
 INSERT INTO corecmsfoodtask (id, name, price) VALUES (1, '微辣', 0), (2, '加大份', 3);

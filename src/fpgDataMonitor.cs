@@ -30,13 +30,10 @@ namespace NorlaDor
         public fpgDataMonitor()
         {
             InitializeComponent();
-            if (timer_data == null)
-            {
-                timer_data = new System.Timers.Timer();
-                timer_data.Interval = 1000;
-                timer_data.Elapsed += Timer_Elapsed;
-                timer_data.Enabled = true;
-            }
+            timer_data = new System.Timers.Timer();
+            timer_data.Interval = 1000;
+            timer_data.Elapsed += Timer_Elapsed;
+            timer_data.Enabled = true;
         }
         /// <summary>
         /// 数据同步处理函数

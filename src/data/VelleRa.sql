@@ -1,62 +1,62 @@
 -- ===================== configuration / bookkeeping =====================
-CREATE TABLE t_SystemPara (            -- exactly 1 row; UPDATEs have no WHERE (SysClass.cs:172, PDE4:52)
-  FDownBaseTime    INTEGER DEFAULT 5,  -- minutes; ConvertToInt*60 SysClass.cs:50; Int32 PDE4:62
-  FUpPosDataTime   INTEGER DEFAULT 5,  -- SysClass.cs:51; Int32 PDE4:63
-  FUpDepositTime   INTEGER DEFAULT 5,  -- SysClass.cs:52; Int32 PDE4:64
-  FDownFileTime    INTEGER DEFAULT 60, -- SysClass.cs:53; Int32 PDE4:65
-  FCheckDate       VARCHAR(30) DEFAULT '', -- ConvertToString SysClass.cs:54 (keep TEXT)
-  FMallShopType    INTEGER DEFAULT 0,  -- ConvertToInt SysClass.cs:55
-  FSynGoodsImgFlag INTEGER DEFAULT 0,  -- ConvertToInt SysClass.cs:56
-  FAI_Type         INTEGER DEFAULT 0,  -- ConvertToInt SysClass.cs:57
-  FPosVerUpgrade   INTEGER DEFAULT 0,  -- Int64 SysClass.cs:178; DownFile.cs:45
-  FHostDate        VARCHAR(30) DEFAULT ''  -- String PDE4:66
+CREATE TABLE t_SystemPara (            -- exactly 1 row; UPDATEs have no WHERE
+  FDownBaseTime    INTEGER DEFAULT 5,  -- minutes
+  FUpPosDataTime   INTEGER DEFAULT 5,
+  FUpDepositTime   INTEGER DEFAULT 5,
+  FDownFileTime    INTEGER DEFAULT 60,
+  FCheckDate       VARCHAR(30) DEFAULT '', -- kept as text
+  FMallShopType    INTEGER DEFAULT 0,
+  FSynGoodsImgFlag INTEGER DEFAULT 0,
+  FAI_Type         INTEGER DEFAULT 0,
+  FPosVerUpgrade   INTEGER DEFAULT 0,
+  FHostDate        VARCHAR(30) DEFAULT ''
 );
 CREATE TABLE handlers (
-  haID      INTEGER PRIMARY KEY,       -- Int64(ConvertToInt) ← FItemID PDE:329; read ConvertToInt64 SysClass.cs:68
-  hazdm     VARCHAR(50),               -- String ← FNumber PDE:330
-  hamc      VARCHAR(100),              -- String ← FName PDE:331
-  password  VARCHAR(100),              -- String ← FPassword PDE:332; read SysClass.cs:70
-  FCorpID   INTEGER,                   -- Int64 ← FCorpID PDE:335; read ConvertToInt SysClass.cs:69 (=iCorpID)
-  uses_name VARCHAR(100)               -- String ← FUses_name PDE:336
+  haID      INTEGER PRIMARY KEY,       -- Int64(ConvertToInt) ← FItemID
+  hazdm     VARCHAR(50),               -- String ← FNumber
+  hamc      VARCHAR(100),              -- String ← FName
+  password  VARCHAR(100),              -- String ← FPassword
+  FCorpID   INTEGER,                   -- Int64 ← FCorpID (= iCorpID)
+  uses_name VARCHAR(100)               -- String ← FUses_name
 );
-CREATE TABLE Parameter (               -- row 0 read, no check (SysClass.cs:94)
-  mFMemberNetType INTEGER DEFAULT 0,   -- ConvertToInt SysClass.cs:95 (=sMemberPoolType; 1 enables PDE5:269)
-  mFHostID        INTEGER DEFAULT 0,   -- SysClass.cs:96; sent as FHostID PDE4:315
-  DefaultStBm     INTEGER DEFAULT 0,   -- SysClass.cs:97 (=iStockID; should equal Storage.stid)
-  BalanceInfo     VARCHAR(10) DEFAULT '', -- ConvertToString SysClass.cs:98, SysGoodsScale.cs:130
-  BalanceMode     INTEGER DEFAULT 0,   -- SysClass.cs:99, SysGoodsScale.cs:131
-  mFSysStyle      INTEGER DEFAULT 0,   -- SysClass.cs:100
-  mFIsMain        INTEGER DEFAULT 0,   -- SysClass.cs:101
-  mFHostNumber    VARCHAR(50) DEFAULT ''  -- ConvertToString SysClass.cs:102
+CREATE TABLE Parameter (               -- row 0 read, no check
+  mFMemberNetType INTEGER DEFAULT 0,   -- = sMemberPoolType; 1 enables the member amount sync
+  mFHostID        INTEGER DEFAULT 0,   -- sent as FHostID
+  DefaultStBm     INTEGER DEFAULT 0,   -- = iStockID; should equal Storage.stid
+  BalanceInfo     VARCHAR(10) DEFAULT '',
+  BalanceMode     INTEGER DEFAULT 0,
+  mFSysStyle      INTEGER DEFAULT 0,
+  mFIsMain        INTEGER DEFAULT 0,
+  mFHostNumber    VARCHAR(50) DEFAULT ''
 );
 CREATE TABLE t_SystemUrl (
-  FDataType INTEGER PRIMARY KEY,       -- 2 main WS, 8 member WS, 7 image server (SysClass.cs:18,31; frmMain.cs:778; PDE3:30)
-  FUrl      VARCHAR(255) DEFAULT ''    -- ConvertToString SysClass.cs:23,36; PDE3:34; frmMain.cs:783
+  FDataType INTEGER PRIMARY KEY,       -- 2 main WS, 8 member WS, 7 image server
+  FUrl      VARCHAR(255) DEFAULT ''
 );
 CREATE TABLE t_DataExchange (
-  FItemID    INTEGER PRIMARY KEY,      -- = hDataType; Int64 SysDataService.cs:35
-  FTableName VARCHAR(50) DEFAULT '',   -- looked up: 'ProductLb' SysAutoUpdate.cs:84; 'GoodLocaImg' CommonFun.cs:95, PDE5:112
-  FLastID    INTEGER DEFAULT 0,        -- Int64 SysDataService.cs:36; ConvertToInt PDE4:640, PDE5:43
-  FLastTime  INTEGER DEFAULT 0,        -- Int64 SysDataService.cs:37; ConvertToInt PDE5:44
-  FDownTime  DATETIME                  -- DateTime SysDataService.cs:38
+  FItemID    INTEGER PRIMARY KEY,      -- = hDataType
+  FTableName VARCHAR(50) DEFAULT '',   -- looked up: 'ProductLb', 'GoodLocaImg'
+  FLastID    INTEGER DEFAULT 0,
+  FLastTime  INTEGER DEFAULT 0,
+  FDownTime  DATETIME
 );
 CREATE TABLE AutoItemID (
-  FName   VARCHAR(50) PRIMARY KEY,     -- SysAutoUpdate.cs:44-47
+  FName   VARCHAR(50) PRIMARY KEY,
   FLastID INTEGER DEFAULT 0
 );
 CREATE TABLE t_WebServiceLog (
-  FDateTime VARCHAR(30)                -- text compare with 'yyyy-MM-dd' frmMain.cs:502-505
+  FDateTime VARCHAR(30)
 );
-CREATE TABLE t_BS_ScaleInfo (          -- SysGoodsScale.cs:120-145
-  FItemID       INTEGER PRIMARY KEY,   -- ConvertToInt :145; UPDATE key :653, :803
-  FNumber       VARCHAR(50),           -- scale IP, ConvertToString :139
-  FTypeID       INTEGER DEFAULT 0,     -- 4 Dahua, 5 Teraoka, 6 Aclas, 7 none, 8 Dahua V6 (:154-169)
-  FAutoDownFlag INTEGER DEFAULT 0,     -- =1 filter :120
-  FLastTime     INTEGER DEFAULT 0,     -- ConvertToInt64 :142; compared with product FLastTime
-  FUnitID       INTEGER DEFAULT 4      -- ConvertToInt :143
+CREATE TABLE t_BS_ScaleInfo (
+  FItemID       INTEGER PRIMARY KEY,
+  FNumber       VARCHAR(50),           -- scale IP
+  FTypeID       INTEGER DEFAULT 0,     -- 4 Dahua, 5 Teraoka, 6 Aclas, 7 none, 8 Dahua V6
+  FAutoDownFlag INTEGER DEFAULT 0,     -- =1 filter
+  FLastTime     INTEGER DEFAULT 0,     -- compared with product FLastTime
+  FUnitID       INTEGER DEFAULT 4
 );
 -- ===================== master data (downloaded) =====================
-CREATE TABLE ProductK (                -- values from SysGoodsService.cs:529-562 unless noted
+CREATE TABLE ProductK (                -- values from the goods download unless noted
   FItemID       INTEGER PRIMARY KEY,   -- Int64 ← FItemID
   Przdm         INTEGER,               -- Int64 ← FSubItemID
   ItemBZ        INTEGER,               -- Int16 ← FItemFlag
@@ -76,10 +76,10 @@ CREATE TABLE ProductK (                -- values from SysGoodsService.cs:529-562
   vipdj         DECIMAL(18,4),         -- Decimal ← FVipPrice
   vipdj1 DECIMAL(18,4), vipdj2 DECIMAL(18,4), vipdj3 DECIMAL(18,4), vipdj4 DECIMAL(18,4), -- literal 0
   maxjhj        DECIMAL(18,4),         -- literal 0
-  prlbID        INTEGER,               -- Int64 ← FClassID; joins ProductLb.LB_ID (PDE:19, SysGoodsScale.cs:31)
+  prlbID        INTEGER,               -- Int64 ← FClassID; joins ProductLb.LB_ID
   Fcompagesflag INTEGER,               -- Int16 ← FPackFlag
   integral      DECIMAL(18,4),         -- Decimal ← FPoint
-  isuse         INTEGER,               -- Int64 ← FDeleted; set -1 PDE:180, PDE3:122,138
+  isuse         INTEGER,               -- Int64 ← FDeleted
   Update_time   DATETIME,              -- DateTime = Now
   minpfj        DECIMAL(18,4),         -- Decimal ← FLowestDis
   Int_other2    INTEGER,               -- Int32 ← FPointType
@@ -92,39 +92,39 @@ CREATE TABLE ProductK (                -- values from SysGoodsService.cs:529-562
   FProImage     VARCHAR(200),          -- String ← FGoodImg
   FSourceCorpID INTEGER,               -- Int32 ← FCorpID
   FModifyTime   INTEGER DEFAULT 0,     -- Int64 ← Tables[1].FLastTime
-  FTimeStamp    INTEGER DEFAULT 0,     -- PDE4:644 (=0), PDE4:723, PDE5:75/96 Int64
-  FGoodsImg     VARCHAR(200) DEFAULT ''  -- [UPGRADE] String SysGoodsService.cs:470; PDE5:75
+  FTimeStamp    INTEGER DEFAULT 0,     -- Int64
+  FGoodsImg     VARCHAR(200) DEFAULT ''  -- [UPGRADE]
 );
-CREATE TABLE ProductLb (               -- PDE:263-273
+CREATE TABLE ProductLb (
   LB_ID         INTEGER PRIMARY KEY,   -- Int64 ← FItemID
   lb_zdm        VARCHAR(50),           -- String ← FNumber
   lb_mc         VARCHAR(100),          -- String ← FName
   ParentID      INTEGER,               -- Int64 ← FParentID
   lb_jb         INTEGER,               -- literal 1
-  FDeleted      INTEGER DEFAULT 0,     -- Int32 ← FDeleted; set -1 PDE:241, PDE3:122
+  FDeleted      INTEGER DEFAULT 0,     -- Int32 ← FDeleted
   FCorpID       INTEGER,               -- Int64 = iCorpID
   FSourceCorpID INTEGER,               -- Int16 ← FCorpID
   FFreshType    SMALLINT DEFAULT 0,    -- [UPGRADE] Int16 ← FFreshType
   FModifyTime   BIGINT DEFAULT 0       -- [UPGRADE] Int64 ← FModifyTime
 );
-CREATE TABLE ProductBrand (            -- PDE2:458-462
+CREATE TABLE ProductBrand (
   FBrandID INTEGER PRIMARY KEY,        -- Int64 ← FItemID
   FNumber  VARCHAR(50),                -- String
   FName    VARCHAR(100),               -- String
   FCorpID  INTEGER,                    -- Int64 = iCorpID
   FDeleted INTEGER DEFAULT 0           -- Int16
 );
-CREATE TABLE Storage (                 -- PDE:482-490
-  stid        INTEGER PRIMARY KEY,     -- Int64 ← FItemID; join PDE4:319
+CREATE TABLE Storage (
+  stid        INTEGER PRIMARY KEY,     -- Int64 ← FItemID
   stbm        VARCHAR(50),             -- String ← FNumber
   stmc        VARCHAR(100),            -- String ← FName
   FCorpID     INTEGER,                 -- Int64 = iCorpID
   FAdvUrl     VARCHAR(255) DEFAULT '', -- String
   FAdvUrlFlag INTEGER DEFAULT 0,       -- Int16
   FAdvUrlShop VARCHAR(255) DEFAULT '', -- String
-  FMallShopID INTEGER DEFAULT 0        -- Int16; read .ToString()=="1" frmMain.cs:792; sent PDE4:315
+  FMallShopID INTEGER DEFAULT 0        -- Int16; compared with "1"
 );
-CREATE TABLE Employee (                -- PDE2:42-50
+CREATE TABLE Employee (
   EmID      INTEGER PRIMARY KEY,       -- Int64 ← FItemID
   emzdm     VARCHAR(50),               -- String ← FNumber
   emmc      VARCHAR(100),              -- String ← FName
@@ -133,7 +133,7 @@ CREATE TABLE Employee (                -- PDE2:42-50
   emtelepho VARCHAR(50),               -- String ← FTelephone
   FState    INTEGER DEFAULT 0          -- Int16
 );
-CREATE TABLE ha_RestrictPos (          -- PDE:394-428; BIT = DbType.Boolean (stored 0/1)
+CREATE TABLE ha_RestrictPos (          -- BIT = DbType.Boolean (stored 0/1)
   MPos_haID     INTEGER PRIMARY KEY,   -- Int64 ← FUserID
   FItemID       INTEGER,               -- Int64 ← FUserID
   mChanegelsj BIT, mClearMoney BIT, mReturnPrs BIT, mOpenMoneyBox BIT, mOnePr_Agio BIT,
@@ -145,7 +145,7 @@ CREATE TABLE ha_RestrictPos (          -- PDE:394-428; BIT = DbType.Boolean (sto
   mMaxOrderJe   DECIMAL(18,4),         -- Decimal
   mPurAmount BIT, mDepositRet BIT, mFSeeStc BIT, mDepositeTime BIT
 );
-CREATE TABLE y_AdjPriceDetail (        -- PDE2:177-189; read SysGoodsScale.cs:32-34
+CREATE TABLE y_AdjPriceDetail (
   MEntryID  INTEGER PRIMARY KEY,       -- Int64
   FStockID  INTEGER,                   -- Int64 = iStockID
   MInterID  INTEGER,                   -- Int64
@@ -157,7 +157,7 @@ CREATE TABLE y_AdjPriceDetail (        -- PDE2:177-189; read SysGoodsScale.cs:32
   FDataType INTEGER,                   -- Int64; =13 filter (written FDatatype)
   FCorpID   INTEGER                    -- Int64 = iCorpID
 );
-CREATE TABLE y_AdjPointDetail (        -- PDE2:566-578
+CREATE TABLE y_AdjPointDetail (
   MEntryID  INTEGER PRIMARY KEY,       -- Int64
   FStockID  INTEGER,                   -- Int64 = iStockID
   MInterID  INTEGER,                   -- Int64
@@ -170,7 +170,7 @@ CREATE TABLE y_AdjPointDetail (        -- PDE2:566-578
   FCorpID   INTEGER,                   -- Int64 = iCorpID
   FRangeID  INTEGER                    -- Int32
 );
-CREATE TABLE t_SalesPromotion (        -- PDE2:365-399
+CREATE TABLE t_SalesPromotion (
   FItemID    INTEGER PRIMARY KEY,      -- Int64
   FStockID   INTEGER,                  -- Int64 = iStockID
   FSchemeID  INTEGER,                  -- Int64
@@ -194,7 +194,7 @@ CREATE TABLE t_SalesPromotion (        -- PDE2:365-399
   FSendCouponQty INTEGER DEFAULT 1,    -- [UPGRADE] Int32
   FDateDays  VARCHAR(100)              -- [UPGRADE] String
 );
-CREATE TABLE t_MemberDepositGive (     -- PDE2:252-262
+CREATE TABLE t_MemberDepositGive (
   FItemID     INTEGER PRIMARY KEY,     -- Int64
   FCorpID     INTEGER,                 -- Int64 = iCorpID
   FClassID    INTEGER,                 -- Int64
@@ -207,7 +207,7 @@ CREATE TABLE t_MemberDepositGive (     -- PDE2:252-262
   FAddingFlag INTEGER,                 -- Int16
   FDeleted    INTEGER DEFAULT 0        -- Int16
 );
-CREATE TABLE t_MemberTime (            -- PDE3:315-336
+CREATE TABLE t_MemberTime (
   FItemID     INTEGER PRIMARY KEY,     -- Int64
   FCorpID     INTEGER,                 -- Int32 ← server FCorpID
   FClassID    INTEGER,                 -- Int64
@@ -231,7 +231,7 @@ CREATE TABLE t_MemberTime (            -- PDE3:315-336
   FIntegral   DECIMAL(18,4),           -- Decimal
   FIntType    INTEGER                  -- Int32
 );
-CREATE TABLE t_MemberTimeGive (        -- PDE3:218-225
+CREATE TABLE t_MemberTimeGive (
   FEntryID      INTEGER PRIMARY KEY,   -- Int64
   FMemberTimeID INTEGER,               -- Int64
   FPosAmtMin    DECIMAL(18,4),         -- Decimal
@@ -241,7 +241,7 @@ CREATE TABLE t_MemberTimeGive (        -- PDE3:218-225
   FCorpID       INTEGER,               -- Int64 = iCorpID
   FSourceCorpID INTEGER                -- Int16 ← FCorpID
 );
-CREATE TABLE t_MemberTimeGoods (       -- PDE3:394-402
+CREATE TABLE t_MemberTimeGoods (
   FItemID      INTEGER PRIMARY KEY,    -- Int64
   FCorpID      INTEGER,                -- Int32
   FTimeClassID INTEGER,                -- Int64
@@ -252,21 +252,21 @@ CREATE TABLE t_MemberTimeGoods (       -- PDE3:394-402
   FSendFlag    INTEGER,                -- Int32
   FDeleted     INTEGER DEFAULT 0       -- Int32
 );
-CREATE TABLE t_MemberTimeTotal (       -- PDE3:472-530, PDE4:516-532, PDE5:155, frmMain.cs:982-998
-  FEntryID      INTEGER PRIMARY KEY AUTOINCREMENT, -- omitted by INSERT PDE3:483; Int64 :495
+CREATE TABLE t_MemberTimeTotal (
+  FEntryID      INTEGER PRIMARY KEY AUTOINCREMENT,
   FCorpID       INTEGER,               -- Int64
   FStockID      INTEGER,               -- Int64
   FGoodsID      INTEGER,               -- Int64
   FMemberID     INTEGER,               -- Int64
   FMemberTimeID INTEGER,               -- Int64
-  FDetailID     INTEGER DEFAULT 0,     -- Int64; =0 means "no server detail yet" PDE4:516
+  FDetailID     INTEGER DEFAULT 0,     -- Int64; =0 means "no server detail yet"
   FStartDate    DATETIME,              -- DateTime
   FEndDate      DATETIME,              -- DateTime
   FQty          DECIMAL(18,4),         -- Decimal
   FPrice        DECIMAL(18,4),         -- Decimal
   FHeaQ_EntryID INTEGER DEFAULT 0      -- Int64 ← server FEntryID
 );
-CREATE TABLE VIP_UserInfo (            -- PDE:128; PDE3:105; PDE4:318
+CREATE TABLE VIP_UserInfo (
   VIP_InterID   INTEGER PRIMARY KEY,   -- join Pr_PosK.mVIP_ID
   Email         VARCHAR(100),          -- sent as FMemberNumber
   FCorpID       INTEGER,
@@ -274,18 +274,18 @@ CREATE TABLE VIP_UserInfo (            -- PDE:128; PDE3:105; PDE4:318
   FAmount       DECIMAL(18,2) DEFAULT 0, -- member balance (id 29)
   FPoint        DECIMAL(18,2) DEFAULT 0  -- member points (id 29)
 );
-CREATE TABLE VIP_Group (               -- PDE3:105; SysAutoUpdate.cs:128-131
+CREATE TABLE VIP_Group (
   FItemID       INTEGER PRIMARY KEY,   -- placeholder key, not referenced
   FSourceCorpID INTEGER,
   FConsumeRatio DECIMAL(12, 2)         -- [UPGRADE]
 );
-CREATE TABLE y_Mall_Master (           -- only SysAutoUpdate.cs:63-71
+CREATE TABLE y_Mall_Master (
   FItemID    INTEGER PRIMARY KEY,      -- placeholder key, not referenced
   FCheckFlag SMALLINT DEFAULT 0        -- [UPGRADE]
 );
 -- ============ POS transactions (written by the VelleRa front end, uploaded here) ============
 -- Only the columns this program references. The POS program probably needs more.
-CREATE TABLE Pr_PosClass (             -- SysDataService.cs:67-92; PDE4:246-387
+CREATE TABLE Pr_PosClass (
   KInterID          INTEGER PRIMARY KEY,
   ClassBillNo       VARCHAR(50),
   CLczyID           INTEGER,
@@ -295,7 +295,7 @@ CREATE TABLE Pr_PosClass (             -- SysDataService.cs:67-92; PDE4:246-387
   FBoxBeginAmount   DECIMAL(18,4),
   FCorpID           INTEGER,
   K_UpBz            INTEGER DEFAULT 0, -- 0 pending, 1 uploaded (also spelled k_Upbz)
-  FHeaQ_InterID     INTEGER DEFAULT 0, -- server id (ConvertToInt SysDataService.cs:101)
+  FHeaQ_InterID     INTEGER DEFAULT 0, -- server id
   FVIPSpareAmount   DECIMAL(18,4),
   FDepositFlag      INTEGER DEFAULT 0,
   EndTime           DATETIME,
@@ -303,8 +303,8 @@ CREATE TABLE Pr_PosClass (             -- SysDataService.cs:67-92; PDE4:246-387
   FOffWorkFlag      INTEGER DEFAULT 0,
   FHeaQ_OffWorkFlag INTEGER DEFAULT 0
 );
-CREATE TABLE Pr_PosK (                 -- PDE4:165-328
-  KInterID      INTEGER PRIMARY KEY,   -- Convert.ToInt32 PDE4:259
+CREATE TABLE Pr_PosK (
+  KInterID      INTEGER PRIMARY KEY,
   PBillNo       VARCHAR(50),
   PPOSTime      DATETIME,
   mClassID      INTEGER,               -- → Pr_PosClass.KInterID
@@ -322,7 +322,7 @@ CREATE TABLE Pr_PosK (                 -- PDE4:165-328
   K_UpBz        INTEGER DEFAULT 0,
   FHeaQ_InterID INTEGER DEFAULT 0
 );
-CREATE TABLE Pr_PosMx (                -- PDE3:154 (as pr_PosMx); PDE4:296-303
+CREATE TABLE Pr_PosMx (                -- also spelled pr_PosMx
   MEntryID       INTEGER PRIMARY KEY,
   MInterID       INTEGER,              -- → Pr_PosK.KInterID
   mFItemID       INTEGER,              -- → ProductK.FItemID
@@ -337,7 +337,7 @@ CREATE TABLE Pr_PosMx (                -- PDE3:154 (as pr_PosMx); PDE4:296-303
   mFEmItemID     INTEGER,
   mFRemark       VARCHAR(255)
 );
-CREATE TABLE Pr_PosPay (               -- PDE4:323-328; no key referenced (rowid)
+CREATE TABLE Pr_PosPay (               -- no key referenced (rowid)
   MInterID         INTEGER,
   POS_PayID        INTEGER,
   POS_PayJe        DECIMAL(18,4),
@@ -347,11 +347,11 @@ CREATE TABLE Pr_PosPay (               -- PDE4:323-328; no key referenced (rowid
   FIntegralConvert DECIMAL(18,4),
   mFBillOrderNo    VARCHAR(50)         -- [UPGRADE]
 );
-CREATE TABLE VIP_SpareJe (             -- Member.cs:19-51; PDE4:439-453; frmMain.cs:837-906
-  KInterID        INTEGER PRIMARY KEY, -- ConvertToInt64 Member.cs:26
+CREATE TABLE VIP_SpareJe (
+  KInterID        INTEGER PRIMARY KEY,
   FEntryID        INTEGER,
   FBillNo         VARCHAR(50),
-  FBillOrderID    INTEGER,             -- Int64 Member.cs:19; ConvertToInt PDE4:447
+  FBillOrderID    INTEGER,
   mVIPID          INTEGER,
   mHandlersID     INTEGER,
   FStockID        INTEGER,
@@ -359,15 +359,15 @@ CREATE TABLE VIP_SpareJe (             -- Member.cs:19-51; PDE4:439-453; frmMain
   mActualAmount   DECIMAL(18,4),
   mVIPSpareJe     DECIMAL(18,4),
   mSpace          VARCHAR(255),
-  mDataType       INTEGER,             -- 1 WeChat, 3 Alipay (Member.cs:23-24; also spelled mDatatype)
-  mDate           DATETIME,            -- text compare frmMain.cs:875
+  mDataType       INTEGER,             -- 1 WeChat, 3 Alipay (also spelled mDatatype)
+  mDate           DATETIME,
   FStatus         INTEGER DEFAULT 0,   -- 82/92 paid, 90 pending undo, 98/99 final
-  FCurrentStateID INTEGER DEFAULT 0,   -- -5 with FStatus 90 means "undo" (PDE4:439)
+  FCurrentStateID INTEGER DEFAULT 0,   -- -5 with FStatus 90 means "undo"
   FSourceInterID  INTEGER DEFAULT 0
 );
-CREATE TABLE t_MemberDepositOrder (    -- PDE3:438; PDE5:151-216
+CREATE TABLE t_MemberDepositOrder (
   FEntryID      INTEGER PRIMARY KEY,
-  FPosOrderNo   VARCHAR(50),           -- UPDATE key (text) PDE5:216
+  FPosOrderNo   VARCHAR(50),           -- UPDATE key (text)
   FCorpID       INTEGER,
   FStockID      INTEGER,
   FUserID       INTEGER,
@@ -390,7 +390,7 @@ CREATE TABLE t_MemberDepositOrder (    -- PDE3:438; PDE5:151-216
   KInterID      INTEGER,
   FUploadFlag   INTEGER DEFAULT 0,     -- also spelled FUpLoadFlag
   FStEntryID    INTEGER DEFAULT 0,     -- → t_MemberTimeTotal.FEntryID
-  FHeaQ_OrderID INTEGER DEFAULT 0      -- 0 = not acknowledged (PDE5:189)
+  FHeaQ_OrderID INTEGER DEFAULT 0      -- 0 = not acknowledged
 );
 
 -- ===================== seed =====================

@@ -18,8 +18,7 @@ namespace NorlaDor
             string location = this.GetType().Assembly.Location;
             try
             {
-                string strFilePath = location;
-                string fileName = strFilePath.Substring(strFilePath.LastIndexOf('\\') + 1);
+                string fileName = location.Substring(location.LastIndexOf('\\') + 1);
                 RegistryKey localMachine = Registry.LocalMachine;
                 // Opening with FullControl under HKLM needs administrator rights; any failure is
                 // swallowed and reported as not registered.
@@ -42,28 +41,25 @@ namespace NorlaDor
             string location = this.GetType().Assembly.Location;
             try
             {
-                string str1 = location;
-                string fileName = str1.Substring(str1.LastIndexOf('\\') + 1);
+                string fileName = location.Substring(location.LastIndexOf('\\') + 1);
                 RegistryKey localMachine = Registry.LocalMachine;
-                RegistryKey registryKey1 = localMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Run", RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl);
-                if (registryKey1 == null)
+                RegistryKey runKey = localMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Run", RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl);
+                if (runKey == null)
                 {
-                    registryKey1 = Registry.LocalMachine.CreateSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Run");
+                    runKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Run");
                 }
                 // An existing entry is deleted and, unless it is being cancelled, rewritten so it
                 // tracks the current install path.
-                if (registryKey1 != null && registryKey1.GetValue(fileName) != null)
+                if (runKey != null && runKey.GetValue(fileName) != null)
                 {
-                    registryKey1.DeleteValue(fileName);
-                    string str2 = str1;
-                    if (AddOrCancel) registryKey1.SetValue(fileName, str2);
+                    runKey.DeleteValue(fileName);
+                    if (AddOrCancel) runKey.SetValue(fileName, location);
                 }
-                else if (AddOrCancel && registryKey1 != null && registryKey1.GetValue(fileName) == null)
+                else if (AddOrCancel && runKey != null && runKey.GetValue(fileName) == null)
                 {
-                    string str2 = str1;
-                    registryKey1.SetValue(fileName, str2);
+                    runKey.SetValue(fileName, location);
                 }
-                if (registryKey1 != null) registryKey1.Close();
+                if (runKey != null) runKey.Close();
             }
             catch
             {
@@ -72,16 +68,16 @@ namespace NorlaDor
             return true;
         }
 
-        public bool SetAutoStarShortCut()
+        public bool SetAutoStartShortCut()
         {
-            string Path1 = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
-            string Path2 = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-            FileInfo file1 = new FileInfo(Path.Combine(Path1, "商琦云数据控制台.lnk"));
-            FileInfo file2 = new FileInfo(Path2 + "//商琦云数据控制台.lnk");
+            string startupDir = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
+            string desktopDir = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+            FileInfo startupShortcut = new FileInfo(Path.Combine(startupDir, "商琦云数据控制台.lnk"));
+            FileInfo desktopShortcut = new FileInfo(desktopDir + "//商琦云数据控制台.lnk");
 
             // The existence check uses the Desktop folder while the shortcut is created in
             // DesktopDirectory; both usually resolve to the same path.
-            if (!file2.Exists)
+            if (!desktopShortcut.Exists)
             {
                 WshShell shell = new WshShell();
                 IWshShortcut shortcut = (IWshShortcut)shell.CreateShortcut(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + "//商琦云数据控制台.lnk");
@@ -95,10 +91,10 @@ namespace NorlaDor
 
             // The startup shortcut is a copy of the desktop one, so it must run after the desktop
             // shortcut exists or File.Copy throws.
-            if (!file1.Exists)
+            if (!startupShortcut.Exists)
             {
-                string sourceFile = Path2 + "//商琦云数据控制台.lnk";
-                System.IO.File.Copy(sourceFile, file1.FullName, true);
+                string sourceFile = desktopDir + "//商琦云数据控制台.lnk";
+                System.IO.File.Copy(sourceFile, startupShortcut.FullName, true);
             }
 
             return true;

@@ -92,11 +92,10 @@ namespace NorlaDor
         {
             // Single quotes are doubled so a table name such as O'Brien stays inside the literal;
             // a null name becomes an empty string and matches only rows whose FTableName is empty.
-            string str = string.Format("SELECT * from t_DataExchange where FTableName = '{0}'", (sTableName ?? "").Replace("'", "''"));
+            string sSql = string.Format("SELECT * from t_DataExchange where FTableName = '{0}'", (sTableName ?? "").Replace("'", "''"));
             // Returns null if the query fails, because GetDataTable shows the error and does not
             // rethrow.
-            DataTable dt = DataHelperLocal.GetDataTable(str);
-            return dt;
+            return DataHelperLocal.GetDataTable(sSql);
         }
 
         public static string ReadIniData(string Section, string Key, string iniFilePath)
@@ -107,7 +106,7 @@ namespace NorlaDor
             {
                 StringBuilder temp = new StringBuilder(1024);
                 // Values longer than 1023 characters are cut off to fit the 1024-character buffer.
-                long i = GetPrivateProfileString(Section, Key, "", temp, 1024, iniFilePath);
+                GetPrivateProfileString(Section, Key, "", temp, 1024, iniFilePath);
                 return temp.ToString();
             }
             else
@@ -397,8 +396,7 @@ namespace NorlaDor
             StringBuilder sb = new StringBuilder(json);
             // Line breaks become escape sequences, single quotes become double quotes and every
             // '/' is dropped, including any inside string values. Passing null throws.
-            String str2 = sb.Replace("\r", "\\r").Replace("\n", "\\n").Replace("'", "\"").Replace("/", "").ToString();
-            return str2;
+            return sb.Replace("\r", "\\r").Replace("\n", "\\n").Replace("'", "\"").Replace("/", "").ToString();
         }
         /// <summary>  
         /// 从右边截取字符串  
@@ -429,13 +427,13 @@ namespace NorlaDor
             {
                 // The log folder is under the process's current directory, which can differ from
                 // the folder the program lives in.
-                string currentpath = Directory.GetCurrentDirectory() + "\\Log";
-                if (!Directory.Exists(currentpath))
+                string logDir = Directory.GetCurrentDirectory() + "\\Log";
+                if (!Directory.Exists(logDir))
                 {
-                    Directory.CreateDirectory(currentpath);
+                    Directory.CreateDirectory(logDir);
                 }
                 // Entries written in the same second go into the same file.
-                string path = currentpath + "\\" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".txt";
+                string path = logDir + "\\" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".txt";
                 using (StreamWriter sw = File.AppendText(path))
                 {
                     sw.Write(input);

@@ -35,7 +35,7 @@ namespace NorlaDor
         //获取可更新数量
         private int availableUpdate = 0;
 
-        List<Tuple<string, string>> lvUpdateList = new List<Tuple<string, string>>();
+        List<Tuple<string, string>> updateFileList = new List<Tuple<string, string>>();
         #region 下载当前更新包
         public bool CheckVersion = true;
         private bool ExistsNewFile()
@@ -69,7 +69,7 @@ namespace NorlaDor
                 {
                     if (!ExistsNewFile())
                     {
-                        if ((closeProgress != null)) closeProgress();
+                        if (closeProgress != null) closeProgress();
                         SetLog(DateTime.Now.ToString() + "  当前没有升级文件可下载。\r\n");
                         return;
                     }
@@ -114,9 +114,8 @@ namespace NorlaDor
                 {
                     for (int i = 0; i < updateList.Count; i++)
                     {
-                        string[] s ;
-                        s = (string[])updateList[i];
-                        this.lvUpdateList.Add(new Tuple<string, string>(s[0], s[2]));
+                        string[] fileEntry = (string[])updateList[i];
+                        this.updateFileList.Add(new Tuple<string, string>(fileEntry[0], fileEntry[2]));
                     }
                 }
             }
@@ -167,7 +166,7 @@ namespace NorlaDor
         private void DownUpdateFile()
         {
             bool isSuccess = true;
-            if (this.lvUpdateList.Count == 0)
+            if (this.updateFileList.Count == 0)
             {
                 SetLog(DateTime.Now.ToString() + "  未检查到有更新的升级包。\r\n");
                 Down_initalProgressbar(1);
@@ -175,14 +174,14 @@ namespace NorlaDor
             }
             else
             {
-                SetLog(DateTime.Now.ToString() + string.Format("  共检测到{0}个有更新的升级文件。\r\n",this.lvUpdateList.Count));
+                SetLog(DateTime.Now.ToString() + string.Format("  共检测到{0}个有更新的升级文件。\r\n",this.updateFileList.Count));
             }
-            SysVar.DownFileCount = this.lvUpdateList.Count;
+            SysVar.DownFileCount = this.updateFileList.Count;
             SysVar.DownFileYes = 0;
-            for (int i = 0; i < this.lvUpdateList.Count; i++)
+            for (int i = 0; i < this.updateFileList.Count; i++)
             {
-                string upFileName = lvUpdateList[i].Item1.Trim();
-                string updatePath = lvUpdateList[i].Item2.Trim();
+                string upFileName = updateFileList[i].Item1.Trim();
+                string updatePath = updateFileList[i].Item2.Trim();
                 try
                 {
                     string oldFile = SysVar.mDownLoadPath + (string.IsNullOrEmpty(updatePath) ? "" : "\\" + updatePath) + "\\" + upFileName;
@@ -207,20 +206,20 @@ namespace NorlaDor
                 {
                     isSuccess = false;
                     SetLog(DateTime.Now.ToString() + string.Format("  下载出错004：{0}\r\n", err.Message));
-                    CommonFun.WriteTxtLog("更新文件下载失败！" + err.Message.ToString());
+                    CommonFun.WriteTxtLog("更新文件下载失败！" + err.Message);
                     continue;
                 }
             }
-            if ((closeProgress != null)) closeProgress();
+            if (closeProgress != null) closeProgress();
             if (isSuccess) SysClass.SetParaPosVersion();
         }
         private void Down_setBarprogress(long size)
         {
-            if ((setBarprogress != null)) setBarprogress(size);
+            if (setBarprogress != null) setBarprogress(size);
         }
         private void Down_initalProgressbar(long size)
         {
-            if ((initalProgressbar != null)) initalProgressbar(size);
+            if (initalProgressbar != null) initalProgressbar(size);
         }
         public void MoveFile()
         {
@@ -241,7 +240,7 @@ namespace NorlaDor
             }
             catch (Exception ex)
             {
-                CommonFun.WriteTxtLog("更新失败！" + ex.Message.ToString());
+                CommonFun.WriteTxtLog("更新失败！" + ex.Message);
             }        
         }
         private void Unzip()
@@ -269,7 +268,7 @@ namespace NorlaDor
                     ZipEntry theEntry;
                     while ((theEntry = zipfiles.GetNextEntry()) != null)//把一个压缩文件中的所有文件，一个一个的解压出来
                     {
-                        string directoryName = Path.GetFileName(theEntry.Name);//获取压缩文件中的文件名，包括后缀，不包含目录
+                        string entryFileName = Path.GetFileName(theEntry.Name);//获取压缩文件中的文件名，包括后缀，不包含目录
 
                         if (!Directory.Exists(localPath)) //如果文件目录不存在，则创建目录
                         {
@@ -281,12 +280,12 @@ namespace NorlaDor
                         }
                         string path = Path.GetDirectoryName(theEntry.Name);//获取压缩文件中的文件路径，路径相对于压缩文件。
 
-                        string filePath = localPath + "\\" + path;//解压文件所在路径
-                        if (!Directory.Exists(filePath))//如果文件目录不存在则创建文件目录
+                        string entryDir = localPath + "\\" + path;//解压文件所在路径
+                        if (!Directory.Exists(entryDir))//如果文件目录不存在则创建文件目录
                         {
-                            Directory.CreateDirectory(filePath);
+                            Directory.CreateDirectory(entryDir);
                         }
-                        if (directoryName != string.Empty)
+                        if (entryFileName != string.Empty)
                         {
                             using (System.IO.FileStream streamWriter = File.Create(localPath + "\\" + theEntry.Name))
                             {

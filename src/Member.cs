@@ -20,8 +20,8 @@ namespace NorlaDor
                 DataTable dtFID = DataHelperLocal.GetDataTable(strSql);
                 if((dtFID==null)||(dtFID.Rows.Count==0))return null;
 
-                if ((CommonFun.ConvertToInt(dtFID.Rows[0]["mDatatype"]) == 1)) mtype = 4;//微信退款
-                else if ((CommonFun.ConvertToInt(dtFID.Rows[0]["mDatatype"]) == 3)) mtype = 5;//支付宝退款
+                if (CommonFun.ConvertToInt(dtFID.Rows[0]["mDatatype"]) == 1) mtype = 4;//微信退款
+                else if (CommonFun.ConvertToInt(dtFID.Rows[0]["mDatatype"]) == 3) mtype = 5;//支付宝退款
                    
                 finterid = CommonFun.ConvertToInt64(dtFID.Rows[0]["KInterID"]);
                 strSql = "select FBillOrderID,{0} as FCorpID, mVIPID as FMemberID,mHandlersID as FUserID,'{1}' as FSystemAppID,{6} as FBillType,{3} as FClassID,{4} as FStockID,{5} as FBillID from VIP_SpareJe where (FStatus = 92 or FStatus = 82) and KInterID = {2}";

@@ -38,14 +38,13 @@ namespace NorlaDor
             try
             {
                 string sql;
-                string re0;
 
                 #region AutoItemID表
                 if (!checkDataRowExists("select * from AutoItemID where FName='DownTimeStamp'"))
                 {
                     sql = @"Insert into AutoItemID(FName,FLastID) 
                             values('DownTimeStamp',0)";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
                 }
                 #endregion
 
@@ -53,10 +52,10 @@ namespace NorlaDor
                 if (!checkColumnExists("ProductK", "FGoodsImg"))
                 {
                     sql = "ALTER TABLE ProductK ADD COLUMN FGoodsImg VARCHAR(200);";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
 
                     sql = "Update ProductK Set FGoodsImg = ''";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
                 }
                 #endregion
 
@@ -64,10 +63,10 @@ namespace NorlaDor
                 if (!checkColumnExists("y_Mall_Master", "FCheckFlag"))
                 {
                     sql = "ALTER TABLE y_Mall_Master ADD COLUMN FCheckFlag SMALLINT;";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
 
                     sql = "Update y_Mall_Master Set FCheckFlag = 0";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
                 }
                 #endregion
 
@@ -75,14 +74,14 @@ namespace NorlaDor
                 if (!checkColumnExists("ProductLb", "FFreshType"))
                 {
                     sql = "ALTER TABLE ProductLb ADD COLUMN FFreshType SMALLINT;";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
 
                     sql = "Update ProductLb Set FFreshType = 0";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
 
                     //重新下载产品类别
                     sql = "Update t_DataExchange set FLastID = 0,FLastTime=0 where FTableName = 'ProductLb'";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
                 }
                 #endregion
 
@@ -90,10 +89,10 @@ namespace NorlaDor
                 if (!checkColumnExists("t_SalesPromotion", "FSendCouponQty"))
                 {
                     sql = "ALTER TABLE t_SalesPromotion ADD COLUMN FSendCouponQty INTEGER;";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
 
                     sql = "Update t_SalesPromotion Set FSendCouponQty = 1";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
                 }
                 #endregion
 
@@ -101,7 +100,7 @@ namespace NorlaDor
                 if (!checkColumnExists("Pr_PosPay", "mFBillOrderNo"))
                 {
                     sql = "ALTER TABLE Pr_PosPay ADD COLUMN mFBillOrderNo VARCHAR(50);";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
                 }
                 #endregion
 
@@ -109,10 +108,10 @@ namespace NorlaDor
                 if (!checkColumnExists("ProductLb", "FModifyTime"))
                 {
                     sql = "ALTER TABLE ProductLb ADD COLUMN FModifyTime BIGINT;";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
 
                     sql = "Update ProductLb Set FModifyTime = 0";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
                 }
                 #endregion
 
@@ -120,7 +119,7 @@ namespace NorlaDor
                 if (!checkColumnExists("t_SalesPromotion", "FDateDays"))
                 {
                     sql = "ALTER TABLE t_SalesPromotion ADD COLUMN FDateDays VARCHAR(100);";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
                 }
                 #endregion
 
@@ -128,7 +127,7 @@ namespace NorlaDor
                 if (!checkColumnExists("VIP_Group", "FConsumeRatio"))
                 {
                     sql = "ALTER TABLE VIP_Group ADD COLUMN FConsumeRatio DECIMAL(12, 2);";
-                    re0 = DataHelperLocal.ExecuteSQL(sql);
+                    DataHelperLocal.ExecuteSQL(sql);
                 }
                 #endregion
 

@@ -64,7 +64,7 @@ namespace NorlaDor
             SysVar.mFAI_Type = CommonFun.ConvertToInt(dr["FAI_Type"]);
             #endregion
             #region handlers
-            sql = string.Format("select * from handlers order by haID desc limit 0,1");
+            sql = "select * from handlers order by haID desc limit 0,1";
             dt = DataHelperLocal.GetDataTable(sql);
             if (dt.Rows.Count == 0)
             {
@@ -74,19 +74,19 @@ namespace NorlaDor
             dr = dt.Rows[0];
             SysVar.iUserID = CommonFun.ConvertToInt64(dr["haid"]);
             SysVar.iCorpID = CommonFun.ConvertToInt(dr["FCorpID"]);
-            string sInfo = CommonFun.ConvertToString(dr["haID"].ToString()) + "," + CommonFun.ConvertToString(dr["FCorpID"].ToString()) + "," + CommonFun.ConvertToString(dr["password"].ToString());
+            string sInfo = dr["haID"].ToString() + "," + dr["FCorpID"].ToString() + "," + dr["password"].ToString();
 
             SysVar.sSystemAppID = KSSecurity.Security.Encrypt(sInfo);
-            IniFiles config11 = new IniFiles(SysVar.mCurrentPath + @"\set.ini");
-            SysVar.updateUrl = CommonFun.ReadIniData("FilesUpdate", "https", config11.path);
-            SysVar.softName = CommonFun.ReadIniData("FilesUpdate", "name", config11.path);
+            IniFiles iniFiles = new IniFiles(SysVar.mCurrentPath + @"\set.ini");
+            SysVar.updateUrl = CommonFun.ReadIniData("FilesUpdate", "https", iniFiles.path);
+            SysVar.softName = CommonFun.ReadIniData("FilesUpdate", "name", iniFiles.path);
             if (string.IsNullOrEmpty(SysVar.updateUrl))
             {
-                config11.IniWritevalue("FilesUpdate", "https", "http://203.0.113.10:3001");
+                iniFiles.IniWritevalue("FilesUpdate", "https", "http://203.0.113.10:3001");
             }
             if (string.IsNullOrEmpty(SysVar.softName))
             {
-                config11.IniWritevalue("FilesUpdate", "name", "VelleRa20");
+                iniFiles.IniWritevalue("FilesUpdate", "name", "VelleRa20");
             }
             GetSysUrl();
             GetHostPara();
@@ -118,8 +118,8 @@ namespace NorlaDor
             ht["FCorpID"] = SysVar.iCorpID;
             ht["FStockID"] = SysVar.iStockID;
             ht["FTimeStamp"] = CommonFun.GetTimeStamp();
-            string retSQ = PluSoft.Utils.JSON.Encode(ht);
-            SysVar.sSystemSign = System.Web.HttpUtility.UrlEncode(KSSecurity.Security.Encrypt(retSQ));
+            string sSignJson = PluSoft.Utils.JSON.Encode(ht);
+            SysVar.sSystemSign = System.Web.HttpUtility.UrlEncode(KSSecurity.Security.Encrypt(sSignJson));
         }
 
         public static void AutoExecSQL(long FLastID)
@@ -177,14 +177,13 @@ namespace NorlaDor
             try
             {
                 string sql = @"update t_SystemPara set FPosVerUpgrade=@FPosVerUpgrade";
-                int cmd_count = 0;
                 SQLiteCommand cmd = new SQLiteCommand();
                 cmd.Connection = conn;
                 cmd.Transaction = trans;
                 cmd.CommandText = sql;
                 cmd.Parameters.Add("@FPosVerUpgrade", System.Data.DbType.Int64).Value = SysVar.FPosVerUpgrade;
                 cmd.CommandTimeout = 0;
-                cmd_count = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
                 trans.Commit();
             }
             catch(Exception ex)

@@ -13,7 +13,7 @@ namespace NorlaDor
 {
     class SysDataService
     {
-        public static bool SetDataExchange(DataTable dt2, DataTable dt0, int hDataType)
+        public static bool SetDataExchange(DataTable dtLastTime, DataTable dtLastID, int hDataType)
         {
             bool bRet = false;
 
@@ -24,23 +24,23 @@ namespace NorlaDor
             {
                 string sql = "Update t_DataExchange Set FLastID = @FLastID,FLastTime = @FLastTime,FDownTime = @FDownTime Where FItemID = @FItemID";
                 int cmd_count = 0;
-                bool bret = true;
+                bool bUpdated = true;
                 SQLiteCommand cmd = new SQLiteCommand();
                 cmd.Connection = conn;
                 cmd.Transaction = trans;
                 cmd.CommandText = sql;
                 long FLastID = 0;
-                if (dt0 != null && dt0.Rows.Count > 0) FLastID = CommonFun.ConvertToInt64(dt0.Rows[0]["FLastID"]);
+                if (dtLastID != null && dtLastID.Rows.Count > 0) FLastID = CommonFun.ConvertToInt64(dtLastID.Rows[0]["FLastID"]);
 
                 cmd.Parameters.Add("@FItemID", System.Data.DbType.Int64).Value = hDataType;
                 cmd.Parameters.Add("@FLastID", System.Data.DbType.Int64).Value = FLastID;
-                cmd.Parameters.Add("@FLastTime", System.Data.DbType.Int64).Value = CommonFun.ConvertToInt64(dt2.Rows[0]["FLastTime"]);
+                cmd.Parameters.Add("@FLastTime", System.Data.DbType.Int64).Value = CommonFun.ConvertToInt64(dtLastTime.Rows[0]["FLastTime"]);
                 cmd.Parameters.Add("@FDownTime", System.Data.DbType.DateTime).Value = DateTime.Now;
                 cmd.CommandTimeout = 0;
                 cmd_count = cmd.ExecuteNonQuery();
-                if (!(cmd_count > 0)) bret = false;
+                if (cmd_count <= 0) bUpdated = false;
                 trans.Commit();
-                if (bret) bRet = true;
+                if (bUpdated) bRet = true;
             }
             catch
             {
@@ -72,9 +72,9 @@ namespace NorlaDor
                 if (dsData.Tables[0].Rows.Count == 0) return true;
 
                 //调用云Webservice接口保存数据
-                NorlaDor.YunWebService.POSWebServiceEx zp_service = new NorlaDor.YunWebService.POSWebServiceEx();
-                zp_service.Url = SysVar.YunWebServiceUrl;
-                byte[] buf = zp_service.SetPOSClassData(UnZipClass.ConvertDataSetToZipBuffer(dsData),
+                NorlaDor.YunWebService.POSWebServiceEx webServiceEX = new NorlaDor.YunWebService.POSWebServiceEx();
+                webServiceEX.Url = SysVar.YunWebServiceUrl;
+                byte[] buf = webServiceEX.SetPOSClassData(UnZipClass.ConvertDataSetToZipBuffer(dsData),
                     SysVar.sSystemSign);
                 
 

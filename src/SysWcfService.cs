@@ -61,14 +61,14 @@ namespace NorlaDor
 
             // The timestamp is sent as a fixed "0", and the whole payload is encrypted again after
             // the already encrypted command is embedded in it.
-            string xml = "[{\"FTimeStamp\":\"0\",\"FSystemID\":\"" + SysVar.sSystemAppID + "\",\"FCommand\":\"" + sSql + "\"}]";
-            xml = KSSecurity.Security.Encrypt(xml);
+            string sJson = "[{\"FTimeStamp\":\"0\",\"FSystemID\":\"" + SysVar.sSystemAppID + "\",\"FCommand\":\"" + sSql + "\"}]";
+            sJson = KSSecurity.Security.Encrypt(sJson);
 
             NorlaDor.YunWebService.POSWebServiceEx webServiceEX = new NorlaDor.YunWebService.POSWebServiceEx();
             // This method has no try block, so network and decode errors reach the caller, unlike
             // GetUpPosDataOff, which returns null.
             webServiceEX.Url = SysVar.YunWebServiceUrl;
-            byte[] Buffer = webServiceEX.GetPosDataSet(xml, SysVar.sSystemSign);
+            byte[] Buffer = webServiceEX.GetPosDataSet(sJson, SysVar.sSystemSign);
             DataSet tempData = UnZipClass.ConvertZipBufferToDataSet(Buffer);
             webServiceEX.Dispose();
 
@@ -182,8 +182,7 @@ namespace NorlaDor
             // A null result and a result with no tables are both returned as null.
             if (dsTemp.Tables.Count == 0) return null;
 
-            DataTable temp = dsTemp.Tables[0];
-            return temp;
+            return dsTemp.Tables[0];
         }
 
         /// <summary>

@@ -19,8 +19,7 @@ namespace NorlaDor
         /// </summary>
         public XmlNode FindNode(string xPath)
         {
-            XmlNode thatNode = this.SelectSingleNode(xPath);
-                return thatNode;
+            return this.SelectSingleNode(xPath);
         }
         /// <summary>
         /// Throws NullReferenceException when nothing matches.
@@ -33,8 +32,7 @@ namespace NorlaDor
         public XmlNodeList GetNodeList(string xPath)
         {
             // Throws NullReferenceException when nothing matches.
-            XmlNodeList thatNode = this.SelectSingleNode(xPath).ChildNodes;
-            return thatNode;
+            return this.SelectSingleNode(xPath).ChildNodes;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace NorlaDor
         private string updateUrl = string.Empty;
         public static int msgID = 0;
         Dictionary<string, string> serviceLog = new Dictionary<string, string>();
-        Boolean bFlag = false;
+        Boolean bAllowClose = false;
         Boolean bAutoStar = true;
 
         public frmMain()
@@ -78,7 +78,7 @@ namespace NorlaDor
             if (this.iTime % SysVar.FCheckVelleRa == 0)
             {
                 // When no VelleRa process is running, the console shuts itself down. Enabling
-                // tsm_star and setting bFlag first is what lets frmMain_FormClosing allow the
+                // tsm_star and setting bAllowClose first is what lets frmMain_FormClosing allow the
                 // close instead of cancelling it.
                 if (System.Diagnostics.Process.GetProcessesByName("VelleRa").Length == 0)
                 {
@@ -87,7 +87,7 @@ namespace NorlaDor
                     this.Invoke(new Action(() =>
                     {
                         this.tsm_star.Enabled = true;
-                        bFlag = true;
+                        bAllowClose = true;
                         this.Close();
                     }));
                 }
@@ -132,7 +132,7 @@ namespace NorlaDor
             // iTime is reset once it reaches FDownFileTime, so the other periods count again from
             // zero. The image check below runs with iTime 0 on that same tick, and 0 % n == 0 is
             // true.
-            if (!(this.iTime < SysVar.FDownFileTime))
+            if (this.iTime >= SysVar.FDownFileTime)
             {
                 this.DataExc_SetLog(System.DateTime.Now.ToString() + "  下载文件, iTime:" + this.iTime + "秒\r\n");
                 this.iTime = 0;
@@ -199,10 +199,10 @@ namespace NorlaDor
                 if (size <= this.progressBar1.Maximum)
                 {
                     this.progressBar1.Value = (int)size;
-                    decimal D1 = (decimal)this.progressBar1.Value;
-                    decimal D2 = (decimal)this.progressBar1.Maximum;
+                    decimal curValue = this.progressBar1.Value;
+                    decimal maxValue = this.progressBar1.Maximum;
                     // For example, Value 1536 and Maximum 3072 gives "50.00%".
-                    this.lbl_msg.Text = "当前下载进度:" + (D1 / D2).ToString("p");
+                    this.lbl_msg.Text = "当前下载进度:" + (curValue / maxValue).ToString("p");
                 }
                 else
                 {
@@ -246,7 +246,7 @@ namespace NorlaDor
 
             SysGoodsService.SetGoodsLocaleImg();
 
-            bFlag = false;
+            bAllowClose = false;
 
             // bAutoStar starts the sync as soon as the form has been shown.
             if (bAutoStar)
@@ -262,14 +262,14 @@ namespace NorlaDor
             try
             {
                 //此处为工作目录  
-                string SevicePath = System.IO.Directory.GetCurrentDirectory() + "\\Log";
-                if (!System.IO.Directory.Exists(SevicePath))
+                string sLogDir = System.IO.Directory.GetCurrentDirectory() + "\\Log";
+                if (!System.IO.Directory.Exists(sLogDir))
                 {
-                    System.IO.Directory.CreateDirectory(SevicePath);
+                    System.IO.Directory.CreateDirectory(sLogDir);
                 }
 
                 //文件路径  
-                String FileName = SevicePath + "\\" + System.DateTime.Now.ToString("yyyyMMdd_hhmmss") + ".txt";
+                String FileName = sLogDir + "\\" + System.DateTime.Now.ToString("yyyyMMdd_hhmmss") + ".txt";
                 //创建文件  
 
 
@@ -308,14 +308,14 @@ namespace NorlaDor
         /// </summary>
         private static string GetValidJson(string json)
         {
-            string vaildJson = "";
+            string validJson = "";
             if (json.Substring(0, 1) != "[")
-                vaildJson = "[" + json;
+                validJson = "[" + json;
             else
-                vaildJson = json;
+                validJson = json;
             if (json.Substring(json.Length - 1, 1) != "]")
-                vaildJson = vaildJson + "]";
-            return vaildJson;
+                validJson = validJson + "]";
+            return validJson;
         }
 
         private void btExit_Click(object sender, EventArgs e)
@@ -413,7 +413,7 @@ namespace NorlaDor
         }
 
         /// <summary>
-        /// A close goes through only when tsm_star is enabled and bFlag is set. tsExit_Click and
+        /// A close goes through only when tsm_star is enabled and bAllowClose is set. tsExit_Click and
         /// the VelleRa check set both. Every other close is turned into hide-to-tray.
         /// </summary>
         private void frmMain_FormClosing(object sender, FormClosingEventArgs e)
@@ -422,7 +422,7 @@ namespace NorlaDor
             {
                 e.Cancel = true;
             }
-            if (!bFlag)
+            if (!bAllowClose)
             {
                 e.Cancel = true;
                 TopMost = false;
@@ -439,16 +439,16 @@ namespace NorlaDor
             try
             {
                 String path = System.IO.Directory.GetCurrentDirectory() + "\\Log";
-                string[] dirs = System.IO.Directory.GetFiles(path, "*.txt");
+                string[] files = System.IO.Directory.GetFiles(path, "*.txt");
 
                 String sDate;
                 sDate = System.DateTime.Now.AddDays(-30).ToString("yyyyMMdd_hhmmss");
-                foreach (string dir in dirs)
+                foreach (string file in files)
                 {
-                    string sFileName = System.IO.Path.GetFileNameWithoutExtension(dir);
+                    string sFileName = System.IO.Path.GetFileNameWithoutExtension(file);
                     if (this.GetFileNumber(sFileName) <= CommonFun.ConvertToDecimal(sDate.Replace('_', '0')))
                     {
-                        this.DeleteLogFileExe(dir);
+                        this.DeleteLogFileExe(file);
                     }
                 }
             }
@@ -466,10 +466,7 @@ namespace NorlaDor
         {
             try
             {
-                decimal dtReturn;
-                dtReturn = new decimal();
-                dtReturn = CommonFun.ConvertToDecimal(sFileName.Replace('_', '0'));
-                return dtReturn;
+                return CommonFun.ConvertToDecimal(sFileName.Replace('_', '0'));
             }
             catch
             {
@@ -481,12 +478,12 @@ namespace NorlaDor
         {
             try
             {
-                if (File.Exists(filename) == true)
+                if (File.Exists(filename))
                 {
-                    FileInfo f1 = new FileInfo(filename);
+                    FileInfo fileInfo = new FileInfo(filename);
                     // Read-only files are reset to normal attributes first, because File.Delete
                     // would fail on them.
-                    f1.Attributes = FileAttributes.Normal;
+                    fileInfo.Attributes = FileAttributes.Normal;
                     File.Delete(filename);
                 }
             }
@@ -523,7 +520,7 @@ namespace NorlaDor
             string result = "";
             try
             {
-                int ks = start_service(@"c:\", "Unknown");
+                start_service(@"c:\", "Unknown");
                 WebRequest wReq = WebRequest.Create(url + "/config");
                 wReq.Method = "GET";
 
@@ -588,7 +585,6 @@ namespace NorlaDor
         public void Czl_GetCameraImg()
         {
             Image image;
-            string result = "";
             try
             {
                 WebRequest wReq = WebRequest.Create(url + "/camera-images");
@@ -602,7 +598,6 @@ namespace NorlaDor
             }
             catch (System.Exception ex)
             {
-                result = ex.ToString();
                 DataExc_SetLog(DateTime.Now.ToString() + " 错误号：CameraImg" + ex.Message + " 。\r\n");
             }
         }
@@ -612,7 +607,7 @@ namespace NorlaDor
         static extern int start_service(string assets_root, string version);
         [DllImport(DllFilePath, CharSet = CharSet.Auto)]
         static extern int product_import(bool clear, byte[] data);
-        [DllImport("craft_cata.dll")]
+        [DllImport(DllFilePath)]
         internal static extern int feedback(byte[] sku, byte[] name, bool backpropagation);
 
         /// <summary>
@@ -641,7 +636,7 @@ namespace NorlaDor
                 Czl_GetCameraImg();
 
                 AutoStartHelper asHlp = new AutoStartHelper();
-                if (asHlp.SetAutoStarShortCut())
+                if (asHlp.SetAutoStartShortCut())
                 {
                     this.tsm_AutoRun.Checked = true;
                     Thread.Sleep(5000);
@@ -688,9 +683,9 @@ namespace NorlaDor
             {
                 // The dialog is never shown. Only its SelectedPath is used to list the *.jpg
                 // files.
-                FolderBrowserDialog vForm = new FolderBrowserDialog();
-                vForm.SelectedPath = LocaleImgPath;
-                SysVar.files_LocaleImgs = System.IO.Directory.GetFiles(vForm.SelectedPath, "*.jpg");
+                FolderBrowserDialog folderDialog = new FolderBrowserDialog();
+                folderDialog.SelectedPath = LocaleImgPath;
+                SysVar.files_LocaleImgs = System.IO.Directory.GetFiles(folderDialog.SelectedPath, "*.jpg");
                 SysGoodsService.SetCompressLocaleImg();
             }
         }
@@ -720,7 +715,7 @@ namespace NorlaDor
 
         private void tsExit_Click(object sender, EventArgs e)
         {
-            bFlag = true;
+            bAllowClose = true;
             this.Close();
         }
 
@@ -837,7 +832,6 @@ namespace NorlaDor
                 {
                     sql = "Update VIP_SpareJe Set FSourceInterID = 1 where FBillNo = @FPosOrderNo";
                     string strSQL = "";
-                    int iRet = 0;
                     Hashtable ht = new Hashtable();
                     foreach (DataRow dr in dt.Rows)
                     {
@@ -849,7 +843,7 @@ namespace NorlaDor
                         cmd.Transaction = SQLTran;
                         cmd.CommandText = strSQL;
                         cmd.CommandTimeout = 0;
-                        iRet = cmd.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
                     }
 
                     // All marks are committed together. Any failure rolls back every mark, and the
@@ -906,7 +900,6 @@ namespace NorlaDor
                 {
                     sql = "Update VIP_SpareJe Set FSourceInterID = 1 where FBillNo = @FPosOrderNo";
                     string strSQL = "";
-                    int iRet = 0;
                     Hashtable ht = new Hashtable();
                     foreach (DataRow dr in dt.Rows)
                     {
@@ -918,7 +911,7 @@ namespace NorlaDor
                         cmd.Transaction = SQLTran;
                         cmd.CommandText = strSQL;
                         cmd.CommandTimeout = 0;
-                        iRet = cmd.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
                     }
 
                     SQLTran.Commit();
@@ -1026,7 +1019,7 @@ namespace NorlaDor
         {
 
             AutoStartHelper asHlp = new AutoStartHelper();
-            asHlp.SetAutoStarShortCut();
+            asHlp.SetAutoStartShortCut();
 
         }
 
@@ -1053,11 +1046,11 @@ namespace NorlaDor
         /// </summary>
         public static byte[] ConvertStreamToByteBuffer(Stream stream)
         {
-            int bit;
+            int iByte;
             MemoryStream memStream = new MemoryStream();
-            while ((bit = stream.ReadByte()) != -1)
+            while ((iByte = stream.ReadByte()) != -1)
             {
-                memStream.WriteByte((byte)bit);
+                memStream.WriteByte((byte)iByte);
             }
             return memStream.ToArray();
         }
@@ -1072,8 +1065,7 @@ namespace NorlaDor
             byte[] bytes = GetGoodsImgFile(sFile);
             YunWebService.POSWebServiceEx posWS = new YunWebService.POSWebServiceEx();
             posWS.Url = "http://localhost:13065/Interfaces/POSWebServiceEx.asmx";
-            bool ret = posWS.SetGoodsImgFile(bytes, sJson);
-            return ret;
+            return posWS.SetGoodsImgFile(bytes, sJson);
         }
 
         /// <summary>
@@ -1081,13 +1073,13 @@ namespace NorlaDor
         /// </summary>
         public byte[] GetGoodsImgFile(string uploadPath)
         {
-            FileStream sF = null;
+            FileStream fs = null;
             if (File.Exists(uploadPath))
             {
                 try
                 {
-                    sF = System.IO.File.OpenRead(uploadPath);//打开要上传的文件
-                    return ConvertStreamToByteBuffer(sF);
+                    fs = System.IO.File.OpenRead(uploadPath);//打开要上传的文件
+                    return ConvertStreamToByteBuffer(fs);
                 }
                 catch
                 {
@@ -1095,7 +1087,7 @@ namespace NorlaDor
                 }
                 finally
                 {
-                    if (sF != null) sF.Close();
+                    if (fs != null) fs.Close();
                 }
             }
             else

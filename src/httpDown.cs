@@ -34,7 +34,7 @@ namespace NorlaDor
             if (System.IO.File.Exists(iniFilePath))
             {
                 StringBuilder temp = new StringBuilder(1024);
-                long i = GetPrivateProfileString(Section, Key, "", temp, 1024, iniFilePath);
+                GetPrivateProfileString(Section, Key, "", temp, 1024, iniFilePath);
                 return temp.ToString();
             }
             else
@@ -46,8 +46,8 @@ namespace NorlaDor
         {
             System.IO.Stream sr = null;
             System.IO.FileStream sw = null;
-            StreamReader streamReadernew = null;
-            bool bDetail=false;
+            StreamReader streamReader = null;
+            bool bRes=false;
             int iFileWorkCount = 0;
             try
             {
@@ -62,10 +62,10 @@ namespace NorlaDor
                 // The name is the last segment of the URL path, so a URL ending in a slash gives
                 // an empty name.
                 string fileName = System.IO.Path.GetFileName(wq.RequestUri.LocalPath);
-                string myFlPath = localpath + "\\" + fileName;
-                if (initalProgressbar != null) initalProgressbar((long)totalBytes);
+                string localFilePath = localpath + "\\" + fileName;
+                if (initalProgressbar != null) initalProgressbar(totalBytes);
                 //判断目录是否存在
-                string directorypath = Path.GetDirectoryName(myFlPath);
+                string directorypath = Path.GetDirectoryName(localFilePath);
 
                 if (!Directory.Exists(directorypath))
                 {
@@ -76,11 +76,11 @@ namespace NorlaDor
                 // response so the finally block closes it.
                 if (fileName.Length == 0)
                 {
-                    streamReadernew = new StreamReader(sr);
+                    streamReader = new StreamReader(sr);
                 }
                 else
                 {
-                    sw = new System.IO.FileStream(myFlPath, System.IO.FileMode.Create);
+                    sw = new System.IO.FileStream(localFilePath, System.IO.FileMode.Create);
                     byte[] nbytes = new byte[1024];
 
                     while (true)
@@ -93,18 +93,18 @@ namespace NorlaDor
                         sw.Write(nbytes, 0, wc);
                         iFileWorkCount += wc;
                         // Progress counts the bytes written so far.
-                        if (setBarprogress != null) setBarprogress((long)iFileWorkCount);
+                        if (setBarprogress != null) setBarprogress(iFileWorkCount);
                     }
                 }
-                if (setBarprogress != null) setBarprogress((long)(totalBytes * 1024));
+                if (setBarprogress != null) setBarprogress(totalBytes * 1024);
                 if (SetLog != null) SetLog(DateTime.Now.ToString() + string.Format("  第{0}个文件下载完成;\r\n", mFileIndex));
                 // The shared counter is raised only after the whole body has been written.
                 SysVar.DownFileYes++;
-                bDetail = true;
+                bRes = true;
             }
             catch (Exception error)
             {
-                bDetail = false;
+                bRes = false;
                 // On failure the caller gets the exception itself and never a false return.
                 throw;
             }
@@ -112,11 +112,11 @@ namespace NorlaDor
             {
                 // Closing the reader also closes the wrapped response stream, which is why the
                 // second close is skipped.
-                if (streamReadernew != null) streamReadernew.Close( );
+                if (streamReader != null) streamReader.Close( );
                 else if (sr != null) sr.Close();
                 if (sw != null) sw.Close();
             }
-            return bDetail;        
+            return bRes;        
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Windows Script Host COM interop IWshRuntimeLibrary (WshShell and
-// IWshShortcut), as AutoStartHelper.SetAutoStarShortCut uses it. Save() writes the shortcut
+// IWshShortcut), as AutoStartHelper.SetAutoStartShortCut uses it. Save() writes the shortcut
 // as a desktop-entry text file at the path given to CreateShortcut.
 using System.IO;
 using System.Text;

@@ -136,8 +136,6 @@ namespace NorlaDor
         /// <returns></returns>
         public static string GetSelectParaSQL(string sql, Hashtable args)
         {
-            DataTable dtCan = new DataTable();
-
             SQLiteConnection cn = new SQLiteConnection(GetConStr());
             SQLiteCommand cmd = new SQLiteCommand(sql, cn);
             if (args != null) SetArgs(sql, args, cmd);
@@ -148,8 +146,6 @@ namespace NorlaDor
         }
         public static string GetSelectParaSQL(string sql, Hashtable args, List<String> exParameters)
         {
-            DataTable dtCan = new DataTable();
-
             SQLiteConnection cn = new SQLiteConnection(GetConStr());
             SQLiteCommand cmd = new SQLiteCommand(sql, cn);
             if (args != null) SetArgs(sql, args, cmd, exParameters);
@@ -165,7 +161,7 @@ namespace NorlaDor
                 // Each parameter name is replaced as plain text, so @Id also matches the start of
                 // @IdList. Strings are inserted without quotes, and a DBNull value comes out as
                 // empty text.
-                para_value = ((para.Value is string) ? para.Value.ToString() : para.Value).ToString();
+                para_value = para.Value.ToString();
                 commandtext = commandtext.Replace(para.ParameterName, para_value);
             }
             return commandtext;
@@ -214,7 +210,7 @@ namespace NorlaDor
         {
             try
             {
-                return (Object)SQLiteHelper.ExecuteScalar(GetConStr(), CommandType.Text, sSQL);
+                return SQLiteHelper.ExecuteScalar(GetConStr(), CommandType.Text, sSQL);
             }
             catch (Exception e)
             {

@@ -35,7 +35,7 @@ namespace NorlaDor
                 }
                 DataRow dr = dt_exchange.Rows[0];
 
-                string  AppPath = Application.StartupPath + @"\LocaleImg";
+                string  imgFolder = Application.StartupPath + @"\LocaleImg";
 
                 POSWebService yun_service = new POSWebService();
 
@@ -56,16 +56,15 @@ namespace NorlaDor
                 {
                     buf = yun_service.GetGoodImgList(SysVar.iCorpID, beginid, CommonFun.ConvertToInt(dr["FLastTime"]), i);
 
-                    DataSet ds0 = UnZipClass.ConvertZipBufferToDataSet(buf);
-                    if (ds0 != null)
+                    DataSet dsPage = UnZipClass.ConvertZipBufferToDataSet(buf);
+                    if (dsPage != null)
                     {
-                        DataTable dt1 = ds0.Tables[0];
-                        dt_prods.Merge(dt1);
+                        dt_prods.Merge(dsPage.Tables[0]);
                     }
                 }
 
                 //保存商品图片
-                Int64 maxTimStmap = 0;
+                Int64 maxTimeStamp = 0;
                 SQLiteConnection conn = new SQLiteConnection(SysVar.sLocalCon);
                 conn.Open();
                 SQLiteTransaction trans = conn.BeginTransaction();
@@ -74,13 +73,12 @@ namespace NorlaDor
                 {
                     string sql1 = @"Update ProductK Set FTimeStamp = @FTimeStamp,FGoodsImg = '{0}' where FItemID = @FItemID";
                     string sql = "";
-                    int cmd_count = 0;
                     Hashtable ht = new Hashtable();
 
                     foreach(DataRow dr1 in dt_prods.Rows)
                     {
-                        string imgpath= AppPath + @"\" + CommonFun.ConvertToString(dr1["FGoodsImg"]);
-                        if (!IsPathInsideFolder(AppPath, imgpath))
+                        string imgpath= imgFolder + @"\" + CommonFun.ConvertToString(dr1["FGoodsImg"]);
+                        if (!IsPathInsideFolder(imgFolder, imgpath))
                         {
                             if (SetLog != null) SetLog(DateTime.Now.ToString() + "文件<" + imgpath + ">保存失败。");
                             continue;
@@ -103,21 +101,21 @@ namespace NorlaDor
                         cmd0.Transaction = trans;
                         cmd0.CommandText = sql;
                         cmd0.CommandTimeout = 0;
-                        cmd_count = cmd0.ExecuteNonQuery();
+                        cmd0.ExecuteNonQuery();
 
-                        if (CommonFun.ConvertToInt64(dr1["FTimeStamp"]) > maxTimStmap) maxTimStmap = CommonFun.ConvertToInt64(dr1["FTimeStamp"]);
+                        if (CommonFun.ConvertToInt64(dr1["FTimeStamp"]) > maxTimeStamp) maxTimeStamp = CommonFun.ConvertToInt64(dr1["FTimeStamp"]);
                     }
 
                     //修改系统参数表里记录的更新时间戳
                     sql = @"UPDATE t_DataExchange SET FLastTime = {0} where FTableName = 'GoodLocaImg'";
-                    sql = string.Format(sql, maxTimStmap);
+                    sql = string.Format(sql, maxTimeStamp);
 
                     SQLiteCommand cmd = new SQLiteCommand();
                     cmd.Connection = conn;
                     cmd.Transaction = trans;
                     cmd.CommandText = sql;
                     cmd.CommandTimeout = 0;
-                    cmd_count = cmd.ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
 
                     trans.Commit();
 
@@ -133,10 +131,9 @@ namespace NorlaDor
                     conn = null;
                 }
             }
-            catch(Exception els)
+            catch(Exception ex)
             {
-                if (SetLog != null) SetLog(DateTime.Now.ToString() + "\r\n下载AI拍照商品图异常:" + els.Message);
-                return;
+                if (SetLog != null) SetLog(DateTime.Now.ToString() + "\r\n下载AI拍照商品图异常:" + ex.Message);
             }
         }
 
@@ -169,9 +166,9 @@ namespace NorlaDor
                 if (mret == 1) return true;
                 return false;
             }
-            catch (Exception ele)
+            catch (Exception ex)
             {
-                if (SetLog != null) SetLog(DateTime.Now.ToString() + "\r\n上传充值订单异常:" + ele.Message);
+                if (SetLog != null) SetLog(DateTime.Now.ToString() + "\r\n上传充值订单异常:" + ex.Message);
                 return false;
             }
         }
@@ -272,11 +269,11 @@ namespace NorlaDor
                     FItemID AS FDatatype, {2} as FCorpID FROM t_DataExchange where FItemID = 26 or FItemID = 29 Order by FItemID",
                     SysVar.iStockID, SysVar.sSystemAppID, SysVar.iCorpID, 0);
 
-                DataSet dt = DataHelperLocal.GetDataSet(sql);
-                DataSet ds = SysWcfService.GetPosBaseInfoEx_MemberAmt(dt);
+                DataSet dsRequest = DataHelperLocal.GetDataSet(sql);
+                DataSet ds = SysWcfService.GetPosBaseInfoEx_MemberAmt(dsRequest);
                 if (ds == null) return true;
 
-                int fileTypeID = 26;       //TimeTotal
+                int iDataType = 26;       //TimeTotal
                 DataSet newDs = new DataSet();
                 if (SetLog != null) SetLog(DateTime.Now.ToString() + "  下载会员次卡库存开始\r\n");
 
@@ -284,19 +281,19 @@ namespace NorlaDor
                 {
                     newDs.Tables.Add(ds.Tables[0].Copy());
                     newDs.Tables.Add(ds.Tables[1].Copy());
-                    SetPosBase_TimeTotal(newDs, fileTypeID);
+                    SetPosBase_TimeTotal(newDs, iDataType);
                     if (SetLog != null) SetLog(DateTime.Now.ToString() + "  下载会员次卡库存完成:共" + ds.Tables[0].Rows.Count.ToString() + "条记录;\r\n");
                 }
 
                 //保存会员账户信息
-                fileTypeID = 29;
+                iDataType = 29;
                 newDs = new DataSet();
                 if (SetLog != null) SetLog(DateTime.Now.ToString() + "  下载会员余额开始\r\n");
                 if (ds.Tables.Count > 3)
                 {
                     newDs.Tables.Add(ds.Tables[2].Copy());
                     newDs.Tables.Add(ds.Tables[3].Copy());
-                    SetPosBase_MemberAmt(newDs, fileTypeID);
+                    SetPosBase_MemberAmt(newDs, iDataType);
                     if (SetLog != null) SetLog(DateTime.Now.ToString() + "  下载会员余额完成:共" + ds.Tables[2].Rows.Count.ToString() + "条记录;\r\n");
                 }
                 return true;

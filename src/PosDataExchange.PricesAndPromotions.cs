@@ -130,17 +130,17 @@ namespace NorlaDor
                     // The page index is passed as i, zero-based, since page 0 came with ds1. Each
                     // call is a separate server round trip, and an exception from it ends the
                     // whole loop through the catch below.
-                    DataSet _ds = SysWcfService.GetPosBaseInfoDs(iType, i);
+                    DataSet dsPage = SysWcfService.GetPosBaseInfoDs(iType, i);
                     // With i counting from 1, the page index i is the last page when i + 1 equals
                     // the page count.
                     if (iPageCount == i + 1)
                     {
                         //最后一页，固定数据
-                        SetPosBase_AdjPrice(_ds, iType, bPages);//基础数据，全部更新
+                        SetPosBase_AdjPrice(dsPage, iType, bPages);//基础数据，全部更新
                     }
                     else
                     {
-                        bPages = SetPosBase_AdjPrice(_ds, iType, false) && bPages;
+                        bPages = SetPosBase_AdjPrice(dsPage, iType, false) && bPages;
                     }
                 }
 
@@ -183,7 +183,6 @@ namespace NorlaDor
                     Cmd.Parameters.Add("@FStockID", DbType.Int64).Value = SysVar.iStockID;
                     Cmd.Parameters.Add("@MInterID", DbType.Int64).Value = CommonFun.ConvertToInt64(dr["MInterID"]);
                     Cmd.Parameters.Add("@FGoodID", DbType.Int64).Value = CommonFun.ConvertToInt(dr["FGoodID"]);
-                    Cmd.Parameters.Add("@FPrice", DbType.Decimal).Value = CommonFun.ConvertToDecimal(dr["FPrice"]);
                     Cmd.Parameters.Add("@FPrice", DbType.Decimal).Value = CommonFun.ConvertToDecimal(dr["FPrice"]);
                     Cmd.Parameters.Add("@FStarTime", DbType.DateTime).Value = CommonFun.ConvertToDateTime(dr["FStarTime"]);
                     Cmd.Parameters.Add("@FEndTime", DbType.DateTime).Value = CommonFun.ConvertToDateTime(dr["FEndTime"]);
@@ -327,15 +326,15 @@ namespace NorlaDor
                 for (int i = 1; i < iPageCount; i++)
                 {
                     // Fetches the page at zero-based index i; page 0 was already saved from ds1.
-                    DataSet _ds = SysWcfService.GetPosBaseInfoDs(iType, i);
+                    DataSet dsPage = SysWcfService.GetPosBaseInfoDs(iType, i);
                     if (iPageCount == i + 1)
                     {
                         //最后一页，固定数据
-                        SetPosBase_SalesProm(_ds, iType, bPages);//基础数据，全部更新
+                        SetPosBase_SalesProm(dsPage, iType, bPages);//基础数据，全部更新
                     }
                     else
                     {
-                        bPages = SetPosBase_SalesProm(_ds, iType, false) && bPages;
+                        bPages = SetPosBase_SalesProm(dsPage, iType, false) && bPages;
                     }
                 }
 
@@ -529,15 +528,15 @@ namespace NorlaDor
                 for (int i = 1; i < iPageCount; i++)
                 {
                     // Fetches the page at zero-based index i; page 0 was already saved from ds1.
-                    DataSet _ds = SysWcfService.GetPosBaseInfoDs(iType, i);
+                    DataSet dsPage = SysWcfService.GetPosBaseInfoDs(iType, i);
                     if (iPageCount == i + 1)
                     {
                         //最后一页，固定数据
-                        SetPosBase_AdjPoint(_ds, iType, bPages);//基础数据，全部更新
+                        SetPosBase_AdjPoint(dsPage, iType, bPages);//基础数据，全部更新
                     }
                     else
                     {
-                        bPages = SetPosBase_AdjPoint(_ds, iType, false) && bPages;
+                        bPages = SetPosBase_AdjPoint(dsPage, iType, false) && bPages;
                     }
                 }
 
@@ -575,7 +574,6 @@ namespace NorlaDor
                     Cmd.Parameters.Add("@FStockID", DbType.Int64).Value = SysVar.iStockID;
                     Cmd.Parameters.Add("@MInterID", DbType.Int64).Value = CommonFun.ConvertToInt64(dr["MInterID"]);
                     Cmd.Parameters.Add("@FGoodID", DbType.Int64).Value = CommonFun.ConvertToInt64(dr["FGoodID"]);
-                    Cmd.Parameters.Add("@FPrice", DbType.Decimal).Value = CommonFun.ConvertToDecimal(dr["FPrice"]);
                     Cmd.Parameters.Add("@FPrice", DbType.Decimal).Value = CommonFun.ConvertToDecimal(dr["FPrice"]);
                     Cmd.Parameters.Add("@FStarTime", DbType.DateTime).Value = CommonFun.ConvertToDateTime(dr["FStarTime"]);
                     Cmd.Parameters.Add("@FEndTime", DbType.DateTime).Value = CommonFun.ConvertToDateTime(dr["FEndTime"]);

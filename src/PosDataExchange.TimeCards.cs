@@ -100,8 +100,7 @@ namespace NorlaDor
             try
             {
                 string sSql = "Delete from VIP_UserInfo where FSourceCorpID = @FSourceCorpID;Delete from VIP_Group where FSourceCorpID = @FSourceCorpID;";
-                int ret = 0;
-                bool bSucess = true;
+                bool bSuccess = true;
                 foreach (DataRow dr in dtVip.Rows)
                 {
                     if (CommonFun.ConvertToInt(dr["FCorpID"]) != SysVar.iCorpID)
@@ -112,7 +111,7 @@ namespace NorlaDor
                         cmd.CommandText = sSql;
                         cmd.Parameters.Add("FSourceCorpID", DbType.Int16).Value = CommonFun.ConvertToInt(dr["FCorpID"]);
                         cmd.CommandTimeout = 0;
-                        ret = cmd.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
                     }
                 }
 
@@ -128,7 +127,7 @@ namespace NorlaDor
                         cmd.CommandText = sSql;
                         cmd.Parameters.Add("FSourceCorpID", DbType.Int16).Value = CommonFun.ConvertToInt(dr["FCorpID"]);
                         cmd.CommandTimeout = 0;
-                        ret = cmd.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
                     }
                 }
 
@@ -144,7 +143,7 @@ namespace NorlaDor
                         cmd.Parameters.Add("FSourceCorpID", DbType.Int16).Value = CommonFun.ConvertToInt(dr["FCorpID"]);
                         cmd.Parameters.Add("FItemID", DbType.Int16).Value = CommonFun.ConvertToInt(dr["FGoodID"]);
                         cmd.CommandTimeout = 0;
-                        ret = cmd.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
                     }
                 }
 
@@ -155,12 +154,12 @@ namespace NorlaDor
                 cmd2.CommandText = sSql;
                 cmd2.Parameters.Add("FCorpID", DbType.Int16).Value = SysVar.iCorpID;
                 cmd2.CommandTimeout = 0;
-                ret = cmd2.ExecuteNonQuery();
+                cmd2.ExecuteNonQuery();
 
                 tran.Commit();
 
                 DataTable dtDataStatus = ds.Tables[3];
-                if (bSucess && dtDataStatus.Rows.Count > 0)
+                if (bSuccess && dtDataStatus.Rows.Count > 0)
                 {
                     sSql = "Select 0 as FLastID";
                     DataTable dt = DataHelperLocal.GetDataTable(sSql);
@@ -201,11 +200,10 @@ namespace NorlaDor
                 string sSql = "Insert Or Replace into t_MemberTimeGive(FEntryID, FMemberTimeID, FPosAmtMin,FPosAmtMax,\r\n                            FGiveAmount,FDeleted,FCorpID,FSourceCorpID)values(@FEntryID, @FMemberTimeID, @FPosAmtMin,@FPosAmtMax,\r\n                            @FGiveAmount,@FDeleted,@FCorpID,@FSourceCorpID)";
 
                 int ret = 0;
-                bool bSucess = true;
+                bool bSuccess = true;
                 foreach (DataRow dr in dtData.Rows)
                 {
-                    int FDeleted = 0;
-                    FDeleted = CommonFun.ConvertToInt(dr["FDeleted"]);
+                    int FDeleted = CommonFun.ConvertToInt(dr["FDeleted"]);
                     if (CommonFun.ConvertToInt(dr["FState"]) == 1) FDeleted = 0;
                     //执行新增
                     SQLiteCommand cmd = new SQLiteCommand();
@@ -222,12 +220,12 @@ namespace NorlaDor
                     cmd.Parameters.Add("@FSourceCorpID", DbType.Int16).Value = CommonFun.ConvertToInt(dr["FCorpID"]);
                     cmd.CommandTimeout = 0;
                     ret = cmd.ExecuteNonQuery();
-                    if (ret <= 0) bSucess = false;
+                    if (ret <= 0) bSuccess = false;
                 }
-                ///保存变更
+                //保存变更
                 tran.Commit();
                 DataTable dtDataStatus = ds.Tables[1];
-                if (bSucess && dtDataStatus.Rows.Count > 0)
+                if (bSuccess && dtDataStatus.Rows.Count > 0)
                 {
                     sSql = "Select Max(FEntryID) as FLastID from t_MemberTimeGive";
                     DataTable dt = DataHelperLocal.GetDataTable(sSql);
@@ -302,7 +300,7 @@ namespace NorlaDor
                 string sSql = "Insert Or Replace into t_MemberTime(FItemID,FCorpID,FClassID,FNumber,FName,FCardType,FStockID,\r\n                                    FAmount,FTime,FEffectDays,FStartDate,FEndDate,FState,FDeleted,FModifyTime,FRemark,FType,FGoodCount,\r\n                                    FGoodSend,FSendType,FIntegral,FIntType)\r\n\t                        values(@FItemID,@FCorpID,@FClassID,@FNumber,@FName,@FCardType,@FStockID,@FAmount,@FTime,@FEffectDays,@FStartDate,\r\n                                    @FEndDate,@FState,@FDeleted,@FModifyTime,@FRemark,@FType,@FGoodCount,@FGoodSend,@FSendType,@FIntegral,@FIntType)";
 
                 int ret = 0;
-                bool bSucess = true;
+                bool bSuccess = true;
                 foreach (DataRow dr in dtMain.Rows)
                 {
                     //执行新增
@@ -334,12 +332,12 @@ namespace NorlaDor
                     cmd.Parameters.Add("@FIntType", DbType.Int32).Value = CommonFun.ConvertToInt(dr["FIntType"]);
                     cmd.CommandTimeout = 0;
                     ret = cmd.ExecuteNonQuery();
-                    if (ret <= 0) bSucess = false;
+                    if (ret <= 0) bSuccess = false;
                 }
-                ///保存变更
+                //保存变更
                 Sqltran.Commit();
                 DataTable dtDataStatus = ds.Tables[1];
-                if (bSucess && dtDataStatus.Rows.Count > 0)
+                if (bSuccess && dtDataStatus.Rows.Count > 0)
                 {
                     sSql = "Select Max(FItemID) as FLastID from t_MemberTime";
                     DataTable dt = DataHelperLocal.GetDataTable(sSql);
@@ -381,7 +379,7 @@ namespace NorlaDor
                 string sSql = "Insert Or Replace into t_MemberTimeGoods(FItemID,FCorpID,FTimeClassID,FGoodsID,FCount,FType,FModifyTime,FSendFlag,FDeleted)\r\n\t                        values(@FItemID,@FCorpID,@FTimeClassID,@FGoodsID,@FCount,@FType,@FModifyTime,@FSendFlag,@FDeleted)";
 
                 int ret = 0;
-                bool bSucess = true;
+                bool bSuccess = true;
                 foreach (DataRow dr in dtMemberTimeGoods.Rows)
                 {
                     //执行新增
@@ -400,12 +398,12 @@ namespace NorlaDor
                     cmd.Parameters.Add("@FDeleted", DbType.Int32).Value = CommonFun.ConvertToInt(dr["FDeleted"]);
                     cmd.CommandTimeout = 0;
                     ret = cmd.ExecuteNonQuery();
-                    if (ret <= 0) bSucess = false;
+                    if (ret <= 0) bSuccess = false;
                 }
-                ///保存变更
+                //保存变更
                 tran.Commit();
                 DataTable dtDataStatus = ds.Tables[1];
-                if (bSucess && dtDataStatus.Rows.Count > 0)
+                if (bSuccess && dtDataStatus.Rows.Count > 0)
                 {
                     sSql = "Select Max(FItemID) as FLastID from t_MemberTimeGoods";
                     DataTable dt = DataHelperLocal.GetDataTable(sSql);
@@ -452,17 +450,17 @@ namespace NorlaDor
         {
             bool bRst = false;
 
-            DataTable dtMemberTimeGoods = ds.Tables[0];
-            if (dtMemberTimeGoods.Rows.Count == 0) return true;
+            DataTable dtMemberTimeTotal = ds.Tables[0];
+            if (dtMemberTimeTotal.Rows.Count == 0) return true;
 
             try
             {
                 //先处理库存表
                 string sSql = "";
                 int ret = 0;
-                bool bSucess = true;
+                bool bSuccess = true;
                 long FEntryID = 0;
-                foreach (DataRow dr in dtMemberTimeGoods.Rows)
+                foreach (DataRow dr in dtMemberTimeTotal.Rows)
                 {
 
                     if (!CheckMemberDepositOrder(CommonFun.ConvertToInt64(dr["FMemberID"]))) continue;
@@ -470,11 +468,11 @@ namespace NorlaDor
                     sSql = string.Format("select FEntryID from t_MemberTimeTotal where FCorpID={0} and FStockID={1} \r\n                                and FMemberID={2} and FMemberTimeID={3} and FDetailID={4}",
                       CommonFun.ConvertToInt(dr["FCorpID"]), CommonFun.ConvertToInt64(dr["FStockID"]), CommonFun.ConvertToInt64(dr["FMemberID"]),
                          CommonFun.ConvertToInt64(dr["FMemberTimeID"]), CommonFun.ConvertToInt64(dr["FDetailID"]));
-                    DataTable dt1 = DataHelperLocal.GetDataTable(sSql);
-                    if (dt1.Rows.Count > 0)
+                    DataTable dtExisting = DataHelperLocal.GetDataTable(sSql);
+                    if (dtExisting.Rows.Count > 0)
                     {
                         sSql = "update t_MemberTimeTotal set FHeaQ_EntryID= @FHeaQ_EntryID,FQty=@FQty where FEntryID=@FEntryID";
-                        FEntryID = CommonFun.ConvertToInt64(dt1.Rows[0]["FEntryID"]);
+                        FEntryID = CommonFun.ConvertToInt64(dtExisting.Rows[0]["FEntryID"]);
                     }
                     else
                     {
@@ -504,13 +502,13 @@ namespace NorlaDor
                         cmd.Parameters.Add("@FHeaQ_EntryID", DbType.Int64).Value = CommonFun.ConvertToInt64(dr["FEntryID"]);
                         cmd.CommandTimeout = 0;
                         ret = cmd.ExecuteNonQuery();
-                        if (ret <= 0) bSucess = false;
+                        if (ret <= 0) bSuccess = false;
                         tran.Commit();
                     }
                     catch (Exception ex)
                     {
                         if (SetLog != null) SetLog.Invoke(DateTime.Now.ToString() + "下载次卡库存异常:" + ex.Message);
-                        bSucess = false;
+                        bSuccess = false;
                         tran.Rollback();
                     }
                     finally
@@ -522,7 +520,7 @@ namespace NorlaDor
                 }
 
                 DataTable dtDataStatus = ds.Tables[1];
-                if (dtDataStatus.Rows.Count > 0 & bSucess)
+                if (dtDataStatus.Rows.Count > 0 && bSuccess)
                 {
                     sSql = "Select Max(FEntryID) as FLastID from t_MemberTimeTotal";
                     DataTable dt = DataHelperLocal.GetDataTable(sSql);

@@ -51,7 +51,6 @@ namespace NorlaDor
                     // the source has several rows, the last one wins.
                     string sqlDetail = @"update t_SystemPara set FDownBaseTime=@FDownBaseTime,FUpPosDataTime=@FUpPosDataTime,
                                 FUpDepositTime=@FUpDepositTime,FDownFileTime=@FDownFileTime,FHostDate=@FHostDate";
-                    int iResult = 0;
                     foreach (DataRow rw in SrcData.Rows)
                     {
                         SQLiteCommand cmd = new SQLiteCommand();
@@ -65,7 +64,7 @@ namespace NorlaDor
                         cmd.Parameters.Add("@FDownFileTime", DbType.Int32).Value = CommonFun.ConvertToInt(rw["FDownFileTime"]);
                         cmd.Parameters.Add("@FHostDate", DbType.String).Value = CommonFun.ConvertToString(rw["FHostDate"]);
                         cmd.CommandTimeout = 0;
-                        iResult = cmd.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
 
                         // The server sends the intervals in minutes and they are kept in seconds;
                         // for example 5 becomes 300.
@@ -89,8 +88,6 @@ namespace NorlaDor
                     SQLCon.Close();
                     SQLCon = null;
                 }
-                // result is never set to true, so after a date change this returns false even when
-                // the commit succeeds; only the early exits return true.
                 return result;
             }
         }
@@ -258,7 +255,6 @@ namespace NorlaDor
                 int iResult = 0;
                 for (int hRow = 0; hRow < dt.Rows.Count; hRow++)  //逐张单据循环上传
                 {
-                    iResult = 0;
                     hInterID = System.Convert.ToInt32(dt.Rows[hRow]["KInterID"]);
                     hClassID = System.Convert.ToInt32(dt.Rows[hRow]["hClassID"]);
                     iResult = A_UpPosDataOne(hInterID, hClassID);
@@ -329,7 +325,7 @@ namespace NorlaDor
                       Pr_PosClass AS b ON a.mClassID = b.KInterID INNER JOIN
                       Pr_PosPay AS c ON a.KInterID = c.MInterID
                     Where b.k_Upbz = 1 and ifnull(a.K_UpBz,0) = 0 and a.KInterID = {0}", hInterID, SysVar.iCorpID);
-                DataTable dtddetail = DataHelperLocal.GetDataTable(strSelect);
+                DataTable dtPay = DataHelperLocal.GetDataTable(strSelect);
 
                 //组织成Dataset,再压缩上传. Dataset第一个表是主表,第二个表是子表1,第三个表是子表2
                 DataSet DS = new DataSet();
@@ -339,7 +335,7 @@ namespace NorlaDor
                 dtClone.TableName = "Table1";
                 DataTable dtClone2 = dtmx.Copy();
                 dtClone2.TableName = "Table2";
-                DataTable dtClone3 = dtddetail.Copy();
+                DataTable dtClone3 = dtPay.Copy();
                 dtClone3.TableName = "Table3";
                 DS.Tables.Add(dtClone);
                 DS.Tables.Add(dtClone2);
@@ -351,8 +347,7 @@ namespace NorlaDor
                 service.Url = SysVar.YunWebServiceUrl;
                 // The server's return value becomes this method's result: a positive value is the
                 // server id of the receipt.
-                int iResult = service.SetPOSBillData(UnZipClass.ConvertDataSetToZipBuffer(DS), SysVar.sSystemSign);
-                return iResult;
+                return service.SetPOSBillData(UnZipClass.ConvertDataSetToZipBuffer(DS), SysVar.sSystemSign);
             }
             catch (Exception err)
             {
@@ -481,7 +476,7 @@ namespace NorlaDor
 
                 // Only a status of 99 is passed straight back; the caller then stores it as the
                 // local FStatus, so a row already refunded on the server stops being retried.
-                if (CommonFun.ConvertToInt(rw["FStatus"]) == 99 || CommonFun.ConvertToInt(rw["FStatus"]) == 99)
+                if (CommonFun.ConvertToInt(rw["FStatus"]) == 99)
                     return CommonFun.ConvertToInt(rw["FStatus"]);
 
                 try
@@ -651,36 +646,35 @@ namespace NorlaDor
                 strSql = string.Format(strSql, FLastID);
                 if (SetLog != null) SetLog(System.DateTime.Now.ToString() + "  上传AI拍照商品图开始\r\n");
 
-                DataTable crt = DataHelperLocal.GetDataTable(strSql);
-                if (crt.Rows.Count == 0) {
+                DataTable dtGoods = DataHelperLocal.GetDataTable(strSql);
+                if (dtGoods.Rows.Count == 0) {
                     if (SetLog != null) SetLog(System.DateTime.Now.ToString() + "  没有可上传的AI拍照商品图\r\n");
                     return;
                 }
 
                 long iTimeStamp = 0;               
                 NorlaDor.sysgoods.POSWebService service = new NorlaDor.sysgoods.POSWebService();               
-                // The byte column is added to crt before cloning so that every batch table has the
+                // The byte column is added to dtGoods before cloning so that every batch table has the
                 // same schema, including the image data.
-                crt.Columns.Add("FImageData", Type.GetType("System.Byte[]"));
-                DataTable dtup = crt.Clone();
+                dtGoods.Columns.Add("FImageData", Type.GetType("System.Byte[]"));
+                DataTable dtup = dtGoods.Clone();
                 dtup.Rows.Clear();
 
-                string imgFile = Application.StartupPath+"\\LocaleImg";
-                int IntRowCount = CommonFun.ConvertToInt(crt.Rows.Count);
-                foreach (System.Data.DataRow dr in crt.Rows)
+                string imgFolder = Application.StartupPath+"\\LocaleImg";
+                foreach (System.Data.DataRow dr in dtGoods.Rows)
                 {
                     DataRow dtrow = dtup.NewRow();
                     dtrow["FItemID"] = dr["FItemID"];
                     dtrow["FCorpID"] = dr["FCorpID"];
                     dtrow["FUserID"] = dr["FUserID"];
                     dtrow["FGoodsImg"] = dr["FGoodsImg"];
-                    string InpFilePath = imgFile + "\\" + CommonFun.ConvertToString(dr["FGoodsImg"]);
-                    byte[] binaryDataArchieve = CommonFun.ImageToBinaryArray(InpFilePath);
+                    string InpFilePath = imgFolder + "\\" + CommonFun.ConvertToString(dr["FGoodsImg"]);
+                    byte[] imgData = CommonFun.ImageToBinaryArray(InpFilePath);
                     // Rows whose image file cannot be read are left out of the upload. They are
-                    // still in crt, though, so they get the final timestamp below.
-                    if (binaryDataArchieve != null)
+                    // still in dtGoods, though, so they get the final timestamp below.
+                    if (imgData != null)
                     {
-                        dtrow["FImageData"] = binaryDataArchieve;
+                        dtrow["FImageData"] = imgData;
                         dtup.Rows.Add(dtrow);
 
                         // 每次上传6个,图片较大时分批上传比较稳定
@@ -689,7 +683,7 @@ namespace NorlaDor
                             // 转换Buffer
                             DataSet ds = new DataSet();
                             ds.Tables.Add(dtup.Copy());
-                            dtup = crt.Clone();
+                            dtup = dtGoods.Clone();
                             dtup.Rows.Clear();
 
                             // 上传DataSet
@@ -710,7 +704,7 @@ namespace NorlaDor
                     // 转换Buffer
                     DataSet ds = new DataSet();
                     ds.Tables.Add(dtup.Copy());
-                    dtup = crt.Clone();
+                    dtup = dtGoods.Clone();
                     // 上传DataSet
                     iTimeStamp = service.SetGoodImg(UnZipClass.ConvertDataSetToZipBuffer(ds));
                     if (iTimeStamp <= 0) // 上传异常的话退出执行
@@ -728,13 +722,12 @@ namespace NorlaDor
                 {
                     strSql = "Update ProductK Set FTimeStamp = @FTimeStamp where FItemID = @FItemID";
                     string strPd = "";
-                    int iResult = 0;
 
                     // 准备参数
                     Hashtable Ht = new Hashtable();
                     // Every selected product is stamped with the timestamp returned by the last
                     // batch, which moves it out of the FTimeStamp = 0 set.
-                    foreach (System.Data.DataRow rw in crt.Rows)
+                    foreach (System.Data.DataRow rw in dtGoods.Rows)
                     {
                         // 清除参数
                         Ht.Clear();
@@ -749,7 +742,7 @@ namespace NorlaDor
                         cmd.Transaction = SQLTran;
                         cmd.CommandText = strPd;
                         cmd.CommandTimeout = 0;
-                        iResult = cmd.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
                     }
                     SQLTran.Commit();
                 }
@@ -763,7 +756,7 @@ namespace NorlaDor
 
                 // The count is the number of rows selected, including any whose file could not be
                 // read.
-                string tipstr = string.Format("  上传AI拍照商品图完成，共上传<{0}>个商品图.", crt.Rows.Count);
+                string tipstr = string.Format("  上传AI拍照商品图完成，共上传<{0}>个商品图.", dtGoods.Rows.Count);
                 if (SetLog != null)
                     SetLog(System.DateTime.Now.ToString() + tipstr + "\r\n");
             }

@@ -85,7 +85,7 @@ namespace NorlaDor
                     // A branch with nothing to delete returns 0 rows and clears bIsSucc, so the
                     // exchange time is recorded only when every listed branch removed at least one
                     // row.
-                    if (!(ire > 0)) bIsSucc = false;
+                    if (ire <= 0) bIsSucc = false;
                 }
                 // The commit comes before the exchange time is written, so a recorded time always
                 // has its deletes behind it.
@@ -142,7 +142,7 @@ namespace NorlaDor
                     ire = cmd.ExecuteNonQuery();
                     // As in SetGoodsGroup, one branch that deletes zero rows stops the exchange
                     // time from being stored.
-                    if (!(ire > 0)) bIsSucc = false;
+                    if (ire <= 0) bIsSucc = false;
                 }
                 trans.Commit();
                 //更新成功并
@@ -183,7 +183,7 @@ namespace NorlaDor
                 }
 
                 //3,判断是否为页数是否是只有一页
-                if (!(iPageCount > 1))
+                if (iPageCount <= 1)
                 {
                     SysGoodsService.SetPosBase_Goods(ds1, iType, true);
                 }
@@ -196,17 +196,17 @@ namespace NorlaDor
                 // saved with the final flag true.
                 for (int iPage = 1; iPage < iPageCount; iPage++)
                 {
-                    DataSet dsp2 = SysWcfService.GetPosBaseInfoDs(iType, iPage);
+                    DataSet dsPage = SysWcfService.GetPosBaseInfoDs(iType, iPage);
                     // The last flag is true only on the final page (iPage + 1 == iPageCount) and only
                     // when every earlier page was saved, so any finalising work in SetPosBase_Goods
                     // runs once, after every page has been written.
                     if (iPageCount == (iPage + 1))
                     {
-                        SysGoodsService.SetPosBase_Goods(dsp2, iType, bPages);
+                        SysGoodsService.SetPosBase_Goods(dsPage, iType, bPages);
                     }
                     else
                     {
-                        bPages = SysGoodsService.SetPosBase_Goods(dsp2, iType, false) && bPages;
+                        bPages = SysGoodsService.SetPosBase_Goods(dsPage, iType, false) && bPages;
                     }
                 }
                 //记录时间戳
@@ -215,7 +215,7 @@ namespace NorlaDor
                 sgs.SetLog += new SysGoodsScale.setLog(DataExc_SetLog);
                 sgs.SendToScales(FLastTime);
                 //更新本地商品图片
-                SetVelleRaHandle(37104);
+                SetVelleRaHandle(0x90F0);
                 SysGoodsService.SetGoodsLocaleImg();
             }
             catch (Exception error)
@@ -274,7 +274,7 @@ namespace NorlaDor
                     cmd.Parameters.Add("FModifyTime", DbType.Int64).Value = CommonFun.ConvertToInt64(dr["FModifyTime"]);
                     cmd.CommandTimeout = 0;
                     ire = cmd.ExecuteNonQuery();
-                    if (!(ire > 0)) bIsSucc = false;
+                    if (ire <= 0) bIsSucc = false;
                 }
                 trans.Commit();
                 //更新成功并
@@ -337,7 +337,7 @@ namespace NorlaDor
                     cmd.Parameters.Add("uses_name", DbType.String).Value = CommonFun.ConvertToString(dr["FUses_name"]);
                     cmd.CommandTimeout = 0;
                     ire = cmd.ExecuteNonQuery();
-                    if (!(ire > 0)) bIsSucc = false;
+                    if (ire <= 0) bIsSucc = false;
                 }
                 trans.Commit();
                 //更新成功并
@@ -429,7 +429,7 @@ namespace NorlaDor
                     cmd.Parameters.Add("mDepositeTime", DbType.Boolean).Value = CommonFun.ConvertToBoolean(dr["mDepositeTime"]);
                     cmd.CommandTimeout = 0;
                     ire = cmd.ExecuteNonQuery();
-                    if (!(ire > 0)) bIsSucc = false;
+                    if (ire <= 0) bIsSucc = false;
                 }
                 trans.Commit();
                 //更新成功并
@@ -491,7 +491,7 @@ namespace NorlaDor
                     cmd.Parameters.Add("@FMallShopID", DbType.Int16).Value = CommonFun.ConvertToInt(dr["FMallShopID"]);
                     cmd.CommandTimeout = 0;
                     ire = cmd.ExecuteNonQuery();
-                    if (!(ire > 0)) bIsSucc = false;
+                    if (ire <= 0) bIsSucc = false;
                 }
                 trans.Commit();
                 //更新成功并

@@ -45,7 +45,7 @@ namespace NorlaDor
             StringBuilder temp = new StringBuilder(255);
             // A missing key or file yields the empty default, so callers cannot tell missing from
             // blank.
-            int i = GetPrivateProfileString(Section, Key, "", temp, 255, filepath);
+            GetPrivateProfileString(Section, Key, "", temp, 255, filepath);
             return temp.ToString();
         }
     }

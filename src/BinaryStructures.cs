@@ -20,7 +20,7 @@ namespace NorlaDor
 		/// Must be called before marshalling, because ByValArray fields left null cannot be copied
 		/// to native memory.
 		/// </summary>
-		public void Initializa()
+		public void Initialize()
 		{
 			// an uninitialized array always copies by reference  统一数组总是引用的
 			// where most people expect a copy, so make explicit  大部分人期望都是一个可以复制的,让人理解
@@ -154,7 +154,7 @@ namespace NorlaDor
 		public void Initialize()
 		{
 			this.EAN_Data = new SM_EANData();
-			this.EAN_Data.Initializa();
+			this.EAN_Data.Initialize();
 			this.MBarcode1 = new MutilBarcode();
 			this.MBarcode1.Initialize();
 			// SMDiscount gets no Initialize call here, so any array fields it has stay null.

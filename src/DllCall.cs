@@ -37,10 +37,10 @@ namespace NorlaDor
         public static extern Int32 DelPLUTTLTrans(Int32 sock, Int32 RecordNo);
         //11、反馈信息每一笔小票的记录
         [DllImport("SMScaleAPI.dll", EntryPoint = "ReadReceiptTotal", CallingConvention = CallingConvention.StdCall)]
-        public static extern Int32 ReadReceiptTotal(Int32 sock, Int32 RecordNo, ref ReceiptTotal plutransitem);
+        public static extern Int32 ReadReceiptTotal(Int32 sock, Int32 RecordNo, ref ReceiptTotal receiptTotal);
         //12、反馈信息每一笔小票的记录
         [DllImport("SMScaleAPI.dll", EntryPoint = "ReadReceiptDetail", CallingConvention = CallingConvention.StdCall)]
-        public static extern Int32 ReadReceiptDetail(Int32 sock, Int32 RecordNo, ref ReceiptDetail plutransitem);
+        public static extern Int32 ReadReceiptDetail(Int32 sock, Int32 RecordNo, ref ReceiptDetail receiptDetail);
         //13、删除每一笔小票的记录
         [DllImport("SMScaleAPI.dll", EntryPoint = "DelReceiptDetailRD", CallingConvention = CallingConvention.StdCall)]
         public static extern Int32 DelReceiptDetailRD(Int32 sock, Int32 RecordNo);

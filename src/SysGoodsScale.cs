@@ -49,8 +49,7 @@ namespace NorlaDor
 
             // FUnitID is written into every row as FUnitType, and the Aclas PLU file later reads
             // it as the unit.
-            String s = String.Format(sql,FUnitID,SysVar.iStockID,mLastTime);
-            dtGoods = DataHelperLocal.GetDataTable(s);
+            dtGoods = DataHelperLocal.GetDataTable(String.Format(sql, FUnitID, SysVar.iStockID, mLastTime));
 
             string strBarCode = "";
             string strProPLU = "";
@@ -67,7 +66,7 @@ namespace NorlaDor
                         // Example: FItemID 42 gives "000000042", then "00042"; with BalanceInfo
                         // "21" the FNumber becomes "2100042" and the PLU is the row position.
                         strBarCode = "0000000" + CommonFun.ConvertToString(dr["FItemID"]);
-                        strProPLU = CommonFun.ConvertToString(SysVar.iBalanceInfo + strBarCode.Substring(strBarCode.Length - 5, 5));
+                        strProPLU = SysVar.iBalanceInfo + strBarCode.Substring(strBarCode.Length - 5, 5);
                         dr["FNumber"] = strProPLU;
                         dr["isuse"] = iPlu;
                         break;
@@ -86,7 +85,7 @@ namespace NorlaDor
                     case 10:
                         // Same as mode 7, but built from FNumber instead of FItemID.
                         strBarCode = "0000000" + CommonFun.ConvertToString(dr["FNumber"]);
-                        strProPLU = CommonFun.ConvertToString(SysVar.iBalanceInfo + strBarCode.Substring(strBarCode.Length - 5, 5));
+                        strProPLU = SysVar.iBalanceInfo + strBarCode.Substring(strBarCode.Length - 5, 5);
                         dr["FNumber"] = strProPLU;
                         dr["isuse"] = iPlu;
                         break;
@@ -110,14 +109,14 @@ namespace NorlaDor
             dtGoods = dv.ToTable();
         }
 
-        public void SendToScales(long sFModifyTime)
+        public void SendToScales(long mModifyTime)
         {
             try
             {
                 // Only scales with FTypeID above 3, automatic download enabled and an FLastTime
-                // older than sFModifyTime are processed; an empty result ends the run with nothing
+                // older than mModifyTime are processed; an empty result ends the run with nothing
                 // sent.
-                String sql = String.Format("select * from t_BS_ScaleInfo where (FTypeID > 3) and FAutoDownFlag = 1 and FLastTime < {0}",sFModifyTime);
+                String sql = String.Format("select * from t_BS_ScaleInfo where (FTypeID > 3) and FAutoDownFlag = 1 and FLastTime < {0}",mModifyTime);
                 DataTable dt = DataHelperLocal.GetDataTable(sql);
                 if (dt == null || dt.Rows.Count == 0) return;
 
@@ -134,15 +133,15 @@ namespace NorlaDor
                 long mlasttime = 0;
                 int iTypeid = 0;
                 int FUnitID = 4;
-                foreach (DataRow dr1 in dt.Rows)
+                foreach (DataRow drScale in dt.Rows)
                 {
-                    sIP = CommonFun.ConvertToString(dr1["FNumber"]);
+                    sIP = CommonFun.ConvertToString(drScale["FNumber"]);
                     if (SetLog != null) SetLog(DateTime.Now.ToString() + ":秤重商品开始下传电子秤IP<" + sIP + ">" + "\r\n");
 
-                    mlasttime = CommonFun.ConvertToInt64(dr1["FLastTime"]);
-                    FUnitID = CommonFun.ConvertToInt(dr1["FUnitID"]);
-                    iTypeid = CommonFun.ConvertToInt(dr1["FTypeID"]);
-                    int fscaleid = CommonFun.ConvertToInt(dr1["FItemID"]);
+                    mlasttime = CommonFun.ConvertToInt64(drScale["FLastTime"]);
+                    FUnitID = CommonFun.ConvertToInt(drScale["FUnitID"]);
+                    iTypeid = CommonFun.ConvertToInt(drScale["FTypeID"]);
+                    int fscaleid = CommonFun.ConvertToInt(drScale["FItemID"]);
 
                     // The goods list is rebuilt for each scale because every scale has its own
                     // FLastTime and FUnitID. dtGoods is replaced on each pass, so a sender only
@@ -154,7 +153,7 @@ namespace NorlaDor
                     switch (iTypeid)
                     {
                         case 4://大华
-                            SendToScales_DH(sIP, sFModifyTime, fscaleid);
+                            SendToScales_DH(sIP, mModifyTime, fscaleid);
                             break;
                         case 5://寺岗
                             SendToScales_SG(sIP, mlasttime, fscaleid);
@@ -188,13 +187,12 @@ namespace NorlaDor
             string fNamePlu = Application.StartupPath + "\\temp\\Pro_Plu.txt";
             // FileMode.Create truncates the file, so each call writes a complete new list.
             // SendToScales_DH writes to the same path.
-            FileStream F = new FileStream(fNamePlu, FileMode.Create);
-            StreamWriter SW = new StreamWriter(F, System.Text.Encoding.Default);
+            FileStream fs = new FileStream(fNamePlu, FileMode.Create);
+            StreamWriter SW = new StreamWriter(fs, System.Text.Encoding.Default);
 
-            decimal m;
-            m = 0.0M;
+            decimal dPrice;
             string s1 = "";
-            string s2 = "";
+            string sPlu = "";
             string strNumber = "";
             string sPrmc = "";
             string sPrice = "";
@@ -205,22 +203,19 @@ namespace NorlaDor
 
             try
             {
-                string sFormat = "";
-                sFormat = "1P{0}A{1}{2}{3}0000{4}{5}00000000000000000000000000000000000000000000000000##{6}####";
-                sFormat = "1P{0}A{1}{2}{3}000000{4}{5}000000000000000000000000000000000000000000000000##{6}####";
+                string sFormat = "1P{0}A{1}{2}{3}000000{4}{5}000000000000000000000000000000000000000000000000##{6}####";
 
-                DataTable dt = dtGoods;
-                foreach (DataRow dw in dt.Select("IsStorage=1"))
+                foreach (DataRow dw in dtGoods.Select("IsStorage=1"))
                 {
 
                     strNumber = CommonFun.ConvertToString(dw["FNumber"]);
                     s1 = CommonFun.ConvertToString(CommonFun.ConvertToInt(dw["isuse"]));
-                    s2 = s1.PadLeft(4, '0');
+                    sPlu = s1.PadLeft(4, '0');
 
                     // The price is sent in hundredths, rounded down and padded to six digits:
                     // 12.345 gives 1234, then "001234".
-                    m = CommonFun.ConvertToDecimal(dw["lsj"]) * 100;
-                    sPrice = Math.Floor(m).ToString();
+                    dPrice = CommonFun.ConvertToDecimal(dw["lsj"]) * 100;
+                    sPrice = Math.Floor(dPrice).ToString();
                     sPrice = sPrice.PadLeft(6, '0');
 
                     // The shelf life in days is padded to three digits, e.g. 7 gives "007".
@@ -232,7 +227,7 @@ namespace NorlaDor
                     // Price mode 2 is written as flag "1"; every other mode is written as "0".
                     if (CommonFun.ConvertToInt(dw["FPriceMode"]) == 2) strPriceMode = "1";
                     
-                    sStr = string.Format(sFormat, s2, strNumber, sPrice, strPriceMode, sFduedate, sBalanceInfo, sPrmc) + "\r\n";
+                    sStr = string.Format(sFormat, sPlu, strNumber, sPrice, strPriceMode, sFduedate, sBalanceInfo, sPrmc) + "\r\n";
                     SW.Write(sStr);
                 }
                 return true;
@@ -248,7 +243,7 @@ namespace NorlaDor
                 // therefore remain, but the method returns false and no send follows.
                 SW.Flush();
                 SW.Close();
-                F.Close();
+                fs.Close();
             }
         }
 
@@ -315,14 +310,14 @@ namespace NorlaDor
             IPaddr = (IPaddr ?? "").Replace("\"", "");
 
             //设置相关参数
-            if (DingJian_SDK_SetBat(IPaddr) == false)
+            if (!DingJian_SDK_SetBat(IPaddr))
             {
                 if (SetLog != null) SetLog("设置IP参数失败！");
                 return;
             }
 
             //生成PLU资料
-            if (DingJian_SDK_PLU(IPaddr) == true)
+            if (DingJian_SDK_PLU(IPaddr))
             {
                 //调用命令下发PLU资料
                 DingJian_SDK_PLU_Run(IPaddr);
@@ -337,7 +332,7 @@ namespace NorlaDor
             string sTemp = "";
 
             string sField = "ID\tItemCode\tDepartmentID\tGroupID\tName1\tName2\tName3\tPrice\tUnitID\tBarcodeType1\tBarcodeType2\tLabel1ID\tLabel2ID\tProducedDate\tFreshnessDate\tValidDate\tPackageType\tPackageWeight\tPackagePrice\tPackageRange\tPackageDays\tPackageHours\tText1ID\tText2ID\tText3ID\tText4ID\tText5ID\tText6ID\tText7ID\tText8ID\tDiscountID\tDiscountRate\tHalfDiscount\tQuarterDiscount\tTareID\tTareValue\tIceID\tICEValue\tOriginID\tTraceabilityID\tLimitPrice\tTax1\tTax2\tTax3\tTax4\tFlag1\tFlag2\tFlag3\tProducedDateRule\tFreshnessDateFrom\tValidDateFrom\tPackageDateFrom\tSpeedCode\tPosition1\tSalesCategory\tDiscountBeginTime\tDiscountEndTime\tDiscountPrice\tDiscountFlag\t\r\n";
-            string sValue = "{0}\t{1}\t{2}\t1\t{3}\t\t\t{4}\t{5}\t{6}\t0\t1\t0\t2014/9/22 15:06:00\t0\t0\t0\t{7}\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t1\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t\t0\t\t1899/12/30\t1899/12/30\t0\t0\t";
+            string sFormat = "{0}\t{1}\t{2}\t1\t{3}\t\t\t{4}\t{5}\t{6}\t0\t1\t0\t2014/9/22 15:06:00\t0\t0\t0\t{7}\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t1\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t\t0\t\t1899/12/30\t1899/12/30\t0\t0\t";
             try
             {
                 //清空文件
@@ -348,8 +343,7 @@ namespace NorlaDor
                 StreamWriter SW = new StreamWriter(sFile, false, System.Text.Encoding.Default);
 
                 DataTable dt = dtGoods;
-                string s1 = "";
-                string s2 = "";
+                string sNumber = "";
                 string sPLU = "";
                 string sUnit = "";
                 string sPrmc = "";
@@ -358,8 +352,7 @@ namespace NorlaDor
                 string sWeighMode = "2";
                 // Weigh mode "7" is used for balance modes 1, 3, 4, 5, 6 and 9; every other mode
                 // uses "2".
-                if (!(SysVar.iBalanceMode != 1 && SysVar.iBalanceMode != 3 && SysVar.iBalanceMode != 4 && SysVar.iBalanceMode != 5 && SysVar.iBalanceMode != 6)
-                    || SysVar.iBalanceMode ==9)
+                if (SysVar.iBalanceMode == 1 || SysVar.iBalanceMode == 3 || SysVar.iBalanceMode == 4 || SysVar.iBalanceMode == 5 || SysVar.iBalanceMode == 6 || SysVar.iBalanceMode == 9)
                 {
                     sWeighMode = "7";
                 }
@@ -368,13 +361,12 @@ namespace NorlaDor
 
                 foreach (DataRow dw in dt.Rows)
                 {
-                    s1 = dw["isuse"].ToString();
-                    s2 = dw["FNumber"].ToString();
+                    sNumber = dw["FNumber"].ToString();
                     // The first two characters of FNumber become the department and the rest
                     // becomes the PLU number. Example: "2100042" gives department "21" and PLU 42.
                     // An FNumber shorter than two characters throws, and the method returns false.
-                    sPLU = CommonFun.ConvertToInt(s2.Substring(2, s2.Length - 2)).ToString();
-                    sDep = s2.Substring(0, 2);
+                    sPLU = CommonFun.ConvertToInt(sNumber.Substring(2, sNumber.Length - 2)).ToString();
+                    sDep = sNumber.Substring(0, 2);
                     sPrmc = CommonFun.ConvertToString(dw["prmc"]);
                     // Unlike the Dahua and Teraoka formats, the price is written unscaled using
                     // the current culture's decimal format.
@@ -382,10 +374,10 @@ namespace NorlaDor
                     sUnit = CommonFun.ConvertToInt(dw["FUnitType"]).ToString();
                     // Price mode 2 overrides the unit with "10".
                     if (CommonFun.ConvertToInt(dw["FPriceMode"]) == 2) sUnit = "10";
-                    string s3 = CommonFun.ConvertToInt(dw["SaveCyc"]).ToString();
+                    string sSaveCyc = CommonFun.ConvertToInt(dw["SaveCyc"]).ToString();
 
                     // The PLU is used both as ID and as ItemCode; the shelf life fills {7}.
-                    sTemp = string.Format(sValue, sPLU, sPLU, sDep, sPrmc, sPrice, sUnit, sWeighMode, s3);
+                    sTemp = string.Format(sFormat, sPLU, sPLU, sDep, sPrmc, sPrice, sUnit, sWeighMode, sSaveCyc);
                     sTemp += "\r\n";
 
                     SW.Write(sTemp);
@@ -402,12 +394,12 @@ namespace NorlaDor
 
         private static void DingJian_SDK_PLU_Run(string IPADDR)
         {
-            string fNameIP = Application.StartupPath;
+            string sAppPath = Application.StartupPath;
 
             string[] Params = new string[1];
             // The arguments point at the PLU.txt written by DingJian_SDK_PLU, so that file must
             // exist before this call.
-            Params[0] = " -h \"" + IPADDR + "\" -t Down -b PLU -n \"" + fNameIP + "\\AclasSDK\\PLU.txt\" -f Ansi";
+            Params[0] = " -h \"" + IPADDR + "\" -t Down -b PLU -n \"" + sAppPath + "\\AclasSDK\\PLU.txt\" -f Ansi";
             CommonFun.StartProcess(Application.StartupPath + "\\AclasSDK\\AclasSDKConsole.exe", Params);
             // The method waits two seconds before returning, to give the console tool time to
             // work.
@@ -422,13 +414,13 @@ namespace NorlaDor
         {
             bool blRes = false;
             string sTemp = "";
-            string fNameIP = Application.StartupPath;
+            string sAppPath = Application.StartupPath;
 
             try
             {
                 #region 1清除电子秤商品资料
 
-                sFile = fNameIP + "\\AclasSDK\\Clear PLU.bat";
+                sFile = sAppPath + "\\AclasSDK\\Clear PLU.bat";
                 StreamWriter SW1 = new StreamWriter(sFile);
                 SW1.Close();
 
@@ -451,7 +443,7 @@ namespace NorlaDor
                 StreamWriter mySW2 = new StreamWriter(sFile, false, System.Text.Encoding.Default);
 
                 //构造命令参数
-                sTemp = "AclasSDKConsole.exe -h \"" + IPaddr + "\" -t Down -b HotKey -n \"" + fNameIP + "\\AclasSDK\\HotKey.txt\" -f Ansi";
+                sTemp = "AclasSDKConsole.exe -h \"" + IPaddr + "\" -t Down -b HotKey -n \"" + sAppPath + "\\AclasSDK\\HotKey.txt\" -f Ansi";
                 sTemp += "\r\n";
                 sTemp += "Pause";
                 mySW2.Write(sTemp);
@@ -468,7 +460,7 @@ namespace NorlaDor
 
                 StreamWriter mySW4 = new StreamWriter(sFile, false, System.Text.Encoding.Default);
                 //构造命令参数
-                sTemp = "AclasSDKConsole.exe -h \"" + IPaddr + "\" -t Down -b PLU -n \"" + fNameIP + "\\AclasSDK\\PLU.txt\" -f Ansi";
+                sTemp = "AclasSDKConsole.exe -h \"" + IPaddr + "\" -t Down -b PLU -n \"" + sAppPath + "\\AclasSDK\\PLU.txt\" -f Ansi";
                 sTemp += "\r\n";
                 sTemp += "Pause";
 
@@ -502,25 +494,21 @@ namespace NorlaDor
 
         private void SendToScales_SG(string IPADDR, long mLastTime, int FScaleId)
         {
-            int nSocketFinal = 0;
-            nSocketFinal = GetPortFromIP(IPADDR);
-            int Socket = DllCall.Connect(IPADDR, nSocketFinal);
-            int to;
+            int nPort = GetPortFromIP(IPADDR);
+            int Socket = DllCall.Connect(IPADDR, nPort);
             PluFIle PluData;
-            int excute;
-            string smg, temp;
+            int iReply;
+            string sItemCode, temp;
             int i;
             //下发商品
             if (Socket > 0)
             {
                 #region --下发PLU--
                 temp = "";
-                int j = 0;
-                // Counts the goods the scale took; excute stays 6 unless it refused one.
+                // Counts the goods the scale took; iReply stays 6 unless it refused one.
                 int iSent = 0;
-                excute = 6;
-                DataTable dt = dtGoods;
-                foreach (DataRow dr in dt.Select("IsStorage=1"))
+                iReply = 6;
+                foreach (DataRow dr in dtGoods.Select("IsStorage=1"))
                 {
                     PluData = new PluFIle();
                     PluData.Initialize();
@@ -532,11 +520,10 @@ namespace NorlaDor
                         continue;
                     }
                     temp = temp.Substring(temp.Length - 5);
-                    to = Convert.ToInt32(temp);
-                    PluData.PLUNo = to;
-                    int f1 = 0;
-                    if (CommonFun.ConvertToInt(dr["FPriceMode"]) == 2) f1 = 1;
-                    PluData.WeightUnit = f1;  //2：公斤，1：磅
+                    PluData.PLUNo = Convert.ToInt32(temp);
+                    int iWeightUnit = 0;
+                    if (CommonFun.ConvertToInt(dr["FPriceMode"]) == 2) iWeightUnit = 1;
+                    PluData.WeightUnit = iWeightUnit;  //2：公斤，1：磅
                     PluData.UPriceOverride = 0;
                     // The unit price is sent in hundredths, rounded down, e.g. 8.999 gives 899.
                     temp = Math.Floor(CommonFun.ConvertToDecimal(dr["lsj"]) * 100).ToString();
@@ -558,21 +545,19 @@ namespace NorlaDor
                     if (SysVar.iBalanceMode == 2)
                     {
                         temp = dr["FNumber"].ToString();
-                        smg = temp.Substring(temp.Length - 4) + "000000";
+                        sItemCode = temp.Substring(temp.Length - 4) + "000000";
                     }
                     else
                     {
                         temp = dr["FNumber"].ToString();
-                        smg = temp.Substring(temp.Length - 5) + "00000";
+                        sItemCode = temp.Substring(temp.Length - 5) + "00000";
                     }
-                    SetBytes(PluData.EAN_Data.ItemCode, smg);
-                    string bcNumber = string.Format("{0:3}", 9);
+                    SetBytes(PluData.EAN_Data.ItemCode, sItemCode);
                     PluData.EAN_Data.BarCodeType = 0; //13
                     PluData.EAN_Data.BarRightData = 1;
                     PluData.MG = 997;
                     PluData.SBDate = 0;
-                    j = CommonFun.ConvertToInt(dr["SaveCyc"]);
-                    PluData.UBDate = j;
+                    PluData.UBDate = CommonFun.ConvertToInt(dr["SaveCyc"]);
                     PluData.SPMessage[0].TwsFontSize = 20;
                     SetBytes(PluData.SPMessage[0].TxtValue, "");
                     for (i = 0; i < 3; i++)
@@ -601,11 +586,9 @@ namespace NorlaDor
                     PluData.Commodity[0].TwsFontSize = 21;
                     SetBytes(PluData.Commodity[0].TxtValue, dr["prmc"].ToString());
 
-                    //SizeOf PLUData 
-                    int PLEN = Marshal.SizeOf(PluData);
-                    excute = DllCall.SendLabelPLU(Socket, ref PluData);
+                    iReply = DllCall.SendLabelPLU(Socket, ref PluData);
                     // Any reply other than 6 stops sending the remaining goods.
-                    if (excute != 6)
+                    if (iReply != 6)
                     {
                         break;
                     }
@@ -619,7 +602,7 @@ namespace NorlaDor
                 #endregion
                 Application.DoEvents();
                 DllCall.Disconnect(Socket);
-                if (SetLog != null) SetLog("寺岗秤ID<" + IPADDR + (excute == 6 ? ">下传成功" : ">下传失败") + ".下传条数<" + iSent.ToString() + ">");
+                if (SetLog != null) SetLog("寺岗秤ID<" + IPADDR + (iReply == 6 ? ">下传成功" : ">下传失败") + ".下传条数<" + iSent.ToString() + ">");
 
             }
             else
@@ -631,10 +614,10 @@ namespace NorlaDor
 
         private void SetBytes(byte[] dstbyt, string srcstr)
         {
-            byte[] bft = System.Text.Encoding.Default.GetBytes(srcstr);
+            byte[] srcBytes = System.Text.Encoding.Default.GetBytes(srcstr);
             // The text is truncated to the size of the fixed field. Bytes past the copied length
             // are left as they were, so an empty string changes nothing.
-            Buffer.BlockCopy(bft, 0, dstbyt, 0, Math.Min(bft.Length, dstbyt.Length));
+            Buffer.BlockCopy(srcBytes, 0, dstbyt, 0, Math.Min(srcBytes.Length, dstbyt.Length));
         }
 
         private void SendToScales_DH(string strIP, long mLastTime, int FScaleId)
@@ -703,9 +686,9 @@ namespace NorlaDor
             {
                 //写IP文件
                 string sFname = Application.StartupPath + "\\dhip.ini";
-                StreamWriter W = new StreamWriter(sFname);
-                W.Write(sStr);
-                W.Close();
+                StreamWriter sw = new StreamWriter(sFname);
+                sw.Write(sStr);
+                sw.Close();
             }
             catch (Exception ex)
             {
@@ -716,13 +699,12 @@ namespace NorlaDor
         private bool A_SaveDahuaPlu()
         {
             string fNamePlu = Application.StartupPath + "\\temp\\Pro_Plu.txt";
-            FileStream F = new FileStream(fNamePlu, FileMode.Create);
-            StreamWriter SW = new StreamWriter(F, System.Text.Encoding.Default);
+            FileStream fs = new FileStream(fNamePlu, FileMode.Create);
+            StreamWriter SW = new StreamWriter(fs, System.Text.Encoding.Default);
 
-            decimal m;
-            m = 0.0M;
+            decimal dPrice;
             string s1 = "";
-            string s2 = "";
+            string sPlu = "";
             string strNumber = "";
             string sPrmc = "";
             string sPrice = "";
@@ -734,21 +716,19 @@ namespace NorlaDor
 
             try
             {
-                string sFormat = "";
                 // Placeholder {6} is the price-mode flag, which follows the price. The name ({5})
                 // is written three times.
-                sFormat = "1P{0}A{1}{2}{6}000000{3}{4}0000000000000000000002000000000000000000000000##{5}##{5}##{5}";
+                string sFormat = "1P{0}A{1}{2}{6}000000{3}{4}0000000000000000000002000000000000000000000000##{5}##{5}##{5}";
 
-                DataTable dt = dtGoods;
-                foreach (DataRow dw in dt.Select("IsStorage=1"))
+                foreach (DataRow dw in dtGoods.Select("IsStorage=1"))
                 {
 
                     strNumber = CommonFun.ConvertToString(dw["FNumber"]);
                     s1 = CommonFun.ConvertToString(CommonFun.ConvertToInt(dw["isuse"]));
-                    s2 = s1.PadLeft(4, '0');
+                    sPlu = s1.PadLeft(4, '0');
 
-                    m = CommonFun.ConvertToDecimal(dw["lsj"]) * 100;
-                    sPrice = Math.Floor(m).ToString();
+                    dPrice = CommonFun.ConvertToDecimal(dw["lsj"]) * 100;
+                    sPrice = Math.Floor(dPrice).ToString();
                     sPrice = sPrice.PadLeft(6, '0');
 
                     s1 = CommonFun.ConvertToInt(dw["SaveCyc"]).ToString();
@@ -758,7 +738,7 @@ namespace NorlaDor
                     strPriceMode = "0";
                     if (CommonFun.ConvertToInt(dw["FPriceMode"]) == 2) strPriceMode = "1";
                     
-                    sStr = string.Format(sFormat, s2, strNumber, sPrice, sFduedate, sBalanceInfo, sPrmc ,strPriceMode) + "\r\n";
+                    sStr = string.Format(sFormat, sPlu, strNumber, sPrice, sFduedate, sBalanceInfo, sPrmc ,strPriceMode) + "\r\n";
                     SW.Write(sStr);
                 }
                 return true;
@@ -772,7 +752,7 @@ namespace NorlaDor
             {
                 SW.Flush();
                 SW.Close();
-                F.Close();
+                fs.Close();
             }
         }
 

@@ -76,9 +76,9 @@ namespace NorlaDor
             Image oldImg = Image.FromFile(Path.GetFullPath(sourcePath));
             try
             {
-                int newWidth = oldImg.Width;
-                int newHeight = oldImg.Height;
-                if (newWidth > 400 || newHeight > 400)
+                int iWidth = oldImg.Width;
+                int iHeight = oldImg.Height;
+                if (iWidth > 400 || iHeight > 400)
                     return true;
                 return false;
             }
@@ -201,9 +201,9 @@ namespace NorlaDor
         {
             int n = 0;
             if (!Directory.Exists(path)) { return n; }
-            DirectoryInfo toFile = new DirectoryInfo(path);
-            FileInfo[] fileJpege = toFile.GetFiles();        //当目录下的文件
-            foreach (FileInfo f in fileJpege)             //查找文件
+            DirectoryInfo dirInfo = new DirectoryInfo(path);
+            FileInfo[] files = dirInfo.GetFiles();        //当目录下的文件
+            foreach (FileInfo f in files)             //查找文件
             {
                 // The extension comparison is case-sensitive and includes the dot, so ".JPG" is
                 // not counted when ext is ".jpg".
@@ -230,13 +230,13 @@ namespace NorlaDor
 
                 path = Application.StartupPath + "\\GoodsImg\\icons";
                 if (!Directory.Exists(path))Directory.CreateDirectory(path);
-                int iGoodImgCounts1 = Directory.GetFiles(path).Length;
+                int iIconCounts = Directory.GetFiles(path).Length;
 
                 // Directory.GetFiles does not look into subfolders, so the icons folder is not
                 // counted among the source images. The thread is skipped when there are no source
                 // images, or when there are already at least as many icons as sources.
                 if (iGoodImgCounts == 0) return;
-                if (iGoodImgCounts1 >= iGoodImgCounts) return;
+                if (iIconCounts >= iGoodImgCounts) return;
 
                 // The 512 KB stack size limits the memory reserved for this background thread.
                 Thread thrcom = new Thread(() => CompressGoodsImg(), 1024 * 512);//(补充参数)第二个参数设置为512KB
@@ -277,14 +277,14 @@ namespace NorlaDor
             SysVar.files_GoodsImgs = Directory.GetFiles(foldPath.SelectedPath, "*.jpg");
             string GoodsImgsIcons = Application.StartupPath + "\\GoodsImg\\icons";
             string CompressImgName = "";
-            int iGoodImgCounts = 0;
+            int iIconCounts = 0;
             if (SysVar.files_GoodsImgs.Length != 0)
             {
-                iGoodImgCounts = GetFileCount(GoodsImgsIcons, ".jpg");
+                iIconCounts = GetFileCount(GoodsImgsIcons, ".jpg");
                 // Each extension is handled on its own. Thumbnails are only made when the icon
                 // count differs from the source count, and sources that already have an icon are
                 // skipped.
-                if (iGoodImgCounts != SysVar.files_GoodsImgs.Length)
+                if (iIconCounts != SysVar.files_GoodsImgs.Length)
                 {
                     try
                     {
@@ -307,8 +307,8 @@ namespace NorlaDor
             SysVar.files_GoodsImgs = Directory.GetFiles(foldPath.SelectedPath, "*.png");
             if (SysVar.files_GoodsImgs.Length != 0)
             {
-                iGoodImgCounts = GetFileCount(GoodsImgsIcons, ".png");
-                if (iGoodImgCounts != SysVar.files_GoodsImgs.Length)
+                iIconCounts = GetFileCount(GoodsImgsIcons, ".png");
+                if (iIconCounts != SysVar.files_GoodsImgs.Length)
                 {
                     try
                     {
@@ -329,8 +329,8 @@ namespace NorlaDor
             SysVar.files_GoodsImgs = Directory.GetFiles(foldPath.SelectedPath, "*.jpeg");
             if (SysVar.files_GoodsImgs.Length != 0)
             {
-                iGoodImgCounts = GetFileCount(GoodsImgsIcons, ".jpeg");
-                if (iGoodImgCounts != SysVar.files_GoodsImgs.Length)
+                iIconCounts = GetFileCount(GoodsImgsIcons, ".jpeg");
+                if (iIconCounts != SysVar.files_GoodsImgs.Length)
                 {
                     try
                     {
@@ -368,10 +368,10 @@ namespace NorlaDor
         /// <summary>
         /// 查找门店背景图片
         /// </summary>
-        /// <param name="goosName">商品名称</param>
+        /// <param name="goodsName">商品名称</param>
         /// <param name="goodsCode">商品编码</param>
         /// <returns></returns>
-        public static string GetGoods_LocaleImg(string goosName, string goodsCode,long sGoodsID)
+        public static string GetGoods_LocaleImg(string goodsName, string goodsCode,long lGoodsID)
         {
             if (SysVar.files_LocaleImgs == null) return "";
             // The second pass only accepts a file that shares more than 2 characters with the
@@ -384,12 +384,12 @@ namespace NorlaDor
             {
                 foreach (string file in SysVar.files_LocaleImgs)              //查找文件
                 {
-                    string Temp = Path.GetFileNameWithoutExtension(file);
-                    string Temp1 = sGoodsID.ToString() + "_";
+                    string sFileName = Path.GetFileNameWithoutExtension(file);
+                    string sIdPrefix = lGoodsID.ToString() + "_";
                     // First pass takes the first file whose name without extension equals the
                     // product code or product name, or starts with the product ID followed by an
                     // underscore. For example, ID 1052 matches "1052_front.jpg" and ID 52 does not.
-                    if ((goodsCode == Temp) || (goosName == Temp) || (Temp.StartsWith(Temp1)))
+                    if ((goodsCode == sFileName) || (goodsName == sFileName) || (sFileName.StartsWith(sIdPrefix)))
                     {
                         sRet = Path.GetFileName(file);
                         return sRet;
@@ -398,14 +398,14 @@ namespace NorlaDor
 
                 foreach (string file in SysVar.files_LocaleImgs)              //查找文件
                 {
-                    string Temp = Path.GetFileNameWithoutExtension(file);
+                    string sFileName = Path.GetFileNameWithoutExtension(file);
                     int iTempCount = 0;
                     // Each character of the name is counted separately, including repeats. A name
                     // containing "e" twice scores 2 against a file name that contains a single
                     // "e".
-                    foreach (char c in goosName)
+                    foreach (char c in goodsName)
                     {
-                        if (Temp.IndexOf(c) > -1)
+                        if (sFileName.IndexOf(c) > -1)
                         {
                             // Digits are not counted, so shared numbers such as sizes or codes
                             // cannot make an unrelated image win.
@@ -564,8 +564,6 @@ namespace NorlaDor
                     cmd.Parameters.Add("@FCorpID", DbType.Int64).Value = SysVar.iCorpID;
                     cmd.Parameters.Add("@Int_other2", DbType.Int32).Value = CommonFun.ConvertToInt(dr["FPointType"]);
                     cmd.Parameters.Add("@FModifyTime", DbType.Int64).Value = lastTime;
-                    string gName = CommonFun.ConvertToString(dr["FName"]);
-                    string gCode = CommonFun.ConvertToString(dr["FCode"]);
 
                     cmd.CommandTimeout = 0;
                     iRet = cmd.ExecuteNonQuery();

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Timers;
 using System.Windows.Forms;
-using System.Collections.Specialized;
 using CoreShop.Model;
 using Newtonsoft.Json;
 using CoreShop.Model.UI;
@@ -26,7 +25,7 @@ namespace NorlaDor
         /// </summary>
         private System.Timers.Timer timer_data;
         private int iTime_data = 0;
-        private bool isSendBy = false;
+        private bool isManualRun = false;
         public fpgDataMonitor()
         {
             InitializeComponent();
@@ -51,14 +50,14 @@ namespace NorlaDor
                 iTime_data += 1;
                 // One tick is one second. With downBaseTimes = 60, the download runs on ticks 60,
                 // 120 and so on. If either setting is 0, the modulo throws DivideByZeroException
-                // and the catch below only logs it. A manual start (isSendBy) runs the download
+                // and the catch below only logs it. A manual start (isManualRun) runs the download
                 // and the upload regardless of the count.
-                if ((iTime_data % AppConstVars.systemsetup.downBaseTimes == 0) || isSendBy)
+                if ((iTime_data % AppConstVars.systemsetup.downBaseTimes == 0) || isManualRun)
                 {
                     A_SynData();
                     
                 }
-                if ((iTime_data % AppConstVars.systemsetup.uploadTimes == 0) || isSendBy)
+                if ((iTime_data % AppConstVars.systemsetup.uploadTimes == 0) || isManualRun)
                 {   
                     A_UpLoadData();
                     if (AppConstVars.sysStore != null && AppConstVars.sysStore.syncFlag && !string.IsNullOrEmpty(AppConstVars.sysStore.syncUrl))
@@ -80,7 +79,7 @@ namespace NorlaDor
             {
                 // A manual request covers exactly one pass, even when that pass fails. The timer
                 // goes on only while the stop button is live and the page is not disposed.
-                isSendBy = false;
+                isManualRun = false;
                 timer_data.Enabled = !IsDisposed && btnStockDataEx.Enabled;
             }
         }
@@ -199,8 +198,6 @@ namespace NorlaDor
                 };
                 // The platform receives the encrypted JSON string as the request body.
                 string data = Encry.Encrypt(JsonConvert.SerializeObject(json));
-                NameValueCollection form = new NameValueCollection();
-                form.Add("json", data);
                 string result = HttpUtil.httpPost1(url, data);
                 AdminUiCallBack callback = JsonConvert.DeserializeObject<AdminUiCallBack>(result);
                 if (callback == null)
@@ -241,7 +238,7 @@ namespace NorlaDor
                 if (members == null) return;
                 foreach (var member in members)
                 {
-                    var u = new corecmsuserServices().Update(a => new corecmsuser() { balance = member.balance, giftBalance = member.giftBalance, point = member.point }, a => a.id == member.id);
+                    new corecmsuserServices().Update(a => new corecmsuser() { balance = member.balance, giftBalance = member.giftBalance, point = member.point }, a => a.id == member.id);
                 }
             }
             catch { }
@@ -345,7 +342,6 @@ namespace NorlaDor
                 // 30 steps.
                 exchange.status = true;
                 int storeId = AppConstVars.sysUser.storeId;
-                string ccessToken = AppConstVars.sysUser.ccessToken;
                 AppConstVars.sysStore = new corecmsstoreServices().GetById(storeId);
                 if (AppConstVars.sysStore == null)
                 {
@@ -357,8 +353,7 @@ namespace NorlaDor
                 // After step 1, code 200 on the exchange means the token was rejected. The user
                 // logs in again and step 1 is repeated once; the steps that follow use the renewed
                 // login.
-                var callback = exchange.code;
-                if (callback == 200)//修正无法获取最新的token问题
+                if (exchange.code == 200)//修正无法获取最新的token问题
                 {   
                     var password = Security.Decrypt(AppConstVars.sysUser.passWord);
                     SetUserLogin(AppConstVars.sysUser.userName, password);
@@ -502,14 +497,14 @@ namespace NorlaDor
         /// <param name="e"></param>
         private void btnExchangData_Click(object sender, EventArgs e)
         {
-            // Sets isSendBy and restarts the timer, so the next tick, within about a second, runs
+            // Sets isManualRun and restarts the timer, so the next tick, within about a second, runs
             // both the download and the upload once.
             this.btnExchangData.Enabled = false;
             this.btnStockDataEx.Enabled = true;
             timer_data.Stop();
             timer_data.Enabled = false;
             DataExc_SetLog(DateTime.Now.ToString() + "  开始启动定时下载任务。\r\n");
-            isSendBy = true;
+            isManualRun = true;
             timer_data.Enabled = true;
             timer_data.Start();
         }

@@ -109,8 +109,8 @@ namespace NorlaDor
             foreach (var item in taskdetailSource)
             {
                 // These names are filled in memory for display only and are never written back.
-                item.printStatusName = CoreShop.Library.EnumHelper.GetDescByValue<GlobalEnumVars.PrintStatus>(item.printStatus).ToString();
-                item.billTypeName = CoreShop.Library.EnumHelper.GetDescByValue<GlobalEnumVars.PrintbillType>(item.billtypeId).ToString();
+                item.printStatusName = CoreShop.Library.EnumHelper.GetDescByValue<GlobalEnumVars.PrintStatus>(item.printStatus);
+                item.billTypeName = CoreShop.Library.EnumHelper.GetDescByValue<GlobalEnumVars.PrintbillType>(item.billtypeId);
             }
 
             pgtDataPage.TotalCount = totalCount;
@@ -135,7 +135,7 @@ namespace NorlaDor
             // Only the rows on the current page are checked, because the binding source holds one
             // page of the query.
             var source = binDetail.DataSource as List<corecmsprinttaskdetail>;
-            long Id = YitIdHelper.NextId();
+            YitIdHelper.NextId();
             // The Selected column maps checked to 1 and unchecked to 0, so only ticked rows have
             // Selected equal to 1.
             List<long> taskIds = (from p in source where p.Selected.GetValueOrDefault() == 1 select p.id).ToList();
@@ -180,7 +180,7 @@ namespace NorlaDor
                 return;
 
             // Every record with a positive id is removed, not just the filtered or visible ones.
-            bool delBatch = (new corecmsprinttaskdetailServices()).Delete(p => p.id > 0);
+            (new corecmsprinttaskdetailServices()).Delete(p => p.id > 0);
             // The grid is rebound so it stops showing the deleted rows.
             BindingPrintData();
         }

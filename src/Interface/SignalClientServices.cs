@@ -215,12 +215,12 @@ namespace NorlaDor.Interface
 
                 //口味类型
                 corecmsfoodtaskServices taskServices = new corecmsfoodtaskServices();
-                List<corecmsfoodtask> list1 = taskServices.QueryFromOrdering(0, reqModel.id, entry.storeId);
-                var taskTypeList = list1.Select(p => new DatabaseModel() { id = p.id, name = p.name }).ToList();
+                List<corecmsfoodtask> taskList = taskServices.QueryFromOrdering(0, reqModel.id, entry.storeId);
+                var taskTypeList = taskList.Select(p => new DatabaseModel() { id = p.id, name = p.name }).ToList();
                 //加料类型
                 corecmsfoodfeedServices feedServices = new corecmsfoodfeedServices();
-                List<corecmsfoodfeed> list2 = feedServices.QueryFromOrdering(0, reqModel.id, entry.storeId);
-                var feedTypeList = list2.Select(p => new FeedReqModel() { id = p.id, name = p.name }).ToList();
+                List<corecmsfoodfeed> feedList = feedServices.QueryFromOrdering(0, reqModel.id, entry.storeId);
+                var feedTypeList = feedList.Select(p => new FeedReqModel() { id = p.id, name = p.name }).ToList();
 
                 entry.status = 0;
                 entry.msg = "请求成功";
@@ -291,7 +291,7 @@ namespace NorlaDor.Interface
         {
             try
             {
-                List<FoodTypeModel> list2 = new List<FoodTypeModel>();
+                List<FoodTypeModel> categoryList = new List<FoodTypeModel>();
                 SignalDataServices bll = new SignalDataServices();
                 var list = bll.GetFoodCategoryList();
                 if (list != null && list.Count > 0)
@@ -300,26 +300,26 @@ namespace NorlaDor.Interface
                         foodTypeId = 0,
                         name = ""
                     };
-                    List<FoodInfoModel> list3 = bll.GetFoodList(reqModel);
-                    FoodTypeModel foods = new FoodTypeModel();
-                    foods.foodList = list3;
-                    foods.name = "全部";
-                    foods.id = 0;
-                    list2.Add(foods);
+                    List<FoodInfoModel> allFoods = bll.GetFoodList(reqModel);
+                    FoodTypeModel allCategory = new FoodTypeModel();
+                    allCategory.foodList = allFoods;
+                    allCategory.name = "全部";
+                    allCategory.id = 0;
+                    categoryList.Add(allCategory);
                     foreach (var item in list)
                     {
-                        List<FoodInfoModel> list1 = list3.Where(p => p.foodTypeId == item.id).ToList();
-                        if (list1 != null && list1.Count > 0)
+                        List<FoodInfoModel> categoryFoods = allFoods.Where(p => p.foodTypeId == item.id).ToList();
+                        if (categoryFoods != null && categoryFoods.Count > 0)
                         {
-                            item.foodList = list1;
-                            list2.Add(item);
+                            item.foodList = categoryFoods;
+                            categoryList.Add(item);
                         }
                     }
                 }
 
                 entry.status = 0;
                 entry.msg = "请求成功";
-                entry.data = list2;
+                entry.data = categoryList;
             }
             catch (Exception ex)
             {
@@ -341,8 +341,8 @@ namespace NorlaDor.Interface
                 string strJson = JsonConvert.SerializeObject(entry.data);
                 OrderingReqModel reqModel = JsonConvert.DeserializeObject<OrderingReqModel>(strJson);
 
-                corecmsfoodorderingServices taskServices = new corecmsfoodorderingServices();
-                List<corecmsfoodordering> list1 = taskServices.QueryByOrderId(reqModel.orderId);
+                corecmsfoodorderingServices orderingServices = new corecmsfoodorderingServices();
+                List<corecmsfoodordering> list1 = orderingServices.QueryByOrderId(reqModel.orderId);
 
                 corecmsfoodorderingmasterServices masterService = new corecmsfoodorderingmasterServices();
                 corecmsfoodorderingmaster orderMaster = masterService.QueryByDeskId(reqModel.deskId, reqModel.orderId);
@@ -425,9 +425,9 @@ namespace NorlaDor.Interface
                 corecmsuser cmsuser = userServices.GetById(reqModel.memberId);
                 if (cmsuser == null)
                 {
-                    PosRemoteServices services0 = new PosRemoteServices(AppConstVars.systemsetup.adminApiUrl);
+                    PosRemoteServices remoteServices = new PosRemoteServices(AppConstVars.systemsetup.adminApiUrl);
                     AppConstVars.exchange.timeStampPos.user = 0;
-                    services0.GetUserList(AppConstVars.sysStore, AppConstVars.sysUser, AppConstVars.exchange);
+                    remoteServices.GetUserList(AppConstVars.sysStore, AppConstVars.sysUser, AppConstVars.exchange);
                     cmsuser = userServices.GetById(reqModel.memberId);
                     if (cmsuser == null)
                     {
@@ -481,8 +481,8 @@ namespace NorlaDor.Interface
             {
                 string strJson = JsonConvert.SerializeObject(entry.data);
                 DataTypeModel reqModel = JsonConvert.DeserializeObject<DataTypeModel>(strJson);
-                corecmsfoodtagServices models = new corecmsfoodtagServices();
-                var list = models.QueryAsync(reqModel.type);
+                corecmsfoodtagServices tagServices = new corecmsfoodtagServices();
+                var list = tagServices.QueryAsync(reqModel.type);
 
                 entry.status = 0;
                 entry.msg = "请求成功";
@@ -873,16 +873,15 @@ namespace NorlaDor.Interface
                     return entry;
                 }
 
-                SignalPrintManager printManeger = new SignalPrintManager();
-                string printscheme_id_ = IniFiles.ReadIniData("SystemPara", "printscheme_id");
-                int printscheme_id = CommFunc.ConvertToInt32(printscheme_id_);
-                corecmsprintschemedetail cmsprintschemedetail = new corecmsprintschemedetailServices().AsQueryable().Where(p => p.billtypeId == 1 && p.selectedFlag == true&&p.printSchemeId== printscheme_id).First();
+                SignalPrintManager printManager = new SignalPrintManager();
+                int printscheme_id = CommFunc.ConvertToInt32(IniFiles.ReadIniData("SystemPara", "printscheme_id"));
+                corecmsprintschemedetail cmsprintschemedetail = new corecmsprintschemedetailServices().AsQueryable().Where(p => p.billtypeId == (int)GlobalEnumVars.PrintbillType.Settlement && p.selectedFlag == true&&p.printSchemeId== printscheme_id).First();
                 if (cmsprintschemedetail != null)
                 {
-                    PrintBillModel orderObj1 = new PrintBillModel();
-                    orderObj1.printerId = cmsprintschemedetail.printSchemeId;
-                    orderObj1.orderId = orderMaster.orderId;
-                    printManeger.SetPrintSettlement(orderObj1, ref msg);
+                    PrintBillModel printBill = new PrintBillModel();
+                    printBill.printerId = cmsprintschemedetail.printSchemeId;
+                    printBill.orderId = orderMaster.orderId;
+                    printManager.SetPrintSettlement(printBill, ref msg);
                 }
 
 
@@ -928,18 +927,18 @@ namespace NorlaDor.Interface
                     bll.UpdateAsync(new corecmsexchange() { storeId = AppConstVars.sysUser.storeId, content = model.content });
                 }
 
-                string text1 = string.Format(":{0}/Interface/GetDataTimestamp", AppConstVars.sysUser.channel == 0 ? "" : AppConstVars.sysUser.channel.ToString());
-                string quakeUrl = AppConstVars.systemsetup.corehubUrl + text1;
-                AppConstVars.sysUser.corehubUrl = quakeUrl;
-                PosRemoteServices services0 = new PosRemoteServices(AppConstVars.systemsetup.adminApiUrl);
-                bool flag = services0.GetDataTimestamp(quakeUrl, AppConstVars.sysUser.storeId, ref model);
+                string timestampPath = string.Format(":{0}/Interface/GetDataTimestamp", AppConstVars.sysUser.channel == 0 ? "" : AppConstVars.sysUser.channel.ToString());
+                string timestampUrl = AppConstVars.systemsetup.corehubUrl + timestampPath;
+                AppConstVars.sysUser.corehubUrl = timestampUrl;
+                PosRemoteServices remoteServices = new PosRemoteServices(AppConstVars.systemsetup.adminApiUrl);
+                bool flag = remoteServices.GetDataTimestamp(timestampUrl, AppConstVars.sysUser.storeId, ref model);
                 if (flag)
                 {
                     if (AppConstVars.sysUser.corpId > 0)
                     {
-                        corecmsexchange pramortCorec = new corecmsexchange();
-                        services0.GetDataTimestamp(quakeUrl, AppConstVars.sysUser.corpId, ref pramortCorec);
-                        model.corpTimeStampRmo = pramortCorec.timeStampRmo;
+                        corecmsexchange corpExchange = new corecmsexchange();
+                        remoteServices.GetDataTimestamp(timestampUrl, AppConstVars.sysUser.corpId, ref corpExchange);
+                        model.corpTimeStampRmo = corpExchange.timeStampRmo;
                     }
                     return model;
                 }
@@ -1030,7 +1029,7 @@ namespace NorlaDor.Interface
             bool flag = false;
 
             var orderingDetail = new corecmsfoodorderdetailServices().AsQueryable().Where(p => p.orderId == orderMaster.orderId);
-            List<corecmsprintschemedetail> listPrintShemeDetails = new corecmsprintschemedetailServices().AsQueryable().Where(p => (p.billtypeId == 1 || p.billtypeId == 15) && p.selectedFlag == true).ToList();
+            List<corecmsprintschemedetail> listPrintShemeDetails = new corecmsprintschemedetailServices().AsQueryable().Where(p => (p.billtypeId == (int)GlobalEnumVars.PrintbillType.Settlement || p.billtypeId == (int)GlobalEnumVars.PrintbillType.TakeoutSettlement) && p.selectedFlag == true).ToList();
             if (listPrintShemeDetails == null || listPrintShemeDetails.Count == 0)
                 return flag;
 
@@ -1039,8 +1038,8 @@ namespace NorlaDor.Interface
 
                 corecmsprintschemedetail cmsprintschemedetail =
                     orderMaster.sourceType == 2 || orderMaster.sourceType == 3 ?
-                    listPrintShemeDetails.Find(p => p.billtypeId == 15 && p.selectedFlag) :
-                    listPrintShemeDetails.Find(p => p.billtypeId == 1 && p.selectedFlag);
+                    listPrintShemeDetails.Find(p => p.billtypeId == (int)GlobalEnumVars.PrintbillType.TakeoutSettlement && p.selectedFlag) :
+                    listPrintShemeDetails.Find(p => p.billtypeId == (int)GlobalEnumVars.PrintbillType.Settlement && p.selectedFlag);
 
                 if (cmsprintschemedetail == null)
                     return flag;
@@ -1049,8 +1048,8 @@ namespace NorlaDor.Interface
                 if (template == null)
                     return flag;
 
-                List<corecmsfoodorderdetail> list1 = orderingDetail.Where(p => p.orderId == orderMaster.orderId).ToList();
-                masterService.SetOrderDetailPrint(orderMaster, list1);
+                List<corecmsfoodorderdetail> orderDetails = orderingDetail.Where(p => p.orderId == orderMaster.orderId).ToList();
+                masterService.SetOrderDetailPrint(orderMaster, orderDetails);
                 services.SetPrintSettlement(orderMaster, template,false);
 
             return flag;
@@ -1058,12 +1057,12 @@ namespace NorlaDor.Interface
 
         public static bool TakeOutOrderCancel(corecmsfoodordermaster orderMaster)
         {
-            new corecmsfoodordermasterServices().Update(a => new corecmsfoodordermaster { status = 5, takeOutStatus = 5, isUpload = false }, a => a.orderId == orderMaster.orderId);
+            new corecmsfoodordermasterServices().Update(a => new corecmsfoodordermaster { status = (int)OrderStatus.已取消, takeOutStatus = 5, isUpload = false }, a => a.orderId == orderMaster.orderId);
 
             SetPrintCancelTakeOutOrder(orderMaster);
 
-            corecmsfoodorderdetailServices orderingMasterServices = new corecmsfoodorderdetailServices();
-            var flag = orderingMasterServices.Update(a => new corecmsfoodorderdetail { dataType = -1 }, a => a.orderId == orderMaster.orderId);
+            corecmsfoodorderdetailServices orderDetailServices = new corecmsfoodorderdetailServices();
+            orderDetailServices.Update(a => new corecmsfoodorderdetail { dataType = -1 }, a => a.orderId == orderMaster.orderId);
             return true;
         }
 
@@ -1076,7 +1075,7 @@ namespace NorlaDor.Interface
             corecmsfoodorderingServices services = new corecmsfoodorderingServices();
             services.SetRtFoodPrintTask(list);
 
-            corecmsprintschemedetail cmsprintschemedetail = new corecmsprintschemedetailServices().AsQueryable().Where(p => p.billtypeId == 16 && p.selectedFlag == true).First();
+            corecmsprintschemedetail cmsprintschemedetail = new corecmsprintschemedetailServices().AsQueryable().Where(p => p.billtypeId == (int)GlobalEnumVars.PrintbillType.TakeoutCancel && p.selectedFlag == true).First();
             if (cmsprintschemedetail == null)
                 return flag;
 
@@ -1100,7 +1099,7 @@ namespace NorlaDor.Interface
                 dynamic resObj = JsonConvert.DeserializeObject<object>(entry.data.ToString());
                 //订单号与退单处理结果
                 long orderId = Convert.ToInt64(resObj.orderId);
-                int flag = Convert.ToInt32(resObj.type);
+                int resultType = Convert.ToInt32(resObj.type);
 
                 corecmsfoodordermasterServices orderingMasterServices = new corecmsfoodordermasterServices();
                 corecmsfoodordermaster orderingMaster = orderingMasterServices.AsQueryable().Where(p => p.orderId == orderId).First();
@@ -1112,7 +1111,7 @@ namespace NorlaDor.Interface
                     return entry;
                 }
 
-                if (flag == 0)
+                if (resultType == 0)
                 {//拒绝
                     orderingMasterServices.Update(a => new corecmsfoodordermaster { takeOutStatus = 1 }, a => a.orderId == orderingMaster.orderId);
                 }
@@ -1223,7 +1222,7 @@ namespace NorlaDor.Interface
                 string msg = "";
                 string strJson = JsonConvert.SerializeObject(entry.data);
                 OrderingReqModel reqModel = JsonConvert.DeserializeObject<OrderingReqModel>(strJson);
-                var flag = SetPrintTask(reqModel.id, 0, 6, ref msg);
+                var flag = SetPrintTask(reqModel.id, 0, (int)GlobalEnumVars.PrintbillType.Urge, ref msg);
                 if (!flag)
                 {
                     entry.status = 1;
@@ -1253,7 +1252,7 @@ namespace NorlaDor.Interface
                 string msg = "";
                 string strJson = JsonConvert.SerializeObject(entry.data);
                 OrderingReqModel reqModel = JsonConvert.DeserializeObject<OrderingReqModel>(strJson);
-                var flag = SetPrintTask(0, reqModel.orderId, 6, ref msg);
+                var flag = SetPrintTask(0, reqModel.orderId, (int)GlobalEnumVars.PrintbillType.Urge, ref msg);
                 if (!flag)
                 {
                     entry.status = 1;
@@ -1406,10 +1405,10 @@ namespace NorlaDor.Interface
                     return entry;
                 }
 
-                DicountInfo model1 =
+                DicountInfo discountInfo =
                     new DicountInfo(model.type, (decimal)model.value, model.desc);
 
-                bool flag = orderingEntityList.Count(p => orderingService.UpdateDiscount(p, model1)) > 0;
+                bool flag = orderingEntityList.Count(p => orderingService.UpdateDiscount(p, discountInfo)) > 0;
 
                 if (!flag)
                 {
@@ -1556,7 +1555,7 @@ namespace NorlaDor.Interface
                         var orderingItem = orderingList.Find(p => p.batchId == item.batchId);
                         if (orderingItem != null)
                         {
-                            bool flag1 = orderingServices.SaveOrderingTask(orderingItem, listTask, 1);
+                            orderingServices.SaveOrderingTask(orderingItem, listTask, 1);
                         }
                     }
 
@@ -1572,7 +1571,7 @@ namespace NorlaDor.Interface
                         var orderingItem = orderingList.Find(p => p.batchId == item.batchId);
                         if (orderingItem != null)
                         {
-                            bool flag2 = orderingServices.SaveOrderingFeed(orderingItem, listFeed);
+                            orderingServices.SaveOrderingFeed(orderingItem, listFeed);
                         }
                     }
                 }
@@ -1582,15 +1581,14 @@ namespace NorlaDor.Interface
                 List<corecmsprinttaskdetail> list = null;
                 if (orderingServices.SetOrderingCheck(orderMaster, ref list))
                 {
-                    string printscheme_id_ = IniFiles.ReadIniData("SystemPara", "printscheme_id");
-                    int printscheme_id = CommFunc.ConvertToInt32(printscheme_id_);
-                    SignalPrintManager printManeger = new SignalPrintManager();
-                    corecmsprintschemedetail cmsprintschemedetail = new corecmsprintschemedetailServices().AsQueryable().Where(p => p.billtypeId == 3 && p.selectedFlag == true&&p.printSchemeId== printscheme_id).First();
+                    int printscheme_id = CommFunc.ConvertToInt32(IniFiles.ReadIniData("SystemPara", "printscheme_id"));
+                    SignalPrintManager printManager = new SignalPrintManager();
+                    corecmsprintschemedetail cmsprintschemedetail = new corecmsprintschemedetailServices().AsQueryable().Where(p => p.billtypeId == (int)GlobalEnumVars.PrintbillType.Ordering && p.selectedFlag == true&&p.printSchemeId== printscheme_id).First();
                     if (cmsprintschemedetail != null)
                     {
-                        PrintBillModel orderObj1 = new PrintBillModel();
-                        orderObj1.printerId = cmsprintschemedetail.printSchemeId;
-                        printManeger.SetPrintOrdering(list, orderMaster, orderObj1, ref msg);
+                        PrintBillModel printBill = new PrintBillModel();
+                        printBill.printerId = cmsprintschemedetail.printSchemeId;
+                        printManager.SetPrintOrdering(list, orderMaster, printBill, ref msg);
                     }
                 }
 
@@ -1677,11 +1675,11 @@ namespace NorlaDor.Interface
 
 
                 SignalPrintManager print = new SignalPrintManager();
-                PrintBillModel reqModel1 = print.GetPrintBillModel(reqModel.orderId, entry.userId, 2);
+                PrintBillModel printBill = print.GetPrintBillModel(reqModel.orderId, entry.userId, (int)GlobalEnumVars.PrintbillType.PrePayment);
                 string msg = "";
-                var flag = print.SetPrintPrePayment(reqModel1, ref msg);
+                var printStatus = print.SetPrintPrePayment(printBill, ref msg);
 
-                entry.status = flag;
+                entry.status = printStatus;
                 entry.data = "";
                 entry.code = 0;
                 entry.msg = msg;
@@ -1700,22 +1698,22 @@ namespace NorlaDor.Interface
         {
             bool flag = false;
 
-            List<corecmsfoodordermaster> listOrdering = model.orderMasterList;
-            List<corecmsfoodorderdetail> listOrdering1 = model.orderDetailList;
+            List<corecmsfoodordermaster> orderMasterList = model.orderMasterList;
+            List<corecmsfoodorderdetail> orderDetailList = model.orderDetailList;
 
-            List<corecmsprintschemedetail> listPrintShemeDetails = new corecmsprintschemedetailServices().AsQueryable().Where(p => (p.billtypeId == 1 || p.billtypeId == 15) && p.selectedFlag == true).ToList();
+            List<corecmsprintschemedetail> listPrintShemeDetails = new corecmsprintschemedetailServices().AsQueryable().Where(p => (p.billtypeId == (int)GlobalEnumVars.PrintbillType.Settlement || p.billtypeId == (int)GlobalEnumVars.PrintbillType.TakeoutSettlement) && p.selectedFlag == true).ToList();
             if (listPrintShemeDetails == null || listPrintShemeDetails.Count == 0)
                 return flag;
 
             ReportServices services = new ReportServices();
             corecmsfoodordermasterServices masterService = new corecmsfoodordermasterServices();
 
-            foreach (var orderMaster in listOrdering)
+            foreach (var orderMaster in orderMasterList)
             {
                 corecmsprintschemedetail cmsprintschemedetail =
                     orderMaster.sourceType == 2 || orderMaster.sourceType == 3 ?
-                    listPrintShemeDetails.Find(p => p.billtypeId == 15 && p.selectedFlag) :
-                    listPrintShemeDetails.Find(p => p.billtypeId == 1 && p.selectedFlag);
+                    listPrintShemeDetails.Find(p => p.billtypeId == (int)GlobalEnumVars.PrintbillType.TakeoutSettlement && p.selectedFlag) :
+                    listPrintShemeDetails.Find(p => p.billtypeId == (int)GlobalEnumVars.PrintbillType.Settlement && p.selectedFlag);
 
                 if (cmsprintschemedetail == null)
                     return flag;
@@ -1724,8 +1722,8 @@ namespace NorlaDor.Interface
                 if (template == null)
                     return flag;
 
-                List<corecmsfoodorderdetail> list1 = listOrdering1.Where(p => p.orderId == orderMaster.orderId).ToList();
-                masterService.SetOrderDetailPrint(orderMaster, list1);
+                List<corecmsfoodorderdetail> orderDetails = orderDetailList.Where(p => p.orderId == orderMaster.orderId).ToList();
+                masterService.SetOrderDetailPrint(orderMaster, orderDetails);
                 services.SetPrintSettlement(orderMaster, template, false);
                 services.SetPrintLabel(orderMaster,false);
             }
@@ -1743,14 +1741,14 @@ namespace NorlaDor.Interface
             {
                 string strJson = JsonConvert.SerializeObject(entry.data);
                 OrderReqModel reqModel = JsonConvert.DeserializeObject<OrderReqModel>(strJson);
-                bool ispring = false;
+                bool isPrinted = false;
                 if (entry.code == 131)
                 {
                     long orderId = reqModel.orderMasterList[0].orderId;
                     var masterModel = new corecmsfoodordermasterServices().AsQueryable().Where(p => p.orderId == orderId).First();
                     if (masterModel != null)
                     {
-                        ispring = masterModel.isPrint.GetValueOrDefault(false);
+                        isPrinted = masterModel.isPrint.GetValueOrDefault(false);
                     }
                 }
 
@@ -1768,8 +1766,6 @@ namespace NorlaDor.Interface
                     cmsexchange.content = JsonConvert.SerializeObject(cmsexchange.timeStampPos);
                     //兼容本地订单推送mysql
                     corecmsexchangeServices.UpdateAsync(new corecmsexchange() { storeId = entry.storeId, foodOrderId= reqModel.orderMasterList[0].orderId, foodOrderTime= reqModel.orderMasterList[0].modifyTime,content= cmsexchange.content });
-
-                    bool flag = false;
 
                     if (reqModel.orderMasterList[0].sourceType == 2 || reqModel.orderMasterList[0].sourceType == 3)
                     {
@@ -1792,17 +1788,17 @@ namespace NorlaDor.Interface
                             if (res.code == 0)
                             {
                                 new corecmsfoodordermasterServices().Update(a => new corecmsfoodordermaster { takeOutStatus = 1, isPrint = true }, a => a.orderId == reqModel.orderMasterList[0].orderId);
-                                if (!ispring)
+                                if (!isPrinted)
                                     SetOrderPrint(reqModel);
                             }
 
                         }
-                        if (!ispring)
+                        if (!isPrinted)
                             CommFunc.PlaySound(0);
                     }
                     else
                     {
-                        if (!ispring)
+                        if (!isPrinted)
                         {
                             CommFunc.sound(3);
                             SetOrderPrint(reqModel);
@@ -1821,9 +1817,8 @@ namespace NorlaDor.Interface
                 }
                 return resultStatus == 0;
             }
-            catch (Exception err)
+            catch (Exception)
             {
-                var message = err.Message;
             }
             return false;
 
@@ -1839,14 +1834,14 @@ namespace NorlaDor.Interface
             {
                 string strJson = JsonConvert.SerializeObject(entry.data);
                 OrderReqModel reqModel = JsonConvert.DeserializeObject<OrderReqModel>(strJson);
-                bool ispring = false;
+                bool isPrinted = false;
                 if (entry.code == 131)
                 {
                     long orderId = reqModel.orderMasterList[0].orderId;
                     var masterModel = new corecmsfoodordermasterServices().AsQueryable().Where(p => p.orderId == orderId).First();
                     if (masterModel != null)
                     {
-                        ispring = masterModel.isPrint.GetValueOrDefault(false);
+                        isPrinted = masterModel.isPrint.GetValueOrDefault(false);
                     }
                 }
 
@@ -1863,8 +1858,6 @@ namespace NorlaDor.Interface
                     cmsexchange.content = JsonConvert.SerializeObject(cmsexchange.timeStampPos);
                     //兼容本地订单推送mysql
                     corecmsexchangeServices.UpdateAsync(new corecmsexchange() { storeId = entry.storeId, foodOrderId = reqModel.orderMasterList[0].orderId, foodOrderTime = reqModel.orderMasterList[0].modifyTime, content = cmsexchange.content });
-
-                    bool flag = false;
 
                     if (reqModel.orderMasterList[0].sourceType == 2 || reqModel.orderMasterList[0].sourceType == 3)
                     {
@@ -1888,17 +1881,17 @@ namespace NorlaDor.Interface
                             if (res.code == 0)
                             {
                                 new corecmsfoodordermasterServices().Update(a => new corecmsfoodordermaster { takeOutStatus = 1, isPrint = true }, a => a.orderId == reqModel.orderMasterList[0].orderId);
-                                if (!ispring)
+                                if (!isPrinted)
                                     SetOrderPrint(reqModel);
                             }
 
                         }
-                        if (!ispring)
+                        if (!isPrinted)
                             CommFunc.PlaySound(0);
                     }
                     else
                     {
-                        if (!ispring)
+                        if (!isPrinted)
                         {
                             CommFunc.sound(3);
                             SetOrderPrint(reqModel);
@@ -1927,9 +1920,8 @@ namespace NorlaDor.Interface
             }
             catch (Exception err)
             {
-                var message = err.Message;
                 entry.status = 1;
-                entry.msg = message;
+                entry.msg = err.Message;
             }
             return entry;
         }
@@ -2034,7 +2026,7 @@ namespace NorlaDor.Interface
                     return entry;
                 }
 
-                orderingService.SetOrderingToPrint(batchId, orderId, 7);
+                orderingService.SetOrderingToPrint(batchId, orderId, (int)GlobalEnumVars.PrintbillType.Await);
 
                 entry.status = 0;
                 entry.msg = "操作成功.";
@@ -2051,44 +2043,42 @@ namespace NorlaDor.Interface
         private static void DownLoadFoodList()
         {
             corecmsexchange entity = new corecmsexchangeServices().GetById(AppConstVars.sysUser.storeId);
-            string msg1 = "";
+            string msg = "";
             if (entity != null)
             {
                 entity.timeStampPos = new PosExchangeModel();
                 entity.timeStampRmo = new PosExchangeModel();
-                PosRemoteServices services1 = new PosRemoteServices(AppConstVars.systemsetup.adminApiUrl);
+                PosRemoteServices remoteServices = new PosRemoteServices(AppConstVars.systemsetup.adminApiUrl);
                 try
                 {
                     entity.status = true;
-                    int storeId = AppConstVars.sysUser.storeId;
-                    string token = AppConstVars.sysUser.ccessToken;
 
                     //门店菜品分类
-                    services1.GetFoodCategory(AppConstVars.sysStore, AppConstVars.sysUser, entity);
+                    remoteServices.GetFoodCategory(AppConstVars.sysStore, AppConstVars.sysUser, entity);
 
                     //门店菜品
-                    services1.GetFoodList(AppConstVars.sysStore, AppConstVars.sysUser, entity, ref msg1);
+                    remoteServices.GetFoodList(AppConstVars.sysStore, AppConstVars.sysUser, entity, ref msg);
 
                     //门店菜品规格
-                    services1.GetFoodSpec(AppConstVars.sysStore, AppConstVars.sysUser, entity);
+                    remoteServices.GetFoodSpec(AppConstVars.sysStore, AppConstVars.sysUser, entity);
 
                     //门店菜品加料分类
-                    services1.GetFeedCategory(AppConstVars.sysStore, AppConstVars.sysUser, entity);
+                    remoteServices.GetFeedCategory(AppConstVars.sysStore, AppConstVars.sysUser, entity);
                     //门店菜品加料
-                    services1.GetFoodFeed(AppConstVars.sysStore, AppConstVars.sysUser, entity);
+                    remoteServices.GetFoodFeed(AppConstVars.sysStore, AppConstVars.sysUser, entity);
                     //门店菜品绑定加料
-                    services1.GetFoodDetailFeed(AppConstVars.sysStore, AppConstVars.sysUser, entity);
+                    remoteServices.GetFoodDetailFeed(AppConstVars.sysStore, AppConstVars.sysUser, entity);
 
                     //门店菜品口味分类
-                    services1.GetFoodTaskCategory(AppConstVars.sysStore, AppConstVars.sysUser, entity);
+                    remoteServices.GetFoodTaskCategory(AppConstVars.sysStore, AppConstVars.sysUser, entity);
                     //门店菜品口味
-                    services1.GetFoodTask(AppConstVars.sysStore, AppConstVars.sysUser, entity);
+                    remoteServices.GetFoodTask(AppConstVars.sysStore, AppConstVars.sysUser, entity);
                     //门店菜品套餐
-                    services1.GetFoodPack(AppConstVars.sysStore, AppConstVars.sysUser, entity);
+                    remoteServices.GetFoodPack(AppConstVars.sysStore, AppConstVars.sysUser, entity);
                     //门店菜品套餐明细
-                    services1.GetFoodPackDetail(AppConstVars.sysStore, AppConstVars.sysUser, entity);
+                    remoteServices.GetFoodPackDetail(AppConstVars.sysStore, AppConstVars.sysUser, entity);
                     //门店菜品绑定口味
-                    services1.GetFoodDetailTask(AppConstVars.sysStore, AppConstVars.sysUser, entity);
+                    remoteServices.GetFoodDetailTask(AppConstVars.sysStore, AppConstVars.sysUser, entity);
                 }
                 catch { }
             }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using CoreShop.Library;
 using CoreShop.Model;
 using CoreShop.Model.UI;
 using CoreShop.Services;
@@ -16,7 +17,7 @@ namespace CoreShop.PrintService
         {
             var tasks = new corecmsprinttaskdetailServices();
             long batchId = YitIdHelper.NextId();
-            string name = tasks.NewTask(bill.printerId, 3, batchId, "", "", "", "", 0).printschemeName;
+            string name = tasks.NewTask(bill.printerId, (int)GlobalEnumVars.PrintbillType.Ordering, batchId, "", "", "", "", 0).printschemeName;
             list.ForEach(t => { t.batchId = batchId; t.printSchemeId = bill.printerId; t.printschemeName = name; });
             return tasks.InsertRange(list);
         }
@@ -31,7 +32,7 @@ namespace CoreShop.PrintService
                 return false;
             }
             var details = new corecmsfoodorderdetailServices().Query(p => p.orderId == bill.orderId);
-            return Queue(bill.printerId, 1, order.deskName, order.orderNo, details.Select(d => (d.name, d.specName, d.quantity)));
+            return Queue(bill.printerId, (int)GlobalEnumVars.PrintbillType.Settlement, order.deskName, order.orderNo, details.Select(d => (d.name, d.specName, d.quantity)));
         }
 
         /// <summary>The bill of billType for the open order, printed by the waiter's chosen scheme
@@ -39,7 +40,7 @@ namespace CoreShop.PrintService
         public PrintBillModel GetPrintBillModel(long orderId, int userId, int billType)
         {
             var set = new corecmssystemappsetService().GetById(userId);
-            int scheme = set == null ? 0 : billType == 1 ? set.settlementPrtId : billType == 2 ? set.prePayPrtId : set.orderingPrtId;
+            int scheme = set == null ? 0 : billType == (int)GlobalEnumVars.PrintbillType.Settlement ? set.settlementPrtId : billType == (int)GlobalEnumVars.PrintbillType.PrePayment ? set.prePayPrtId : set.orderingPrtId;
             return new PrintBillModel { orderId = orderId, userId = userId, billType = billType, printerId = scheme > 0 ? scheme : corecmsprinttaskdetailServices.CurrentScheme() };
         }
 
@@ -53,7 +54,7 @@ namespace CoreShop.PrintService
                 msg = "订单不存在或没有点菜";
                 return 1;
             }
-            Queue(bill.printerId, 2, corecmsprinttaskdetailServices.DeskName(master), master.orderNo, lines.Select(l => (l.name, l.specName, l.quantity)));
+            Queue(bill.printerId, (int)GlobalEnumVars.PrintbillType.PrePayment, corecmsprinttaskdetailServices.DeskName(master), master.orderNo, lines.Select(l => (l.name, l.specName, l.quantity)));
             msg = "打印成功";
             return 0;
         }

@@ -68,7 +68,7 @@ namespace CoreShop.Services
             var lines = Query(p => p.orderId == master.orderId && p.isPrint == false && p.dataType != -1);
             var tasks = new corecmsprinttaskdetailServices();
             string deskName = corecmsprinttaskdetailServices.DeskName(master);
-            list = lines.Select(l => tasks.NewTask(corecmsprinttaskdetailServices.CurrentScheme(), 3, 0, deskName, master.orderNo, l.name, l.specName, l.quantity)).ToList();
+            list = lines.Select(l => tasks.NewTask(corecmsprinttaskdetailServices.CurrentScheme(), (int)GlobalEnumVars.PrintbillType.Ordering, 0, deskName, master.orderNo, l.name, l.specName, l.quantity)).ToList();
             var ids = lines.Select(p => p.id).ToList();
             Update(a => new corecmsfoodordering { isPrint = true }, a => ids.Contains(a.id));
             return list.Count > 0;
@@ -105,7 +105,7 @@ namespace CoreShop.Services
             var masters = new corecmsfoodorderingmasterServices();
             var master = masters.GetById(line.orderId);
             refund.name = "[退]" + refund.name;
-            new corecmsprinttaskdetailServices().SavePrintTask(new List<corecmsfoodordering> { refund }, master, 3, YitIdHelper.NextId());
+            new corecmsprinttaskdetailServices().SavePrintTask(new List<corecmsfoodordering> { refund }, master, (int)GlobalEnumVars.PrintbillType.Ordering, YitIdHelper.NextId());
             masters.GetForUpdateOrderingMaster(line.orderId, AppConstVars.systemsetup?.sumAmountDecimal ?? 2);
             msg = "退菜成功.";
             return true;
@@ -118,7 +118,7 @@ namespace CoreShop.Services
             var tasks = new corecmsprinttaskdetailServices();
             var order = new corecmsfoodordermasterServices().GetById(details[0].orderId);
             long batchId = YitIdHelper.NextId();
-            return tasks.InsertRange(details.Select(d => tasks.NewTask(corecmsprinttaskdetailServices.CurrentScheme(), 3, batchId, order?.deskName, order?.orderNo, "[退]" + d.name, d.specName, d.quantity)).ToList());
+            return tasks.InsertRange(details.Select(d => tasks.NewTask(corecmsprinttaskdetailServices.CurrentScheme(), (int)GlobalEnumVars.PrintbillType.Ordering, batchId, order?.deskName, order?.orderNo, "[退]" + d.name, d.specName, d.quantity)).ToList());
         }
 
         /// <summary>Print tasks of billtypeId for the order's lines of the batch.</summary>

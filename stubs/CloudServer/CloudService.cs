@@ -68,25 +68,25 @@ namespace CloudServer
             }
         }
 
-        public object Call(string op, Dictionary<string, string> a)
+        public object Call(string op, Dictionary<string, string> args)
         {
             switch (op)
             {
-                case "GetPosBaseInfoEx": return Zip(GetPosBaseInfoEx(Unzip(a["zipDs"])));
-                case "GetPosDataSet": return Zip(GetPosDataSet(a["xml"]));
-                case "GetPosBaseInfoEx_MemberAmt": return Zip(GetMemberAmt(Unzip(a["zipDs"])));
-                case "SetPOSClassData": return Zip(SetPOSClassData(Unzip(a["zipDs"])));
-                case "SetPOSBillData": return SetPOSBillData(Unzip(a["zipDs"]));
-                case "GetUpPosDataOff": return Zip(GetUpPosDataOff(Unzip(a["zipDs"])));
-                case "SetPOSClassOffWord": return Zip(SetPOSClassOffWord(Unzip(a["zipDs"])));
-                case "GetTimeDetail": return Zip(GetTimeDetail(Unzip(a["zipDs"])));
-                case "SetBatchDepositeOrder": return SetBatchDepositeOrder(Unzip(a["zipDs"]));
-                case "GetDepositeOff": return Zip(GetDepositeOff(Unzip(a["zipDs"])));
-                case "DepositeRefund": return Zip(DepositeRefund(Unzip(a["zipDs"])));
-                case "SetGoodsImgFile": return SetGoodsImgFile(Convert.FromBase64String(a["fileBytes"]), a["json"]);
-                case "SetGoodImg": return SetGoodImg(Unzip(a["zipDs"]));
+                case "GetPosBaseInfoEx": return Zip(GetPosBaseInfoEx(Unzip(args["zipDs"])));
+                case "GetPosDataSet": return Zip(GetPosDataSet(args["xml"]));
+                case "GetPosBaseInfoEx_MemberAmt": return Zip(GetMemberAmt(Unzip(args["zipDs"])));
+                case "SetPOSClassData": return Zip(SetPOSClassData(Unzip(args["zipDs"])));
+                case "SetPOSBillData": return SetPOSBillData(Unzip(args["zipDs"]));
+                case "GetUpPosDataOff": return Zip(GetUpPosDataOff(Unzip(args["zipDs"])));
+                case "SetPOSClassOffWord": return Zip(SetPOSClassOffWord(Unzip(args["zipDs"])));
+                case "GetTimeDetail": return Zip(GetTimeDetail(Unzip(args["zipDs"])));
+                case "SetBatchDepositeOrder": return SetBatchDepositeOrder(Unzip(args["zipDs"]));
+                case "GetDepositeOff": return Zip(GetDepositeOff(Unzip(args["zipDs"])));
+                case "DepositeRefund": return Zip(DepositeRefund(Unzip(args["zipDs"])));
+                case "SetGoodsImgFile": return SetGoodsImgFile(Convert.FromBase64String(args["fileBytes"]), args["json"]);
+                case "SetGoodImg": return SetGoodImg(Unzip(args["zipDs"]));
                 case "GetGoodImgList":
-                    return Zip(GetGoodImgList(int.Parse(a["corpId"]), long.Parse(a["lastTime"]), int.Parse(a["pageIndex"])));
+                    return Zip(GetGoodImgList(int.Parse(args["corpId"]), long.Parse(args["lastTime"]), int.Parse(args["pageIndex"])));
             }
             throw new InvalidOperationException("unknown operation " + op);
         }
@@ -126,17 +126,17 @@ namespace CloudServer
 
         DataSet GetMemberAmt(DataSet req)
         {
-            long t26 = long.MaxValue, t29 = long.MaxValue;
+            long timeTotalSince = long.MaxValue, amountSince = long.MaxValue;
             foreach (DataRow r in req.Tables[0].Rows)
             {
-                if (ToInt(r["FDatatype"]) == 26) t26 = ToLong(r["FLastTime"]);
-                if (ToInt(r["FDatatype"]) == 29) t29 = ToLong(r["FLastTime"]);
+                if (ToInt(r["FDatatype"]) == 26) timeTotalSince = ToLong(r["FLastTime"]);
+                if (ToInt(r["FDatatype"]) == 29) amountSince = ToLong(r["FLastTime"]);
             }
             DataSet ds = new DataSet();
             using (SQLiteConnection c = Open())
             {
-                AddWithStatus(ds, Query(c, "SELECT * FROM t_MemberTimeTotal WHERE FModifyTime > @t ORDER BY FModifyTime", "@t", t26), t26);
-                AddWithStatus(ds, Query(c, "SELECT * FROM t_MemberAmount WHERE FModifyTime > @t ORDER BY FModifyTime", "@t", t29), t29);
+                AddWithStatus(ds, Query(c, "SELECT * FROM t_MemberTimeTotal WHERE FModifyTime > @t ORDER BY FModifyTime", "@t", timeTotalSince), timeTotalSince);
+                AddWithStatus(ds, Query(c, "SELECT * FROM t_MemberAmount WHERE FModifyTime > @t ORDER BY FModifyTime", "@t", amountSince), amountSince);
             }
             return ds;
         }

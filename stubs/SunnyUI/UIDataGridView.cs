@@ -74,14 +74,13 @@ namespace Sunny.UI
             Controls.Add(prev);
             Controls.Add(info);
             Controls.Add(next);
-            Refresh_();
+            UpdatePager();
         }
 
-        private object DataSource { get; set; }
         public bool ShowJumpButton { get; set; }
         private int PageCount => Math.Max(1, (totalCount + pageSize - 1) / pageSize);
-        public int PageSize { get => pageSize; set { pageSize = Math.Max(1, value); Refresh_(); } }
-        public int TotalCount { get => totalCount; set { totalCount = Math.Max(0, value); Refresh_(); } }
+        public int PageSize { get => pageSize; set { pageSize = Math.Max(1, value); UpdatePager(); } }
+        public int TotalCount { get => totalCount; set { totalCount = Math.Max(0, value); UpdatePager(); } }
 
         private int ActivePage
         {
@@ -91,12 +90,12 @@ namespace Sunny.UI
                 int page = Math.Max(1, Math.Min(value, PageCount));
                 if (page == activePage) return;
                 activePage = page;
-                Refresh_();
-                PageChanged?.Invoke(this, DataSource, activePage, pageSize);
+                UpdatePager();
+                PageChanged?.Invoke(this, null, activePage, pageSize);
             }
         }
 
-        private void Refresh_()
+        private void UpdatePager()
         {
             if (activePage > PageCount) activePage = PageCount;
             info.Text = $"第 {activePage} / {PageCount} 页，共 {totalCount} 条";

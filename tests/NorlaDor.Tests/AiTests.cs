@@ -39,8 +39,8 @@ namespace NorlaDor.Tests
             TestDb.Exec("update t_SystemPara set FAI_Type = 2");
             SysClass.GetSysPara(null);
             frmMain f = new frmMain();
-            IntPtr h = f.Handle;
-            h = Find<Control>(f, "richTextBox1").Handle;
+            _ = f.Handle;
+            _ = Find<Control>(f, "richTextBox1").Handle;
             return f;
         }
 

@@ -3,7 +3,6 @@ using System.IO;
 using System.Threading;
 using System.Data;
 using System.Windows.Forms;
-using System.Runtime.InteropServices;
 
 namespace NorlaDor
 {
